@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+public class AnimationEventListener : MonoBehaviour
+{
+	public event Action Delegate;
+	public void ExecuteEvent()
+	{
+		if( Delegate != null ) Delegate();
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using MIRORIA;
+using MIRORIA.Net;
+using OleUtil;
+
+/// <summary>
+/// 受注中Quest表示
+/// </summary>
+public class ListItem_Quest : ListItem_QuestCommon{
+}

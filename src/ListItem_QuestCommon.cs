@@ -1,0 +1,9 @@
+using UnityEngine;
+using MIRORIA.Net;
+using OleUtil;
+
+/// <summary>
+/// 受注Quest, Quest共通処理
+/// </summary>
+public class ListItem_QuestCommon : MCView {
+}

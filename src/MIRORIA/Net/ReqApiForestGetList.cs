@@ -1,0 +1,34 @@
+namespace MIRORIA.Net
+{
+    /// <summary>
+    /// リクエスト / おもいでの森取得
+    /// </summary>
+    public class ReqApiForestGetList : ReqApiBase
+    {
+
+        #region プロパティ
+        /// <summary>
+        /// Endpoint name for the memory forest data; it adds no fields of its own.
+        /// </summary>
+        public override string ApiName { get { return "forest_get_list"; } }
+        public override bool IsSync { get { return false; } }
+        
+        /// <summary>
+        /// 直情報が含まれるか(=true/直情報はsecure系のapi内で参照[key]をキーに参照)
+        /// </summary>
+        public override bool IsSecure
+        {
+            // Returns false, so this request is not marked as carrying direct information.
+            get { return false; }
+        }
+
+        #endregion
+
+
+        #region コンストラクタ
+        public ReqApiForestGetList()
+            : base() { }
+        #endregion
+
+    }
+}

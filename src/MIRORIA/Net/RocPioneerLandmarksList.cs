@@ -1,0 +1,26 @@
+using System;
+
+namespace MIRORIA.Net
+{
+    public class RocPioneerLandmarksList : IMsgPack
+    {
+        public RocPioneerLandmarksList()
+        {
+        }
+
+        /// <summary>
+        /// 構造体コード
+        /// </summary>
+        public int ClassCode { get; protected set; }
+        public RocPioneerLandmarksInfo[] PioneerLandmarksList{ get; protected set; }
+
+        public void Parse(object[] obj)
+        {
+			ClassCode = System.Convert.ToInt32( obj[0] );
+			// Index 1 must be an object[]. Any other element type reaches the helper as null.
+			PioneerLandmarksList = MsgPackHelper.ParseArrayList<RocPioneerLandmarksInfo>( obj[1] as object[] );
+
+
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public static class StatusBarController 
+{
+
+	public static void Hidden()
+	{
+	}
+	public static void Show()
+	{
+	}
+} 

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds only inspector references.
+/// </summary>
+public class TeamStatusView : MonoBehaviour
+{
+    public UILabel labelTimer = null;
+}
