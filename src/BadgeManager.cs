@@ -1,16 +1,6 @@
 using UnityEngine;
 
 /// <summary>
-/// バッジを生成するための列挙型
-/// </summary>
-public enum BadgeType
-{
-    Exclamation,  // ビックリマークのバッジ
-    New,          // NEW! マークのバッジ
-    Number,       // 数字のバッジ
-}
-
-/// <summary>
 /// バッジのおおもとのクラスで持つべき情報
 /// </summary>
 public class BadgeBase : UnityEngine.MonoBehaviour

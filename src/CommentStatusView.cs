@@ -1,5 +1,4 @@
 using UnityEngine;
-using MIRORIA.UI;
 
 /// <summary>
 /// Holds only inspector references.

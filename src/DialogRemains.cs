@@ -73,7 +73,7 @@ public class DialogRemains : MonoBehaviour
 					continue;
 
 				var item = new MIRORIA.ItemData(a.ItemTemplateId);
-				if (item.Kind == MIRORIA.ItemKind.EMPTY)
+				if (item.Kind == MIRORIA.ItemKind.NONE)
 					continue;
 
 				AddItem(a.ItemTemplateId);

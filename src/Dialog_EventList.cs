@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using MIRORIA.Net;
 
 /// <summary>
 /// Dialog listing event banners from the event template, with a bonus count badge on each.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using MIRORIA.Net;
 
 /// <summary>
 /// Dialog for entering an event present code and sending the event entry request.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using MIRORIA.Net;
 
 /// <summary>
 /// Dialog for entering a gift code. The typed text is captured only on submit, so the select button

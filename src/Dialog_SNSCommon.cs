@@ -3,7 +3,6 @@ using System;
 using MIRORIA;
 using MIRORIA.Net;
 using ElbeRix.Unity;
-using OleUtil;
 
 /// <summary>
 /// TwitterまたはFacebookへの投稿でボーナスを受け取れることを案内するダイアログ

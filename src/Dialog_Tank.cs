@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 
 using ElbeRix.Unity;
-using MIRORIADefine;
 using MIRORIA;
 
 public class Dialog_Tank : MCView

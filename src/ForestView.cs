@@ -3,12 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using Meldavel.CommonObject;
-using Meldavel.Net.Command;
-using ElbeRix.Storage;
 using MIRORIA;
 using MIRORIA.Net;
-using ElbeRix.Message;
 
 
 /// <summary>

@@ -10,7 +10,7 @@ public class ListItemRemainItem : MonoBehaviour
 	{
 		var itemData = new MIRORIA.ItemData(item_template_id);
 		// Empty items hide their row instead of showing a blank entry.
-		if (itemData.Kind == MIRORIA.ItemKind.EMPTY)
+		if (itemData.Kind == MIRORIA.ItemKind.NONE)
 		{
 			this.gameObject.SetActive(false);
 			return;

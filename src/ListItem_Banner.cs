@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using MIRORIA.Net;
-using MIRORIAApp;
 using ElbeRix.Unity;
 
 public class ListItem_Banner : MCView
@@ -64,9 +63,9 @@ public class ListItem_Banner : MCView
         // For example "<cdn>/data/file/img_adbanner/<version>/<BannerUrl>". A new remote version
         // changes the URL, and with it the cache file name.
         var url =
-            VersionManager.GetCdnServer()
+            MIRORIAApp.VersionManager.GetCdnServer()
             + "/data/file/img_adbanner"
-            + "/" + VersionManager.GetRemoteVersion( VersionType.img_adbanner )
+            + "/" + MIRORIAApp.VersionManager.GetRemoteVersion( VersionType.img_adbanner )
             + "/" + m_info.BannerUrl;
 
         m_base = NGUITools.FindInParents<Screen_Banner>( this.gameObject );

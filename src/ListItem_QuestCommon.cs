@@ -1,6 +1,5 @@
 using UnityEngine;
 using MIRORIA.Net;
-using OleUtil;
 
 /// <summary>
 /// 受注Quest, Quest共通処理

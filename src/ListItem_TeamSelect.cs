@@ -71,7 +71,7 @@ public class ListItem_TeamSelect : MCView
 		    Sprites["UnitBG"].spriteName = own.RaritySpriteName ;
         
         // The move icon is hidden while the team is marching.
-        if(m_teamInfo.Info.State == MIRORIA.TeamInfo.MarchState.Team_March)
+        if(m_teamInfo.Info.State == (int)MIRORIA.Net.ServerDefine.TEAM_PLAY)
         {
             Sprites["MoveIcon"].enabled = false;
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mobage;
 using MIRORIA.Net;
 using MIRORIA;
 

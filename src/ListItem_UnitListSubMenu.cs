@@ -1,7 +1,6 @@
 using UnityEngine;
 using MiniJSON;
 using System;
-using Mobage;
 using MIRORIA.Net;
 using MIRORIA;
 

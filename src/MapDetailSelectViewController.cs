@@ -38,7 +38,7 @@ public class MapDetailSelectViewController : MonoBehaviour {
 			return b.Ro.MapTemplateId - a.Ro.MapTemplateId;
 		});
 		items = new List<MapDetailListItem>();
-		goList.ClearItems();
+		goList.ClearItems(true);
 		int index = 0;
 		foreach(var info in infos) {
 			AddItem(info, (index ++));
@@ -57,7 +57,7 @@ public class MapDetailSelectViewController : MonoBehaviour {
 		});
 		
 		items = new List<MapDetailListItem>();
-		goList.ClearItems();
+		goList.ClearItems(true);
 
 		if( mapIds.Count <= 0 ) {
 			goNoItem.SetActive(true);
@@ -81,7 +81,7 @@ public class MapDetailSelectViewController : MonoBehaviour {
 			return b.Ro.MapTemplateId - a.Ro.MapTemplateId;
 		});
 		items = new List<MapDetailListItem>();
-		goList.ClearItems();
+		goList.ClearItems(true);
 		int index = 0;
 		foreach(var info in infos) {
 			AddItem(info, (index ++));

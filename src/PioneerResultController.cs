@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using MIRORIA;
 using MIRORIA.Net;
-using MIRORIAApp;
 
 /// <summary>
 /// Runs the end-of-expedition sequence once from Start; Init must be called before the first frame

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using MIRORIAApp;
 
 /// <summary>
 /// Result list dialog: team status, skill-move button, event points, then normal items, rating
@@ -50,7 +49,7 @@ public class PioneerResultDialog : MonoBehaviour
 	/// </summary>
 	private void MakeList(string strTitle, string strNoItem, string strButton, MIRORIA.TeamInfo teamInfo, List<KeyValuePair<int, int>> items, Dictionary<int, int> skillAddCounts, List<KeyValuePair<int, int>> evalRewards)
 	{
-		list.ClearItems();
+		list.ClearItems(true);
 		
 		labelTitle.Text = strTitle;
 		labelNoItem.Text = strNoItem;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using MIRORIA.Net;
 
-using MIRORIAApp;
 
 /// <summary>
 /// One result row. The name key is a prefix chosen by type plus the ID as eight hex digits, e.g.
@@ -56,7 +55,7 @@ public class PioneerResultItem : MonoBehaviour
 			rightId = "MONSTER_NAME_";
 			
 			var enm = Array.Find<Tm_pioneer_enemy_info_list>(
-				ItemTemplateManager.Get<Tm_pioneer_enemy_info>().items,
+				MIRORIAApp.ItemTemplateManager.Get<Tm_pioneer_enemy_info>().items,
 				p => p.enemy_id == item_template_id
 			);
 
@@ -77,7 +76,7 @@ public class PioneerResultItem : MonoBehaviour
 			else if (type == TYPE_ITEM)
 			{
 				// アイテム
-				var ti = ItemTemplateManager.Get<Tm_item_info>();
+				var ti = MIRORIAApp.ItemTemplateManager.Get<Tm_item_info>();
 				var tmp = ti.Get(item_template_id);
 				if (tmp != null)
 				{
@@ -87,7 +86,7 @@ public class PioneerResultItem : MonoBehaviour
 			else if (type == TYPE_WEAPON)
 			{
 				// 武器
-				var w = ItemTemplateManager.Get<Tm_weapon_info>();
+				var w = MIRORIAApp.ItemTemplateManager.Get<Tm_weapon_info>();
 				var tmp = Array.Find<Tm_weapon_info_list>(
 					w.items,
 					p => p.weapon_id == item_template_id

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MIRORIAApp;
 
 /// <summary>
 /// Lists items sold automatically: one total-money row, then one row per item ID.

@@ -1,6 +1,5 @@
 using System.Collections;
 using ElbeRix;
-using ElbeRix.Animation;
 using MIRORIA;
 using System.Collections.Generic;
 using System;

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using MIRORIA;
 using MIRORIA.Net;
-using OleUtil;
 
 /// <summary>
 /// クエストクリア

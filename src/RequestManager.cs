@@ -4,7 +4,6 @@ using System.Text;
 using UnityEngine;
 using MIRORIA;
 using MIRORIA.Net;
-using MIRORIA.Utility;
 
 
 /// <summary>

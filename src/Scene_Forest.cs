@@ -1,9 +1,6 @@
 using ElbeRix.Unity;
 using MIRORIA;
 using MIRORIA.Net;
-using MIRORIA.Flow;
-using MIRORIA.Flow.DSL.Request;
-using MIRORIA.Flow.DSL.ItemUse;
 using System;
 using System.Reflection;
 using System.Collections;
@@ -44,7 +41,7 @@ public class Scene_Forest : IScene
     private Dictionary<int, ForestGrass> grasses;
     private ForestTouch touch;
     private ForestCatcher catcher;
-    private List<ForestEvent> eventStack;
+    private Queue<ForestEvent> eventStack;
     private RocPointShopInfo[] pointShopInfos;
     private int catchCount;
     private int unitCount;
@@ -108,7 +105,7 @@ public class Scene_Forest : IScene
         }
 
         this.touch = new ForestTouch();
-        this.eventStack = new List<ForestEvent>();
+        this.eventStack = new Queue<ForestEvent>();
         this.catcher = new ForestCatcher();
         // Called with the catch response. A null response is ignored. Grass indexes missing from
         // the dictionary are skipped, so a response that lists more units than there are grass

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using MIRORIA.Net;
 
 /// <summary>
 /// Scene host. It keeps only one friend screen alive at a time.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using MIRORIA;
-using MIRORIA.UnitList;
 
 /// <summary>
 /// Holds one main screen and at most one overlay screen as children; replacing either destroys the
@@ -34,8 +33,8 @@ public class Scene_LevelUpUnit : IScene
 	/// </summary>
 	override public void OnActiveScene(Hashtable option, System.Action didFinished)
 	{
-		UnitListSort.Init();
-		UnitListFilter.Init();
+		UnitList.UnitListSort.Init();
+		UnitList.UnitListFilter.Init();
 
 		nextScene = "Scene_MyPage";
 		if (option == null)

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using MIRORIAApp;
 using MIRORIA;
-using MIRORIA.UI;
 using MIRORIA.Net;
 using ElbeRix.Unity;
 
@@ -208,7 +206,7 @@ public class Scene_MyPage : IScene
         && villageController.Buildings != null // Configが未ロードの時は軍隊バッジ表示時に落ちるため
         && !TutorialController.IsPlayingTutorial)
         {
-            if(MIRORIAApp.LocalData.ForestData.MypageBadgeState == MIRORIA.ForestSaveData.BadgeState.First)
+            if(MIRORIAApp.LocalData.ForestData.MypageBadgeState == MIRORIA.ForestSaveData.BadgeState.None)
             {
                 if(MIRORIA.ForestData.IsAllAppear())
                 {

@@ -263,12 +263,12 @@ public class Scene_Pioneer : IScene
 				// map.
 				switch( landmark.Template.draw_type )
 				{
-				case (int)ServerDefine.LMAT_PROB:
+				case (int)ServerDefine.PIONEER_LANDMARK_DRAW_TYPE_DIVISION:
 					if( !landmark.IsValidTime( nowTime ) )continue;
 					break;
-				case (int)ServerDefine.LMAT_RARE:
-				case (int)ServerDefine.LMAT_EXCA:
-				case (int)ServerDefine.LMAT_RARE_02:
+				case (int)ServerDefine.PIONEER_LANDMARK_DRAW_TYPE_CLEAR_QUEST:
+				case (int)ServerDefine.PIONEER_LANDMARK_DRAW_TYPE_ENEMY_WIN:
+				case (int)ServerDefine.PIONEER_LANDMARK_DRAW_TYPE_LINK:
 					if( landmark.Template.appearance_time == 0 )continue;
 					// The landmark still counts while last appear time + appearance_time - now >=
 					// 0, e.g. 1000 + 300 - 1200 = 100 is kept.

@@ -1171,6 +1171,51 @@ public partial class Scene_PioneerMap : IScene {
     }
 
     /// <summary>
+    /// Every slate of this map with goals reached on this expedition (by the counts saved before
+    /// PIONEER_WAIT) is stepped on the server, and the rewards of those goals are shown. Ends with
+    /// false when a request fails.
+    /// </summary>
+    private IEnumerator ClearMapQuest() {
+        foreach (MapQuestInfo quest in MapQuestList.GetByMapId(mapVC.CurrentMapId, false)) {
+            // 今回達成した条件の報酬.
+            List<SlateRewardInfo> items = new List<SlateRewardInfo>();
+            bool bNewClear = false;
+            for (int i = 0; i < quest.QuestTemplates.Length; ++i) {
+                if (!quest.IsCurrentClear(i))       continue;
+                if (quest.IsSaveCurrentClear(i))    continue;
+                bNewClear = true;
+
+                Tm_quest_info_list q = quest.QuestTemplates[i];
+                if (q.get_item_template_id_0 != 0 && q.get_item_count_0 != 0) items.Add(new SlateRewardInfo(q, 0));
+                if (q.get_item_template_id_1 != 0 && q.get_item_count_1 != 0) items.Add(new SlateRewardInfo(q, 1));
+                if (q.get_item_template_id_2 != 0 && q.get_item_count_2 != 0) items.Add(new SlateRewardInfo(q, 2));
+            }
+            if (!bNewClear) continue;
+
+            // The reply replaces the quest in MapQuestList; this one stays usable for the checks below.
+            IEnumerator co = ReqAddMapQuestStep(quest.Ro.QuestGroupId);
+            yield return StartCoroutine(co);
+            if ((co.Current as ReqApiQuestStep).Response.IsError) {
+                yield return false;
+                yield break;
+            }
+
+            if (quest.IsCurrentClearCount() >= quest.QuestCount) {
+                if (quest.IsMain) bAllClearMapQuestMain = true;
+                if (quest.IsSub)  bAllClearMapQuestSub = true;
+            }
+
+            yield return StartCoroutine(DisplayMapQuestReward(quest.Ro.QuestGroupId, items));
+        }
+
+        // 箱舟に到達済み.
+        MapQuestInfo sub = MapQuestList.GetCurrentSub(mapVC.CurrentMapId);
+        bReachArk = sub != null && sub.Ro.Step == (int)ServerDefine.SUB_SLATE_STEP_REACH_ARK;
+
+        yield return true;
+    }
+
+    /// <summary>
     /// Yields the finished request as its last value, so callers read the response from Current.
     /// </summary>
     private IEnumerator ReqAddMapQuestStep(int questGroupId) {
@@ -1204,7 +1249,7 @@ public partial class Scene_PioneerMap : IScene {
         bool bSet = false;
         StoryPlayFlag playFlag = MIRORIAApp.LocalData.StoryPlayFlagData;
         
-        RocPioneerMapTotalInfo[] infos = Array.FindAll(mapInfo.TotalInfo, p => (p.GetId & 0x00F00000) == 0x00D00000 && p.Get(ServerDefine.DLG_API_UPDATE) > 0 && p.LandmarkId == 0);
+        RocPioneerMapTotalInfo[] infos = Array.FindAll(mapInfo.TotalInfo, p => (p.GetId & 0x00F00000) == 0x00D00000 && p.Get(ClearType.SALE) > 0 && p.LandmarkId == 0);
         foreach (RocPioneerMapTotalInfo info in infos) {
             // Both ids are written as 8 hex digits, for example "Map00000001_Enemy00d00002".
             string storyName = string.Format("Map{0}_Enemy{1}", info.MapTemplateId.ToString("x8"), info.GetId.ToString("x8"));

@@ -899,15 +899,15 @@ public class Scene_Title : IScene
 		{
 			switch(t.Info.State)
 			{
-			// State 2 clears the battle result with no request; states 3 and 4 fetch the victory
-			// or defeat log.
+			// State 2 sends no request and leaves the battle result as it is; states 3 and 4 fetch
+			// the victory or defeat log.
 			case 2 :
 				t.UpdateBattleResult (null);	// バトル結果を通信しません
 				break;
 				
 			case 3 :	// 勝利.
 				ReqApiPioneerLogGetList req3 = NetCommandExtension.ToRequest(NetCommand.REQ_API_PIONEER_LOG_GET_LIST) as ReqApiPioneerLogGetList;
-				req3.pioneer_battle_log_id = t.Info.PioneerBattleLogId;
+				req3.team_no = t.Info.TeamNumber;
 				req3.Connect();	
 
 				while(req3.IsConnecting)
@@ -921,12 +921,12 @@ public class Scene_Title : IScene
 					yield break;
 				}
 				
-				t.UpdateBattleResult(NetCache.SharedInstance.Get(ServerClassCode.RocPioneerLog));		// NetCacheからデータを抽出.
+				t.UpdateBattleResult(NetCache.SharedInstance.Get(ServerClassCode.RocPioneerLogList));		// NetCacheからデータを抽出.
 				break;
 				
 			case 4 :	// 敗北.
 				ReqApiPioneerBattleLogGetList req4 = NetCommandExtension.ToRequest(NetCommand.REQ_API_PIONEER_BATTLE_LOG_GET_LIST) as ReqApiPioneerBattleLogGetList;
-				req4.pioneer_battle_log_id = t.Info.PioneerBattleLogId;
+				req4.team_number = t.Info.TeamNumber;
 				req4.Connect();	
 
 				while(req4.IsConnecting)
@@ -940,7 +940,7 @@ public class Scene_Title : IScene
 					yield break;
 				}
 				
-				t.UpdateBattleResult(NetCache.SharedInstance.Get(ServerClassCode.RocPioneerBattleLog));	// NetCacheからデータを抽出.
+				t.UpdateBattleResult(NetCache.SharedInstance.Get(ServerClassCode.RocPioneerBattleLogList));	// NetCacheからデータを抽出.
 				break;
 			default :	// フォレストorチュートリアルならバトル結果/ログを更新しない.
 		        break;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using MIRORIA;
+using MIRORIA.Net;
 
 /// <summary>
 /// Screen for choosing equipment for one unit. It shows the unit at ItemAnchor and a filtered,

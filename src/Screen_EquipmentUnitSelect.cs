@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using MIRORIA.Net;
 
 /// <summary>
 /// Screen that lists owned units filtered and sorted by the shared unit list settings, ten per

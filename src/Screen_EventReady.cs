@@ -1,6 +1,7 @@
 using UnityEngine;
 using MIRORIA;
 using Net = MIRORIA.Net;
+using MIRORIA.Net;
 
 /// <summary>
 /// Screen for an event not yet joined: shows the banner, an entry row, and optionally a

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using MIRORIA;
 using Net = MIRORIA.Net;
+using MIRORIA.Net;
 
 /// <summary>
 /// Screen listing an event's cumulative bonuses with a single button that claims all of them at
@@ -97,7 +98,7 @@ public class Screen_EventRewardList : MCView
     private void DidTapGetButton()
     {
         // イベント期間
-        if (m_info.State == Net.EventState.END)
+        if (m_info.State == Net.EventState.CLOSE)
         {
             DialogFactory.CreateOk(string.Empty, Localization.Localize("EVENT_ERROR_PERIOD_END"),Localization.Localize("DIALOG_BUTTON_002"), delegate()
             {

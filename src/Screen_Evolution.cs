@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Mobage;
 using MIRORIA;
 using MIRORIA.Net;
 using System;

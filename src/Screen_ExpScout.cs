@@ -105,7 +105,7 @@ public class Screen_ExpScout : MonoBehaviour
 			}
 		);
 		
-		list.ClearItems();
+		list.ClearItems(true);
 		foreach(ItemData item in sortedItems)
 		{
 			ListItem_ExpScoutBase comp = list.CreateItem(listItemExpScoutPrefab).GetComponent<ListItem_ExpScoutBase>();

@@ -185,7 +185,7 @@ public class Screen_ItemList : MCView
 		// Take the page-skip row out of the list before clearing so it survives the clear; it is
 		// added back after the item rows.
 		UIListRoot.Items.Remove(pageSkip.GetComponent<UIListItem>());
-		UIListRoot.ClearItems();
+		UIListRoot.ClearItems(true);
 		int topIndex = pageSkip.GetNowPageTopIndex();
 		for (int i = topIndex; i < topIndex + pageSkip.GetNowPageItemLength(); i++)
 		{

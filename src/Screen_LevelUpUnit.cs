@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using MIRORIA;
-using MIRORIA.UnitList;
 
 public class Screen_LevelUpUnit : MCView
 {
@@ -80,8 +79,8 @@ public class Screen_LevelUpUnit : MCView
 	public void UpdateList()
 	{
 
-		SysFontLabels["Label_Sort"].Text = UnitListSort.Name;
-		SysFontLabels["Label_Filter"].Text = UnitListFilter.Name;
+		SysFontLabels["Label_Sort"].Text = UnitList.UnitListSort.Name;
+		SysFontLabels["Label_Filter"].Text = UnitList.UnitListFilter.Name;
 
 		// Shows the owned total against the cap, not the filtered count; for example "37/100".
 		SysFontLabels["PGM_UnitNum"].Text = string.Format("{0}/{1}", MIRORIA.UnitList.List.Count, PlayerData.UnitMax);
@@ -89,7 +88,7 @@ public class Screen_LevelUpUnit : MCView
 		m_list = new List<MIRORIA.OwnUnitData>();
 		foreach( MIRORIA.OwnUnitData Info in MIRORIA.UnitList.List )
 		{
-			if( ! UnitListFilter.Filter( Info ) ) { continue; }
+			if( ! UnitList.UnitListFilter.Filter( Info ) ) { continue; }
 
 			//レベルが最大の場合、表示しない
 			if( Info.IsLevelMax() ) {
@@ -105,7 +104,7 @@ public class Screen_LevelUpUnit : MCView
 		}
 		
 		// Sorting must come before paging, because each page is a slice of the sorted list.
-		m_list.Sort( (i,j) => UnitListSort.Sort(i,j) );
+		m_list.Sort( (i,j) => UnitList.UnitListSort.Sort(i,j) );
 
 		// ソート後にページスキップ実行
 		m_pageSkip.Init(m_list.Count, 10);
@@ -186,7 +185,7 @@ public class Screen_LevelUpUnit : MCView
 			// An index of -1 means the dialog was cancelled, so the sort stays as it is.
 			if(index == -1) { return; }
 		
-			UnitListSort.UpdateType((int)types[index]);
+			UnitList.UnitListSort.UpdateType((int)types[index]);
 			UpdateList();
 		}, selectIndex);
 	}
@@ -210,7 +209,7 @@ public class Screen_LevelUpUnit : MCView
 			// An index of -1 means the dialog was cancelled, so the filter stays as it is.
 			if(index == -1) { return; }
 		
-			UnitListFilter.UpdateType((int)types[index]);
+			UnitList.UnitListFilter.UpdateType((int)types[index]);
 			UpdateList();
 		}, selectIndex);
 	}

@@ -160,7 +160,7 @@ public class Screen_Levelup : MCView
 		// The pager row is taken out of the item list before ClearItems so it is kept, then
 		// appended again after this page's items.
 		UIListRoot.Items.Remove(pageSkip.GetComponent<UIListItem>());
-		UIListRoot.ClearItems();
+		UIListRoot.ClearItems(true);
 		int top = pageSkip.GetNowPageTopIndex();
 		// Draws items top to top+length-1 of m_list, e.g. page 2 of 23 items covers indices 10 to
 		// 19.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ChapterOne.DefenterAndMaterial;
 
 public class Screen_MaterialList : MCView {
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using MIRORIA.Net;
 
 /// <summary>
 /// Settings screen. The most recent instance replaces the shared one.

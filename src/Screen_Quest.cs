@@ -1,7 +1,6 @@
 using UnityEngine;
 using MIRORIA;
 using MIRORIA.Net;
-using OleUtil;
 
 /// <summary>
 /// 受注中Quest表示

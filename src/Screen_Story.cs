@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Mobage;
+using MIRORIA.Net;
 
 /// <summary>
 /// ストーリー実行
@@ -646,8 +646,8 @@ public class Screen_Story : MCView
             return;
         }
         unit.transform.localPosition = info.pos;
-        // LEFT keeps the sprite unrotated. Any other direction flips it 180° around Y.
-        if (info.turn == StoryPosition.DIRECTION.LEFT)
+        // TURN_LEFT keeps the sprite unrotated. Any other direction flips it 180° around Y.
+        if (info.turn == StoryPosition.TURN.TURN_LEFT)
         {
             unit.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
         }

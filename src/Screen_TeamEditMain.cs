@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using MIRORIA.Net;
 
 /// <summary>
 /// Main team-edit screen for one team: lists its slots, guards edits against the locked team

@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using MIRORIA;
+using Net = MIRORIA.Net;
+using MIRORIA.Net;
 
 /// <summary>
 /// Owned-unit list screen: filters and sorts the player's units, shows them ten per page, and

@@ -94,7 +94,7 @@ public class Screen_UnitShop : MCView
 				if (TutorialController.IsPlayingTutorial) {}
 				else if (count != 0)
                 {
-                    var badge = MIRORIA.BadgeManager.CreateBadge(this.TopBadgeAnchor, MIRORIA.BadgeType.Number) as MIRORIA.BadgeNumber;
+                    var badge = BadgeManager.CreateBadge(this.TopBadgeAnchor, BadgeType.Number) as BadgeNumber;
                     badge.Number = count;
                 }
             }
@@ -103,7 +103,7 @@ public class Screen_UnitShop : MCView
 				if (TutorialController.IsPlayingTutorial) {}
 				else if (count != 0)
                 {
-                    var badge = MIRORIA.BadgeManager.CreateBadge(this.EventBadgeAnchor, MIRORIA.BadgeType.Number) as MIRORIA.BadgeNumber;
+                    var badge = BadgeManager.CreateBadge(this.EventBadgeAnchor, BadgeType.Number) as BadgeNumber;
                     badge.Number = count;
                 }
             }

@@ -150,7 +150,7 @@ public class Screen_UnitShopEvent : MCView
     private string GetRandomMessage(string key)
     {
         List<string> table = new List<string>();
-        string[] localizeKeys = Localization.SearchKeys(key);
+        var localizeKeys = Localization.SearchKeys(key);
         foreach (string localizeKey in localizeKeys)
         {
             table.Add(Localization.Localize(localizeKey));

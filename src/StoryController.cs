@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 
 using ElbeRix.Unity;
-using MIRORIADefine;
 using MIRORIA;
 using MIRORIA.Net;
 

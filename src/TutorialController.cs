@@ -856,7 +856,7 @@ public class TutorialController : MCView
                     yield return StartCoroutine(NaviExp("TUTORIAL_PIONEER05_START_00", true, true));
 
                     OpenArrow(mainScreen, "Tent1(Clone)", 8, new Vector3(0, 0, 0), 1, false);
-                    UnLockMyPageButton(mainScreen, (int)BuildingBase.BuildingKind.Tent);
+                    UnLockMyPageButton(mainScreen, (int)BuildingBase.BuildingKind.Team0);
 
                     yield return StartCoroutine(WaitPoint(Point.MyPageTeamDialog));
 
@@ -1972,7 +1972,7 @@ public class TutorialController : MCView
         // A null name puts the arrow on the dock item itself, 64 units above its centre.
         OpenArrow(item.gameObject, null, 0, new Vector3(0f, 64f, 0f), 1, true);
 
-        if (dockType == ListItem_Dock.DockIconType.MyPage)
+        if (dockType == ListItem_Dock.DockIconType.Mypage)
         {
             yield return StartCoroutine(WaitPoint(TutorialController.Point.MyPage));
         }

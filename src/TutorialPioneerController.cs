@@ -357,8 +357,8 @@ public class TutorialPioneerController : MonoBehaviour
     void GoLog(int teamNumber)
     {
         System.Collections.Hashtable option = new System.Collections.Hashtable();
-        option[MIRORIA.IScene.OptionKey_TeamNumber] = teamNumber;
-        option[MIRORIA.IScene.OptionKey_NextScene] = "Scene_Pioneer";
+        option[IScene.OptionKey_TeamNumber] = teamNumber;
+        option[IScene.OptionKey_NextScene] = "Scene_Pioneer";
         SceneManager.SharedInstance.GoToScene(
             "Scene_Log",
             option, true

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using MIRORIA;
+using Net = MIRORIA.Net;
 
 /// <summary>
 /// Level-up scene: fills the experience bar level by level, shows skill and evolution cut-ins, then

@@ -1,8 +1,6 @@
 using System;
 using MIRORIA.Net;
-using ElbeRix.MasterData;
 using ElbeRix.Unity;
-using ElbeRix.Net;
 
 namespace MIRORIA{
 	// 課金とアプリ終時期の保存用クラス

@@ -1,14 +1,6 @@
 using System;
 
 using UnityEngine;
-using Meldavel;
-using Meldavel.CommonObject;
-using Meldavel.DataType;
-using Meldavel.Net;
-using Meldavel.Net.Channel;
-using Meldavel.Net.Command;
-using ElbeRix.Log;
-using ElbeRix.Message;
 using MIRORIA;
 using MIRORIA.Net;
 using Ionic.Zlib;

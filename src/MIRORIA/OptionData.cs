@@ -42,8 +42,8 @@ namespace MIRORIA{
 		}
 
 		public void UpdateSound() {
-			SEPlayer.SetMute(m_flags[(int)OptionFlagType.SE]);
-			BGMPlayer.SetMute(m_flags[(int)OptionFlagType.BGM]);
+			SEPlayer.SetMute(m_flags[(int)OptionFlagType.SoundSE]);
+			BGMPlayer.SetMute(m_flags[(int)OptionFlagType.SoundBGM]);
 		}
 	}
 

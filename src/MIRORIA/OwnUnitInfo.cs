@@ -87,8 +87,8 @@ namespace MIRORIA
 				TeamInfo teamInfo = TeamList.Get(this.TeamNumber);
 				if( teamInfo == null ) return false;
 
-				if( teamInfo.Info.State == (int)TeamInfo.TeamState.TEAM_STATE_PIONEER_ATTACK ) return true;
-				if( teamInfo.Info.State == (int)TeamInfo.TeamState.TEAM_STATE_PIONEER_DEFFENSE ) return true;
+				if( teamInfo.Info.State == (int)ServerDefine.TEAM_PLAY ) return true;
+				if( teamInfo.Info.State == (int)ServerDefine.TEAM_WAIT ) return true;
 
 				return false;
 			}
@@ -1037,7 +1037,7 @@ namespace MIRORIA
 
 		/// <summary>
 		/// Returns the difference of the two values, so the sign gives the order. Under List.Sort
-		/// the smaller value comes first for the *_MAX types, and the *_MIN types swap the operands
+		/// the smaller value comes first for the *_UP types, and the *_DW types swap the operands
 		/// to reverse that. Any type not listed here returns 0 and leaves the decision to the next
 		/// criterion.
 		/// </summary>
@@ -1045,75 +1045,75 @@ namespace MIRORIA
 		{
 			int result = 0;
 
-			if( type == (int)UnitListSortType.RARITY_MAX )
+			if( type == (int)UnitListSortType.RARITY_UP )
 			{
 				result = unit0.Rarity - unit1.Rarity;
 			}
-			else if( type == (int)UnitListSortType.RARITY_MIN )
+			else if( type == (int)UnitListSortType.RARITY_DW )
 			{
 				result = unit1.Rarity - unit0.Rarity;
 			}
-			else if( type == (int)UnitListSortType.LEVEL_MAX )
+			else if( type == (int)UnitListSortType.LEVEL_UP )
 			{
 				result = unit0.Level - unit1.Level;
 			}
-			else if( type == (int)UnitListSortType.LEVEL_MIN )
+			else if( type == (int)UnitListSortType.LEVEL_DW )
 			{
 				result = unit1.Level - unit0.Level;
 			}
-			else if( type == (int)UnitListSortType.GET_TIME_NEW )
+			else if( type == (int)UnitListSortType.GET_UP )
 			{
 				result = unit0.GetTime - unit1.GetTime;
 			}
-			else if( type == (int)UnitListSortType.GET_TIME_OLD )
+			else if( type == (int)UnitListSortType.GET_DW )
 			{
 				result = unit1.GetTime - unit0.GetTime;
 			}
-			else if( type == (int)UnitListSortType.STATUS_BP_MAX )
+			else if( type == (int)UnitListSortType.BP_UP )
 			{
 				result = unit0.BP - unit1.BP;
 			}
-			else if( type == (int)UnitListSortType.STATUS_BP_MIN )
+			else if( type == (int)UnitListSortType.BP_DW )
 			{
 				result = unit1.BP - unit0.BP;
 			}
-			else if( type == (int)UnitListSortType.STATUS_SP_MAX )
+			else if( type == (int)UnitListSortType.SP_UP )
 			{
 				result = unit0.SP - unit1.SP;
 			}
-			else if( type == (int)UnitListSortType.STATUS_SP_MIN )
+			else if( type == (int)UnitListSortType.SP_DW )
 			{
 				result = unit1.SP - unit0.SP;
 			}
-			else if( type == (int)UnitListSortType.STATUS_MP_MAX )
+			else if( type == (int)UnitListSortType.MP_UP )
 			{
 				result = unit0.MP - unit1.MP;
 			}
-			else if( type == (int)UnitListSortType.STATUS_MP_MIN )
+			else if( type == (int)UnitListSortType.MP_DW )
 			{
 				result = unit1.MP - unit0.MP;
 			}
-			else if( type == (int)UnitListSortType.STATUS_HP_MAX )
+			else if( type == (int)UnitListSortType.LIFE_UP )
 			{
 				result = unit0.LifeMax - unit1.LifeMax;
 			}
-			else if( type == (int)UnitListSortType.STATUS_HP_MIN )
+			else if( type == (int)UnitListSortType.LIFE_DW )
 			{
 				result = unit1.LifeMax - unit0.LifeMax;
 			}
-			else if( type == (int)UnitListSortType.STATUS_ST_MAX )
+			else if( type == (int)UnitListSortType.STAMINA_UP )
 			{
 				// StaminaMax is compared, not LifeNow or StaminaNow, so damage or spent stamina
 				// never changes the order of the roster.
 				result = unit0.StaminaMax - unit1.StaminaMax;
 			}
-			else if( type == (int)UnitListSortType.STATUS_ST_MIN )
+			else if( type == (int)UnitListSortType.STAMINA_DW )
 			{
 				result = unit1.StaminaMax - unit0.StaminaMax;
 			}
 			else if( type == (int)UnitListSortType.SUPPORT_RARITY_MIN )
 			{
-				// This uses the same comparison as RARITY_MIN.
+				// This uses the same comparison as RARITY_DW.
 				result = unit1.Rarity - unit0.Rarity;
 			}
 

@@ -47,7 +47,7 @@ namespace MIRORIA
 				return false;
 			}
 
-			if( type == SNSType.Twitter ) {
+			if( type == SNSType.TWITTER ) {
 				if( PlayerData.IsHideSNS() ) {
 					return false;
 				}

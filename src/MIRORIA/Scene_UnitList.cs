@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using MIRORIA.UnitList;
 
 namespace MIRORIA
 {
@@ -38,8 +37,8 @@ namespace MIRORIA
         //--------------------------------------------------
         public override void OnActiveScene(System.Collections.Hashtable option, Action didFinished)
         {
-            UnitListSort.Init();
-            UnitListFilter.Init();
+            UnitList.UnitListSort.Init();
+            UnitList.UnitListFilter.Init();
 
             // Back goes to My Page unless the option table names a different next scene.
             nextScene = "Scene_MyPage";

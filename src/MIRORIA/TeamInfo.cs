@@ -173,6 +173,19 @@ public class TeamInfo
 	}
 	
 	/// <summary>
+	/// Takes this team's entries of a fetched log list (victory) or battle log list (defeat).
+	/// Null, or any other record, leaves the logs unchanged.
+	/// </summary>
+	public void UpdateBattleResult(IMsgPack result){
+		if (result is RocPioneerLogList) {
+			Logs = (result as RocPioneerLogList).GetLogInfoByTeamNumber(Info.TeamNumber).ToArray();
+		}
+		else if (result is RocPioneerBattleLogList) {
+			BattleLogs = Array.FindAll((result as RocPioneerBattleLogList).BattleLogList, p => p.TeamNumber == Info.TeamNumber);
+		}
+	}
+	
+	/// <summary>
 	/// True while the team is in Play and any landmark or normal queue for this team and its
 	/// current map has already started.
 	/// </summary>

@@ -20,8 +20,9 @@ namespace MIRORIA
 		LIFE_UP,			// HP：昇順
 		STAMINA_DW,			// 徒歩防御力：降順
 		STAMINA_UP,			// 徒歩防御力：昇順
-		GET_DW,				// 獲得イベントポイント：フェスイベで使用
-		GET_UP,				// 獲得イベントポイント：フェスイベで使用
+		GET_DW,				// 獲得日時：降順
+		GET_UP,				// 獲得日時：昇順
 		SKILL_MIX_DEFAULT,	// スキル：デフォルト
+		SUPPORT_RARITY_MIN,	// サポート：RARITY_DW と同じ並び
 	}
 }

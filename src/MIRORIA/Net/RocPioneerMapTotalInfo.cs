@@ -25,24 +25,20 @@ namespace MIRORIA.Net
 		}
 
 		/// <summary>
-		/// Picks one of the three live counters by message type. Any type not listed returns 0, and
+		/// Picks one of the three live counters by clear type. Any type not listed returns 0, and
 		/// the Cache counters are never returned here.
 		/// </summary>
-		public int Get(ServerDefine type)
+		public int Get(ClearType type)
 		{
-			if (type == ServerDefine.DLG_ATTACK ||
-				type == ServerDefine.DLG_ATTACK_FINISH ||
-				type == ServerDefine.DLG_ATTACK_GIVEUP)
+			if (type == ClearType.GET)
 			{
 				return GetCount;
 			}
-			else if (type == ServerDefine.DLG_API_UPDATE ||
-				type == ServerDefine.DLG_API_UPDATE)
+			else if (type == ClearType.SALE)
 			{
 				return SaleCount;
 			}
-			else if (type == ServerDefine.DLG_CONTINUE ||
-				type == ServerDefine.DLG_CONTINUE)
+			else if (type == ClearType.USE)
 			{
 				return UseCount;
 			}

@@ -1,5 +1,4 @@
 using System;
-using ServerCommon.Data;
 
 namespace MIRORIA.Net {
 	public class RocPriceShopList

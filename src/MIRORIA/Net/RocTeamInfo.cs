@@ -62,13 +62,13 @@ namespace MIRORIA.Net
 		}
 
 		/// <summary>
-		/// Expedition progress from 0 to 1 between StartDate and EndDate. Only the departed and
-		/// failed states have progress, and every other state returns 0.
+		/// Expedition progress from 0 to 1 between StartDate and EndDate. Only the playing and
+		/// waiting (finished) states have progress, and every other state returns 0.
 		/// </summary>
 		public float GetPioneerDelta(ulong time)
 		{
-			if((State != (int)ServerDefine.TEAM_STATE.TEAM_EXP_PARTED) &&
-				(State != (int)ServerDefine.TEAM_STATE.TEAM_EXP_FAILED))
+			if((State != (int)ServerDefine.TEAM_PLAY) &&
+				(State != (int)ServerDefine.TEAM_WAIT))
 			{
 				return 0f;
 			}

@@ -14,7 +14,7 @@ namespace MIRORIA.Net
 		}
 
 		/// <summary>
-		/// A team exists only if it is listed and its state is not TEAM_NONE.
+		/// A team exists only if it is listed and its state is not TEAM_NON.
 		/// </summary>
 		public bool IsExist(int teamNumber)
 		{
@@ -23,7 +23,7 @@ namespace MIRORIA.Net
 			{
 				return false;
 			}
-			return (team.State != (int)ServerDefine.TEAM_STATE.TEAM_NONE);
+			return (team.State != (int)ServerDefine.TEAM_NON);
 		}
 
 		/// <summary>

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace MIRORIA.Net
+{
+	/// <summary>
+	/// 開拓開始
+	/// </summary>
+	public class ReqApiPioneerStart : ReqApiBase
+	{
+		public ReqApiPioneerStart()
+		{
+		}
+
+		public override string ApiName { get { return "pioneer_start"; } }
+		public override bool IsSync { get { return false; } }
+		public override bool IsSecure { get { return false; } }
+	
+		public int team_no { get; set; }
+		public int map_template_id { get; set; }
+		public string vector_x { get; set; }
+		public string vector_y { get; set; }
+
+		public override bool IsValid()
+		{
+			if (!base.IsValid())
+			{
+				return false;
+			}
+	
+			if (!IsValid_int(team_no, true, 0, 2))
+			{
+				return false;
+			}
+			if (!IsValid_int(map_template_id, true, 0, int.MaxValue))
+			{
+				return false;
+			}
+			if (!IsValid_string(vector_x, true))
+			{
+				return false;
+			}
+			if (!IsValid_string(vector_y, true))
+			{
+				return false;
+			}
+	
+			return true;
+		}
+
+		public override string ToPostData()
+		{
+			var sb = new StringBuilder();
+			sb.Append(base.ToPostData());
+
+			if (sb.Length > 0)
+			{
+				sb.Append("&");
+			}
+			sb.Append("team_no=" + team_no);
+			sb.Append("&map_template_id=" + map_template_id);
+			sb.Append("&vector_x=" + vector_x);
+			sb.Append("&vector_y=" + vector_y);
+	
+			return sb.ToString();
+		}
+
+		public override object[] Pack()
+		{
+			var list = new List<object>();
+			list.AddRange(base.Pack());
+
+			list.Add(team_no);
+			list.Add(map_template_id);
+			list.Add(vector_x);
+			list.Add(vector_y);
+
+			return list.ToArray();
+		}
+
+		public override void Unpack(object[] obj, ref int count)
+		{
+			base.Unpack(obj, ref count);
+
+			team_no = Convert.ToInt32(obj[count++]);
+			map_template_id = Convert.ToInt32(obj[count++]);
+			vector_x = Encoding.UTF8.GetString(obj[count++] as byte[]);
+			vector_y = Encoding.UTF8.GetString(obj[count++] as byte[]);
+
+		}
+	}
+}

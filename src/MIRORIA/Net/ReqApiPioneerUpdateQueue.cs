@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace MIRORIA.Net
+{
+	/// <summary>
+	/// 目的地キュー更新
+	/// </summary>
+	public class ReqApiPioneerUpdateQueue : ReqApiBase
+	{
+		public ReqApiPioneerUpdateQueue()
+		{
+		}
+
+		/// <summary>
+		/// The log and queues that the update returns are stored under the requested team.
+		/// </summary>
+		public override void PostConnectProcess()
+		{
+			if (Response.IsError) {
+				return;
+			}
+			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerLogList)) {
+				var info = Response.Result[ServerClassCode.RocPioneerLogList] as RocPioneerLogList;
+				if (info != null) {
+					TeamList.SetLogList(team_no, info);
+				}
+			}
+			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerLandmarksQueueList)) {
+				var info = Response.Result[ServerClassCode.RocPioneerLandmarksQueueList] as RocPioneerLandmarksQueueList;
+				if (info != null) {
+					TeamList.SetLandmarkQueueList(team_no, info);
+				}
+			}
+			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerNormalQueueList)) {
+				var info = Response.Result[ServerClassCode.RocPioneerNormalQueueList] as RocPioneerNormalQueueList;
+				if (info != null) {
+					TeamList.SetNormalQueueList(team_no, info);
+				}
+			}
+			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerCloudQueueList)) {
+				var info = Response.Result[ServerClassCode.RocPioneerCloudQueueList] as RocPioneerCloudQueueList;
+				if (info != null) {
+					TeamList.SetCloudQueueList(team_no, info);
+				}
+			}
+		}
+
+		public override string ApiName { get { return "pioneer_update_queue"; } }
+		public override bool IsSync { get { return false; } }
+		public override bool IsSecure { get { return false; } }
+	
+		public int team_no { get; set; }
+
+		public override bool IsValid()
+		{
+			if (!base.IsValid())
+			{
+				return false;
+			}
+	
+			if (!IsValid_int(team_no, true, 0, 2))
+			{
+				return false;
+			}
+	
+			return true;
+		}
+
+		public override string ToPostData()
+		{
+			var sb = new StringBuilder();
+			sb.Append(base.ToPostData());
+
+			if (sb.Length > 0)
+			{
+				sb.Append("&");
+			}
+			sb.Append("team_no=" + team_no);
+	
+			return sb.ToString();
+		}
+
+		public override object[] Pack()
+		{
+			var list = new List<object>();
+			list.AddRange(base.Pack());
+
+			list.Add(team_no);
+
+			return list.ToArray();
+		}
+
+		public override void Unpack(object[] obj, ref int count)
+		{
+			base.Unpack(obj, ref count);
+
+			team_no = Convert.ToInt32(obj[count++]);
+
+		}
+	}
+}

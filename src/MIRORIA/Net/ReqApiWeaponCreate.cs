@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace MIRORIA.Net
+{
+	/// <summary>
+	/// 装備作成
+	/// </summary>
+	public class ReqApiWeaponCreate : ReqApiBase
+	{
+		public ReqApiWeaponCreate()
+		{
+		}
+
+		public override string ApiName { get { return "weapon_create"; } }
+		public override bool IsSync { get { return false; } }
+		public override bool IsSecure { get { return false; } }
+	
+		public int recipe_id { get; set; }
+		public int create_count { get; set; }
+
+		public override bool IsValid()
+		{
+			if (!base.IsValid())
+			{
+				return false;
+			}
+	
+			if (!IsValid_int(recipe_id, true, 0, int.MaxValue))
+			{
+				return false;
+			}
+			if (!IsValid_int(create_count, true, 1, int.MaxValue))
+			{
+				return false;
+			}
+	
+			return true;
+		}
+
+		public override string ToPostData()
+		{
+			var sb = new StringBuilder();
+			sb.Append(base.ToPostData());
+
+			if (sb.Length > 0)
+			{
+				sb.Append("&");
+			}
+			sb.Append("recipe_id=" + recipe_id);
+			sb.Append("&create_count=" + create_count);
+	
+			return sb.ToString();
+		}
+
+		public override object[] Pack()
+		{
+			var list = new List<object>();
+			list.AddRange(base.Pack());
+
+			list.Add(recipe_id);
+			list.Add(create_count);
+
+			return list.ToArray();
+		}
+
+		public override void Unpack(object[] obj, ref int count)
+		{
+			base.Unpack(obj, ref count);
+
+			recipe_id = Convert.ToInt32(obj[count++]);
+			create_count = Convert.ToInt32(obj[count++]);
+
+		}
+	}
+}
