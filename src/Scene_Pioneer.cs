@@ -266,7 +266,7 @@ public class Scene_Pioneer : IScene
 				case (int)ServerDefine.PIONEER_LANDMARK_DRAW_TYPE_DIVISION:
 					if( !landmark.IsValidTime( nowTime ) )continue;
 					break;
-				case (int)ServerDefine.PIONEER_LANDMARK_DRAW_TYPE_CLEAR_QUEST:
+				case (int)ServerDefine.PIONEER_LANDMARK_DRAW_TYPE_REACH_LANDMARK:
 				case (int)ServerDefine.PIONEER_LANDMARK_DRAW_TYPE_ENEMY_WIN:
 				case (int)ServerDefine.PIONEER_LANDMARK_DRAW_TYPE_LINK:
 					if( landmark.Template.appearance_time == 0 )continue;

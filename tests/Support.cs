@@ -87,11 +87,11 @@ sealed class LocalHttp : IDisposable
 
 static class Wire
 {
-	/// <summary>A reply as the server frames it: [[code, playerId, 0, ""], records...], packed, zlib, XOR 0x9A.</summary>
+	/// <summary>A reply as the server frames it: [[code, playerId, 0, 0], records...], packed, zlib, XOR 0x9A.</summary>
 	public static byte[] Reply( int code, int playerId, params object[][] records )
 	{
 		object[] top = new object[ records.Length + 1 ];
-		top[0] = new object[] { code, playerId, 0, "" };
+		top[0] = new object[] { code, playerId, 0, 0 };
 		for( int i = 0; i < records.Length; i++ ) top[ i + 1 ] = records[i];
 		return Frame( new MsgPack.BoxingPacker().Pack( top ), true );
 	}

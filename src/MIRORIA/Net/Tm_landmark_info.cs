@@ -8,7 +8,7 @@ namespace MIRORIA.Net
 	{
 		public enum DrawType
 		{
-			ConditionMapClear = 3,	// PIONEER_LANDMARK_DRAW_TYPE_CLEAR_QUEST
+			ConditionMapClear = 4,	// PIONEER_LANDMARK_DRAW_TYPE_REACH_LANDMARK (MapConst.DrawType.NEED_CLEAR)
 			PeriodRestricted = 5,	// PIONEER_LANDMARK_DRAW_TYPE_DIVISION: Tm_pioneer_division_info times
 			ConditionRevival = 7,	// PIONEER_LANDMARK_DRAW_TYPE_ENEMY_WIN
 			ConditionRecovery = 8,	// PIONEER_LANDMARK_DRAW_TYPE_LINK
