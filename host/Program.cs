@@ -11,18 +11,24 @@ using MIRORIA;
 
 public static class Launcher
 {
-	// The boot scene's objects, one root each, in the scene's order (MIRORIAApp builds in Start).
+	// The boot scene's objects, one root each, in the scene's order (MIRORIAApp builds in Start). All
+	// but Scene_Boot outlive a reload of the boot scene (Application.LoadLevel), as the singletons'
+	// handling of a second copy implies.
 	static readonly Type[][] BootScene = {
 		new[] { typeof( SceneManager ) }, new[] { typeof( RequestManager ) }, new[] { typeof( MCNetManager ) },
 		new[] { typeof( NotificationManager ) }, new[] { typeof( AnimationFade ) }, new[] { typeof( AudioSource ), typeof( BGMPlayer ) },
 		new[] { typeof( Screen_Dock ) }, new[] { typeof( TutorialController ) }, new[] { typeof( StoryController ) },
 		new[] { typeof( QuestClear ) }, new[] { typeof( FirstTimeExp ) }, new[] { typeof( View_NowLoading ) },
-		new[] { typeof( MIRORIAApp ) }, new[] { typeof( Scene_Boot ) },
+		new[] { typeof( BadgeManager ) }, new[] { typeof( Banner ) }, new[] { typeof( MIRORIAApp ) }, new[] { typeof( Scene_Boot ) },
 	};
 
 	public static void Boot( string server )
 	{
-		foreach( Type[] types in BootScene ) new GameObject( types[types.Length - 1].Name, types );
+		foreach( Type[] types in BootScene )
+		{
+			GameObject go = new GameObject( types[types.Length - 1].Name, types );
+			if( types[0] != typeof( Scene_Boot ) ) UnityEngine.Object.DontDestroyOnLoad( go );
+		}
 		Engine.RunUntil( () => MIRORIAApp.IsInitialized, 10 );
 		Array.Find( DebugClientVersion.Datas, d => d.host == DebugHosts.LOCAL ).versionUrl = server;
 		MIRORIAApp.VersionManager.SetDebugVersionInfo( DebugHosts.LOCAL );
@@ -46,7 +52,7 @@ public static class Launcher
 		{
 		case "quit": return false;
 		case "show": Show( output ); return true;
-		case "wait": Engine.RunUntil( () => false, float.Parse( words[1] ) ); break;
+		case "wait": Engine.RunUntil( () => false, float.Parse( words[1], System.Globalization.CultureInfo.InvariantCulture ) ); break;
 		case "tap":
 		case "type":
 			if( go == null ) { output.WriteLine( "no active object " + words[1] ); return true; }

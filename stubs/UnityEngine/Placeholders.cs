@@ -4,8 +4,12 @@
 // 1. Its view layout is built: the manifest resource "Layouts/<ClassName>.txt" of any loaded
 //    assembly (src/Resources/Layouts/<ClassName>.txt; a base class's file serves its subclasses).
 //    One line per child, "path ComponentType [ComponentType...]" (path may be nested "a/b/c",
-//    types by simple class name); "field = N" fills a serialised array or list field with N blank
-//    items (a component item is a child named "field[i]"); '#' starts a comment line.
+//    "quoted" when it holds blanks, "." for the object itself; types by simple class name; a
+//    button type written "UIButtonMessage:OnClickX" is wired as its prefab would be: its target is
+//    the view, its functionName OnClickX); "@field path ComponentType..." lines build the blank
+//    prefab of the view's GameObject field "field" the same way (a class-less prefab the code
+//    instantiates); "field = N" fills a serialised array or list field with N blank items (a
+//    component item is a child named "field[i]"); '#' starts a comment line.
 // 2. Each field Unity would serialise (public or [SerializeField], not static, not readonly, not
 //    [NonSerialized]) that is still null gets a blank placeholder: a component type a child named
 //    after the field (an existing child of that name is reused) carrying it; a GameObject the
@@ -36,6 +40,7 @@ namespace UnityEngine
 		{
 			public readonly List<string[]> children = new List<string[]>();
 			public readonly List<KeyValuePair<string, int>> counts = new List<KeyValuePair<string, int>>();
+			public readonly Dictionary<string, List<string[]>> prefabs = new Dictionary<string, List<string[]>>();
 		}
 
 		internal static void Fill( Component c )
@@ -103,7 +108,12 @@ namespace UnityEngine
 			if( ft == typeof( GameObject ) )
 			{
 				Transform anchor = owner.transform.Find( name );
-				return anchor != null ? anchor.gameObject : BlankPrefab( name );
+				if( anchor != null ) return anchor.gameObject;
+				GameObject prefab = BlankPrefab( name );
+				Layout layout = FindLayout( owner.GetType() );
+				List<string[]> lines;
+				if( layout != null && layout.prefabs.TryGetValue( name, out lines ) ) BuildChildren( owner, owner.GetType(), prefab.transform, lines );
+				return prefab;
 			}
 			if( typeof( Component ).IsAssignableFrom( ft ) )
 			{
@@ -160,28 +170,7 @@ namespace UnityEngine
 		{
 			Layout layout = FindLayout( type );
 			if( layout == null ) return;
-			foreach( string[] line in layout.children )
-			{
-				Transform t = c.transform;
-				foreach( string part in line[0].Split( '/' ) )
-				{
-					if( part.Length == 0 ) continue;
-					Transform next = t.Find( part );
-					if( next == null )
-					{
-						next = new GameObject( part ).transform;
-						next.SetParent( t, false );
-					}
-					t = next;
-				}
-				for( int i = 1; i < line.Length; i++ )
-				{
-					Type ct = TypeIndex.Find( line[i] );
-					if( ct == null ) Debug.LogError( "Layout of " + type.Name + ": no component class '" + line[i] + "'." );
-					else if( s_Chain.Contains( ct ) ) Debug.LogError( "Layout of " + type.Name + ": '" + line[i] + "' would nest in itself." );
-					else if( t.gameObject.GetComponentNoAdd( ct ) == null ) t.gameObject.AddComponent( ct );
-				}
-			}
+			BuildChildren( c, type, c.transform, layout.children );
 			foreach( KeyValuePair<string, int> count in layout.counts )
 			{
 				FieldInfo f = null;
@@ -204,6 +193,51 @@ namespace UnityEngine
 				if( f.FieldType.IsArray ) f.SetValue( c, items );
 				else f.SetValue( c, Activator.CreateInstance( f.FieldType, items ) );
 			}
+		}
+
+		/// <summary>Builds "path Type[:Function]..." lines under root; a Function wires the component's target/functionName to c.</summary>
+		static void BuildChildren( Component c, Type type, Transform root, List<string[]> lines )
+		{
+			foreach( string[] line in lines )
+			{
+				Transform t = root;
+				foreach( string part in line[0].Split( '/' ) )
+				{
+					if( part.Length == 0 || part == "." ) continue;
+					Transform next = t.Find( part );
+					if( next == null )
+					{
+						next = new GameObject( part ).transform;
+						next.SetParent( t, false );
+					}
+					t = next;
+				}
+				for( int i = 1; i < line.Length; i++ )
+				{
+					string[] spec = line[i].Split( ':' );
+					Type ct = TypeIndex.Find( spec[0] );
+					if( ct == null ) Debug.LogError( "Layout of " + type.Name + ": no component class '" + spec[0] + "'." );
+					else if( s_Chain.Contains( ct ) ) Debug.LogError( "Layout of " + type.Name + ": '" + spec[0] + "' would nest in itself." );
+					else
+					{
+						Component added = t.gameObject.GetComponentNoAdd( ct ) ?? t.gameObject.AddComponent( ct );
+						if( spec.Length > 1 ) Wire( added, c.gameObject, spec[1] );
+					}
+				}
+			}
+		}
+
+		/// <summary>What a prefab holds for a button: the object and the method its click is sent to.</summary>
+		static void Wire( Component button, GameObject target, string function )
+		{
+			FieldInfo t = button.GetType().GetField( "target" ), f = button.GetType().GetField( "functionName" );
+			if( t == null || f == null || t.FieldType != typeof( GameObject ) || f.FieldType != typeof( string ) )
+			{
+				Debug.LogError( "Layout: " + button.GetType().Name + " has no target and functionName to wire to '" + function + "'." );
+				return;
+			}
+			t.SetValue( button, target );
+			f.SetValue( button, function );
 		}
 
 		static Layout FindLayout( Type type )
@@ -245,10 +279,44 @@ namespace UnityEngine
 						layout.counts.Add( new KeyValuePair<string, int>( line.Substring( 0, eq ).Trim(), int.Parse( line.Substring( eq + 1 ).Trim() ) ) );
 						continue;
 					}
-					layout.children.Add( line.Split( new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries ) );
+					string[] tokens = Tokens( line );
+					if( tokens[0].StartsWith( "@" ) )
+					{
+						List<string[]> lines;
+						if( !layout.prefabs.TryGetValue( tokens[0].Substring( 1 ), out lines ) ) layout.prefabs[tokens[0].Substring( 1 )] = lines = new List<string[]>();
+						string[] rest = new string[ tokens.Length - 1 ];
+						Array.Copy( tokens, 1, rest, 0, rest.Length );
+						lines.Add( rest );
+					}
+					else layout.children.Add( tokens );
 				}
 			}
 			return layout;
+		}
+
+		/// <summary>Words split on blanks; a "quoted path" may hold blanks.</summary>
+		static string[] Tokens( string line )
+		{
+			List<string> tokens = new List<string>();
+			int i = 0;
+			while( i < line.Length )
+			{
+				if( char.IsWhiteSpace( line[i] ) ) { i++; continue; }
+				int end;
+				if( line[i] == '"' )
+				{
+					end = line.IndexOf( '"', i + 1 );
+					if( end < 0 ) end = line.Length;
+					tokens.Add( line.Substring( i + 1, end - i - 1 ) );
+					i = end + 1;
+					continue;
+				}
+				end = i;
+				while( end < line.Length && !char.IsWhiteSpace( line[end] ) ) end++;
+				tokens.Add( line.Substring( i, end - i ) );
+				i = end;
+			}
+			return tokens.ToArray();
 		}
 
 		#endregion

@@ -31,6 +31,18 @@ namespace GameServer.Wire
 		public const int SUCCESS = 0x1000;
 		public const int FAILURE = 0x8000;			// dialog and reboot
 		public const int ERR_VALIDATION = 0x8F00;	// + the field's position in the body, 00..1F
+		// refusals the client shows and goes on from (DLG_CONTINUE) or goes on quietly (NO_DLG_CONTINUE)
+		public const int PLAYER = 0x8007;			// ERR_PLAYER_UPDATE
+		public const int MONEY = 0x800E;			// ERR_MONEY_UPDATE: not enough coins
+		public const int WEAPON_CHANGE = 0x8022;	// ERR_UNIT_WEAPON_CHANGE_00
+		public const int TEAM = 0x8025;				// ERR_TEAM_UPDATE
+		public const int ITEM = 0x8098;				// ERR_ITEM_GET: not enough of an item
+		public const int FRIEND_NOT = 0x80A9;		// ERR_FRIEND_NOT
+		public const int NO_ITEM = 0x80AA;			// ERR_BUY_ITEM_NO_ITEM: no such offer, sold out
+		public const int NG_WORD = 0x880A;			// BRIDAFEN_ERROR_NG_WORD_ADD
+		public const int FOREST_POINT = 0x812B;		// ERR_FOREST_POINT_00
+		public const int PRESENT_CODE = 0x80EC;		// ERR_GET_PRESENT_CODE_02 (quiet)
+		public const int EVENT_TIME_OVER = 0x8118;	// ERR_GET_EVENT_BONUS_TIME_OVER (quiet)
 	}
 
 	internal sealed class Request
@@ -43,6 +55,11 @@ namespace GameServer.Wire
 		/// <summary>
 		/// The signed-in player; a call without one is refused.
 		/// </summary>
+		public void SignedIn()
+		{
+			Me.ToString();
+		}
+
 		public Player Me {
 			get {
 				if (Player == null) {
@@ -67,7 +84,20 @@ namespace GameServer.Wire
 				}
 				string key = pair.Substring(0, eq);
 				keys.Add(key);
-				form[key] = pair.Substring(eq + 1);
+				form[key] = Decode(pair.Substring(eq + 1));
+			}
+		}
+
+		/// <summary>
+		/// Values come as they are; free text the client escaped (WWW.EscapeURL) is unescaped.
+		/// </summary>
+		static string Decode(string value)
+		{
+			try {
+				return Uri.UnescapeDataString(value.Replace('+', ' '));
+			}
+			catch (Exception) {
+				return value;
 			}
 		}
 
