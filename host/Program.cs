@@ -39,36 +39,47 @@ public static class Launcher
 	public static void Settle()
 	{
 		int idle = 0;
-		Engine.RunUntil( () => ( idle = ( RequestManager.IsRequest || GameObject.Find( "MCNetConnection" ) != null ) ? 0 : idle + 1 ) > 30, 600 );
+		Engine.RunUntil( () => ( idle = ( RequestManager.IsRequest || Roots().Exists( t => t.GetComponent<MCNetConnection>() != null ) ) ? 0 : idle + 1 ) > 30, 600 );
 	}
 
 	/// <summary>One typed command; false on quit.</summary>
 	public static bool Command( string line, TextWriter output )
 	{
-		string[] words = line.Trim().Split( new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries );
-		if( words.Length == 0 ) return true;
-		GameObject go = words.Length > 1 ? Find( words[1] ) : null;
+		string[] words = line.Trim().Split( new[] { ' ' }, 2 );
+		string rest = words.Length > 1 ? words[1].Trim() : "";
+		string text = "";
+		if( words[0] == "type" && rest.IndexOf( ' ' ) > 0 )
+		{
+			text = rest.Substring( rest.IndexOf( ' ' ) + 1 );
+			rest = rest.Substring( 0, rest.IndexOf( ' ' ) );
+		}
+		GameObject go = rest.Length > 0 ? Find( rest ) : null;
+		float seconds;
 		switch( words[0] )
 		{
+		case "": return true;
 		case "quit": return false;
 		case "show": Show( output ); return true;
-		case "wait": Engine.RunUntil( () => false, float.Parse( words[1], System.Globalization.CultureInfo.InvariantCulture ) ); break;
+		case "wait":
+			if( !float.TryParse( rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds ) ) goto default;
+			Engine.RunUntil( () => false, seconds );
+			break;
 		case "tap":
 		case "type":
-			if( go == null ) { output.WriteLine( "no active object " + words[1] ); return true; }
+			if( go == null ) { output.WriteLine( "no active object " + rest ); return true; }
 			if( words[0] == "type" )
 			{
-				string text = words.Length > 2 ? words[2] : "";
 				UISysFontInput input = go.GetComponent<UISysFontInput>();
 				UISysFontLabel label = go.GetComponentInChildren<UISysFontLabel>();
 				if( input != null ) input.text = text;
 				if( label != null ) label.Text = text;
 			}
-			else if( !UICamera.allowInput ) { output.WriteLine( "input is off" ); return true; }
 			else
 			{
+				// A touch on the screen; the UI takes it only while its input is on.
 				Engine.Press();
-				go.SendMessage( "OnClick", SendMessageOptions.DontRequireReceiver );
+				if( UICamera.allowInput ) go.SendMessage( "OnClick", SendMessageOptions.DontRequireReceiver );
+				else output.WriteLine( "(the UI takes no input now)" );
 			}
 			break;
 		default: output.WriteLine( "commands: tap PATH, type PATH TEXT, wait SECONDS, show, quit" ); return true;
@@ -90,25 +101,21 @@ public static class Launcher
 		return roots;
 	}
 
-	/// <summary>By its path from a root, or else the first active object whose path ends with it.</summary>
+	/// <summary>By its path from a root, or else the first active object (in the order show prints) whose path ends with it.</summary>
 	public static GameObject Find( string path )
 	{
 		GameObject go = GameObject.Find( path );
-		if( go != null ) return go;
-		Stack<Transform> todo = new Stack<Transform>( Roots() );
-		while( todo.Count > 0 )
-		{
-			Transform t = todo.Pop();
-			if( !t.gameObject.activeInHierarchy ) continue;
-			if( ( PathOf( t ) ).EndsWith( "/" + path ) ) return t.gameObject;
-			foreach( Transform child in t ) todo.Push( child );
-		}
-		return null;
+		foreach( Transform root in Roots() ) go = go ?? Find( root, root.name, "/" + path );
+		return go;
 	}
 
-	static string PathOf( Transform t )
+	static GameObject Find( Transform t, string tPath, string end )
 	{
-		return t.parent == null ? t.name : PathOf( t.parent ) + "/" + t.name;
+		if( !t.gameObject.activeInHierarchy ) return null;
+		if( tPath.EndsWith( end ) ) return t.gameObject;
+		GameObject go = null;
+		foreach( Transform child in t ) go = go ?? Find( child, tPath + "/" + child.name, end );
+		return go;
 	}
 
 	static void Show( TextWriter output )

@@ -27,16 +27,6 @@ public class TitleViewController : MonoBehaviour {
 				this.goCacheClearButton.SetActive(false);
 			}
 		}
-		// The buttons send their taps to this view.
-		SetButton(this.goStartButton, "OnClickStart");
-		SetButton(this.goCacheClearButton, "OnClickCacheClear");
-		SetButton(transform.Find("InquiryButton").gameObject, "OnClickInquiry");
-	}
-	
-	private void SetButton(GameObject go, string functionName) {
-		UIButtonMessage button = go.GetComponent<UIButtonMessage>();
-		button.target = this.gameObject;
-		button.functionName = functionName;
 	}
 	
 	//--------------------------------

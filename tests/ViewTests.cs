@@ -134,9 +134,9 @@ public class ItemListTests
 			Screen_ItemList screen = Open( server );
 			Game.Tap( Child( screen, "SortButton" ) );
 			Dialog_SortList dialog = One<Dialog_SortList>( screen );
-			Assert.Equal( "ITEM_LIST_SORT_TITLE", dialog.SysFontLabels["PGM_Title"].Text );
+			Assert.Equal( Localization.Localize( "ITEM_LIST_SORT_TITLE" ), dialog.SysFontLabels["PGM_Title"].Text );
 			List<UIListItem> rows = dialog.UIListRoot.Items;
-			Assert.Equal( new[] { "ITEM_LIST_SORT_TYPE_SELL_PRICE_UP", "ITEM_LIST_SORT_TYPE_SELL_PRICE_DW" },
+			Assert.Equal( new[] { Localization.Localize( "ITEM_LIST_SORT_TYPE_SELL_PRICE_UP" ), Localization.Localize( "ITEM_LIST_SORT_TYPE_SELL_PRICE_DW" ) },
 				rows.ConvertAll( r => Label( r.gameObject, "PGM_Name" ) ) );
 			Assert.Equal( new[] { true, false }, rows.ConvertAll( r => Child( r, "Check" ).activeSelf ) );
 
@@ -145,7 +145,7 @@ public class ItemListTests
 			Assert.Equal( new[] { false, true }, rows.ConvertAll( r => Child( r, "Check" ).activeSelf ) );
 			Game.Tap( Child( dialog, "CloseButton" ) );
 			Assert.True( dialog == null );
-			Assert.Equal( "ITEM_LIST_SORT_TYPE_SELL_PRICE_UP", screen.SysFontLabels["Label_Sort"].Text );
+			Assert.Equal( Localization.Localize( "ITEM_LIST_SORT_TYPE_SELL_PRICE_UP" ), screen.SysFontLabels["Label_Sort"].Text );
 			Assert.Equal( "10 20 30 40 50 60 70 80 90 100 [1/3]", Shown( screen ) );
 
 			// Chosen and confirmed: the list is sorted by it, from the first page, and the dialog
@@ -155,7 +155,7 @@ public class ItemListTests
 			Game.Tap( dialog.UIListRoot.Items[1].gameObject );
 			Game.Tap( Child( dialog, "OKButton" ) );
 			Assert.True( dialog == null );
-			Assert.Equal( "ITEM_LIST_SORT_TYPE_SELL_PRICE_DW", screen.SysFontLabels["Label_Sort"].Text );
+			Assert.Equal( Localization.Localize( "ITEM_LIST_SORT_TYPE_SELL_PRICE_DW" ), screen.SysFontLabels["Label_Sort"].Text );
 			Assert.Equal( "230 220 210 200 190 180 170 160 150 140 [1/3]", Shown( screen ) );
 			Game.Tap( Child( screen, "SortButton" ) );
 			dialog = One<Dialog_SortList>( screen );

@@ -19,6 +19,7 @@ namespace GameServer
 				}
 			}
 			Server server = Server.Start(port);
+			server.Log = Console.Error;
 			Console.WriteLine("GameServer: serving " + server.BaseUrl);
 			Thread.Sleep(Timeout.Infinite);
 			return 0;

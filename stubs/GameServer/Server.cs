@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using GameServer.Data;
 using GameServer.State;
 using GameServer.Wire;
 
@@ -36,6 +37,21 @@ namespace GameServer
 		public Versions Versions { get; private set; }
 
 		internal Cdn Cdn { get; private set; }
+
+		/// <summary>
+		/// Where each call and refusal is written (null: nowhere).
+		/// </summary>
+		public TextWriter Log { get; set; }
+
+		internal void Write(string line)
+		{
+			TextWriter log = Log;
+			if (log != null) {
+				lock (log) {
+					log.WriteLine("GameServer: " + line);
+				}
+			}
+		}
 
 		Server()
 		{
@@ -103,6 +119,7 @@ namespace GameServer
 					body = Cdn.Get(path, out type);
 				}
 				if (body == null) {
+					Write("no file " + path);
 					response.StatusCode = 404;
 					body = new byte[0];
 				}
@@ -111,7 +128,7 @@ namespace GameServer
 				response.OutputStream.Write(body, 0, body.Length);
 			}
 			catch (Exception e) {
-				Console.Error.WriteLine("GameServer: " + e);
+				Write(e.ToString());
 				try { response.StatusCode = 500; } catch (Exception) { }
 			}
 			finally {

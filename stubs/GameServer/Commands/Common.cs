@@ -40,6 +40,22 @@ namespace GameServer.Commands
 	internal static class Rules
 	{
 		public const int TEAM_STAND = 1, TEAM_PLAY = 2, TEAM_WAIT = 3;
+		public const int FoodHealingTime = 300;		// the tank fills by 1 food every 5 minutes
+
+		/// <summary>
+		/// Brings the tank up to now (as the client's RocPlayerSync.FoodNow counts) and gives its food.
+		/// </summary>
+		public static int Food(Player p, long now)
+		{
+			if (p.FoodSince == 0 || p.Food >= p.FoodMax) {
+				p.FoodSince = now;
+				return p.Food;
+			}
+			long steps = (now - p.FoodSince) / FoodHealingTime;
+			p.Food = (int)Math.Min(p.FoodMax, p.Food + steps);
+			p.FoodSince = p.Food >= p.FoodMax ? now : p.FoodSince + steps * FoodHealingTime;
+			return p.Food;
+		}
 
 		static readonly Random random = new Random();
 
@@ -72,7 +88,7 @@ namespace GameServer.Commands
 				throw new ApiError(ResultCode.FAILURE, "no unit " + statusId.ToString("x"));
 			}
 			var u = new Unit();
-			u.Index = p.NewIndex();
+			u.Index = p.NewUnitIndex();
 			u.StatusId = statusId;
 			u.LooksId = row[1];
 			u.Rarity = row[2];
@@ -109,7 +125,7 @@ namespace GameServer.Commands
 			u.Search = stat("search", "search_form");
 			u.Move = stat("move", "move_form");
 			Rec looks = Master.Find("Tm_unit_looks_info", "unit_status_id", u.StatusId);
-			u.Stamina = looks == null ? 100 : looks.Int("stamina");
+			u.Stamina = looks == null ? 800 : looks.Int("stamina");
 			u.Luck = 10 + u.Rarity * 5;
 		}
 
@@ -144,7 +160,7 @@ namespace GameServer.Commands
 				return;
 			}
 			if (templateId == Ids.Food) {
-				int add = Math.Min(count, Math.Max(0, p.FoodMax - p.Food));
+				int add = Math.Min(count, Math.Max(0, p.FoodMax - Food(p, now)));
 				p.Food += add;
 				g.Food += add;
 				return;
@@ -271,12 +287,6 @@ namespace GameServer.Commands
 			}
 			b.GetCount++;
 			b.NewGetTime = now;
-		}
-
-		public static int Priority(Player p, Unit u)
-		{
-			Team t = p.TeamOf(u);
-			return t == null ? -1 : t.Number;
 		}
 	}
 
@@ -409,14 +419,14 @@ namespace GameServer.Commands
 
 		public static Rec Food(Player p, int added)
 		{
-			return Rec.Of("RocFoodInfo", new { AddFood = added, TotalFood = p.Food, FoodMax = p.FoodMax, HealingFoodTime = 0 });
+			return Rec.Of("RocFoodInfo", new { AddFood = added, TotalFood = p.Food, FoodMax = p.FoodMax, HealingFoodTime = p.FoodSince });
 		}
 
 		public static Rec PlayerSync(Player p)
 		{
-			return Rec.Of("RocPlayerSync", new { Money = p.Money, Food = p.Food, FoodMax = p.FoodMax, HealingFoodTime = 0, TutorialCount = p.TutorialCount,
+			return Rec.Of("RocPlayerSync", new { Money = p.Money, Food = p.Food, FoodMax = p.FoodMax, HealingFoodTime = p.FoodSince, TutorialCount = p.TutorialCount,
 				FriendMax = p.FriendMax, UnitMax = p.UnitMax, ItemMax = p.ItemMax, FoodItemMax = p.FoodItemMax, WeaponMax = p.WeaponMax,
-				ReturnDate = 0, BeginnerDate = 0, FoodHealingCount = 0, FoodHealingTime = 0 });
+				ReturnDate = 0, BeginnerDate = 0, FoodHealingCount = 1, FoodHealingTime = Rules.FoodHealingTime });
 		}
 
 		public static Rec Map(MapState m)

@@ -11,18 +11,13 @@ namespace GameServer.Commands
 	internal static class PlayerCommands
 	{
 		/// <summary>
-		/// Debug sign-in by the device's id: the player of that id, made on the first sign-in.
+		/// Debug sign-in by the device's id (the key chain's UUID; a device without one sends none and
+		/// is the one unnamed debug player): the player of that id, made on the first sign-in.
 		/// </summary>
 		[Api("dummy_login_player")]
 		static void DummyLogin(Request q, Reply r)
 		{
-			SignIn(q, r, "dummy:" + NotEmpty(q, "dummy_id"));
-		}
-
-		[Api("login_player_dummy")]
-		static void LoginPlayerDummy(Request q, Reply r)
-		{
-			SignIn(q, r, "dummy:" + NotEmpty(q, "dummy_id"));
+			SignIn(q, r, "dummy:" + q.Str("dummy_id"));
 		}
 
 		/// <summary>
@@ -121,7 +116,8 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// Creates the player signed in: the first units (indexes 0-3, the first two in team 0), coins,
-		/// food, a few materials, the first recipe, the tutorial's maps, its quests and the forest.
+		/// food, a few materials, the first recipe, the tutorial's maps and the hill with its slates,
+		/// and the forest.
 		/// </summary>
 		[Api("player_create")]
 		static void Create(Request q, Reply r)
@@ -150,8 +146,8 @@ namespace GameServer.Commands
 			foreach (int map in new[] { Ids.MapTutorial, Ids.MapForest, Ids.MapHill }) {
 				Pioneer.OpenMap(p, map);
 			}
-			Quests.Open(p, Ids.QuestMainForest, now);
-			Quests.Open(p, Ids.QuestSubForest, now);
+			Quests.Open(p, Ids.QuestMainHill, now);
+			Quests.Open(p, Ids.QuestSubHill, now);
 			ForestCommands.Start(p, now);
 			p.LoginBonusDue = false;
 			r.Add(Out.PlayerSync(p));
@@ -159,12 +155,6 @@ namespace GameServer.Commands
 
 		[Api("player_get_sync")]
 		static void GetSync(Request q, Reply r)
-		{
-			r.Add(Out.PlayerSync(q.Me));
-		}
-
-		[Api("player_get_info_sync")]
-		static void GetInfoSync(Request q, Reply r)
 		{
 			r.Add(Out.PlayerSync(q.Me));
 		}
@@ -179,16 +169,16 @@ namespace GameServer.Commands
 			r.Add(Async(q.Me));
 		}
 
-		[Api("player_get_info_async")]
-		static void GetInfoAsync(Request q, Reply r)
-		{
-			r.Add(Async(q.Me));
-		}
-
 		static Rec Async(Player p)
 		{
 			int quests = p.Quests.FindAll(x => x.Step > 0 && x.Step < 20).Count;
-			return Rec.Of("RocPlayerAsync", new { PresentCount = p.Presents.Count, FriendRecvCount = 0, BannerLastUpdateTime = (int)(Master.Epoch & 0x7FFFFFFF),
+			int asks = 0;
+			foreach (long[] f in p.Friends.Values) {
+				if (f[0] == 2) {
+					asks++;
+				}
+			}
+			return Rec.Of("RocPlayerAsync", new { PresentCount = p.Presents.Count, FriendRecvCount = asks, BannerLastUpdateTime = (int)(Master.Epoch & 0x7FFFFFFF),
 				StreamNewsLastUpdateTime = (int)(Master.Epoch & 0x7FFFFFFF), QuestCount = quests, PioneerEndCount = p.PioneerEndCount, QuestCancelCount = 0,
 				LightRuinsNoticeTime = 0, ForestLocalNotifTime = 0 });
 		}

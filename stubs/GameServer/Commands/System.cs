@@ -35,13 +35,16 @@ namespace GameServer.Commands
 			r.Add("RocCloseTimeInfo", new { PaymentCloseTime = 0, ApplicationCloseTime = 0 });
 		}
 
+		/// <summary>
+		/// The news ticker (OfTheWeek is the mask the client ANDs with the day of the week).
+		/// </summary>
 		[Api("stream_news_get_list")]
 		static void StreamNews(Request q, Reply r)
 		{
 			Player p = q.Me;
 			var news = new System.Collections.Generic.List<Rec> {
-				Rec.Of("RocStreamNewsInfo", new { StreamNewsId = 1, ViewPriority = 1, Message = "Welcome to the village, " + (p.Name.Length > 0 ? p.Name : "traveller") + "!" }),
-				Rec.Of("RocStreamNewsInfo", new { StreamNewsId = 2, ViewPriority = 2, Message = "The Island Festival is on: explore the Festival Isle for points." }),
+				Rec.Of("RocStreamNewsInfo", new { StreamNewsId = 1, ViewPriority = 1, OfTheWeek = 0x7F, Message = "Welcome to the village, " + (p.Name.Length > 0 ? p.Name : "traveller") + "!" }),
+				Rec.Of("RocStreamNewsInfo", new { StreamNewsId = 2, ViewPriority = 2, OfTheWeek = 0x7F, Message = "The Island Festival is on: explore the Festival Isle for points." }),
 			};
 			r.Add("RocStreamNewsList", new { StreamNewsList = news });
 		}

@@ -21,7 +21,7 @@ namespace GameServer.Data
 		readonly Server server;
 		Dictionary<string, byte[]> tables;
 		byte[] localisation;
-		List<string> bundleKeys;
+		readonly Dictionary<string, List<string>> bundleKeys = new Dictionary<string, List<string>>();
 
 		// A 1x1 PNG: banners, shop icons and event banners.
 		static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
@@ -91,7 +91,7 @@ namespace GameServer.Data
 				case "abundle_icon":
 				case "abundle_unit":
 					var set = new Dictionary<string, byte[]>();
-					foreach (string key in BundleKeys()) {
+					foreach (string key in BundleKeys(kind)) {
 						set[key] = Encoding.UTF8.GetBytes(key);
 					}
 					return set;
@@ -122,53 +122,74 @@ namespace GameServer.Data
 		}
 
 		/// <summary>
-		/// Every bundle name the client loads for the things of the data set (served in each of the
-		/// four bundle sets).
+		/// The bundle names the client loads from the set for the things of the data set.
 		/// </summary>
-		List<string> BundleKeys()
+		List<string> BundleKeys(string kind)
 		{
-			if (bundleKeys != null) {
-				return bundleKeys;
+			lock (bundleKeys) {
+				List<string> ret;
+				if (bundleKeys.TryGetValue(kind, out ret)) {
+					return ret;
+				}
+				var keys = new SortedSet<string>();
+				switch (kind) {
+				case "abundle_map":
+					keys.Add("world/World_01");
+					for (int i = 0; i <= 8; i++) {
+						keys.Add("direction/" + i);
+					}
+					keys.Add("slate/Dialog_EventMain_" + Ids.EventMap.ToString("x8"));
+					keys.Add("slate/Dialog_EventSub_" + Ids.EventMap.ToString("x8"));
+					foreach (Rec r in Master.Rows("Tm_item_info")) {
+						if (Commands.Shops.IsForestGood(r.Int("item_template_id"))) {
+							keys.Add("forest/" + r.Int("item_template_id").ToString("x8"));
+						}
+					}
+					foreach (Rec r in Master.Rows("Tm_pioneer_landmark_info")) {
+						keys.Add("landmark/" + r.Int("landmark_asset_id").ToString("x8"));
+					}
+					break;
+				case "abundle_log":
+					keys.Add("story/StoryAssets");
+					// main screens by log kind (RocPioneerLogInfo.EventId; 11 tank, 37 cave, 38 ark), backgrounds by bg type
+					for (int i = 0; i <= 13; i++) {
+						keys.Add("main_screen/" + i);
+					}
+					keys.Add("main_screen/37");
+					keys.Add("main_screen/38");
+					for (int i = 0; i <= 3; i++) {
+						keys.Add("bg/" + i);
+					}
+					foreach (Rec r in Master.Rows("Tm_pioneer_enemy_info")) {
+						keys.Add("monster/" + r.Int("enemy_asset_id").ToString("x8"));
+					}
+					break;
+				case "abundle_icon":
+					keys.Add("00c00000");
+					keys.Add("00e00000");
+					foreach (int id in new[] { Ids.Ticket, Ids.Money, Ids.Food, Ids.Gacha, Ids.GachaEvent }) {
+						keys.Add(id.ToString("x8"));
+					}
+					foreach (Rec r in Master.Rows("Tm_item_info")) {
+						keys.Add(r.Int("item_template_id").ToString("x8"));
+					}
+					foreach (Rec r in Master.Rows("Tm_weapon_info")) {
+						keys.Add(r.Int("weapon_looks_id").ToString("x8"));
+					}
+					foreach (int[] u in Master.UnitSet) {
+						keys.Add("unit/" + u[1].ToString("x8"));
+					}
+					break;
+				case "abundle_unit":
+					foreach (int[] u in Master.UnitSet) {
+						keys.Add(u[1].ToString("x8"));
+					}
+					break;
+				}
+				ret = new List<string>(keys);
+				bundleKeys[kind] = ret;
+				return ret;
 			}
-			var keys = new SortedSet<string>();
-			keys.Add("story/StoryAssets");
-			keys.Add("world/World_01");
-			for (int i = 0; i <= 40; i++) {
-				keys.Add("main_screen/" + i);
-				keys.Add("bg/" + i);
-			}
-			for (int i = 0; i <= 8; i++) {
-				keys.Add("direction/" + i);
-			}
-			keys.Add("main_screen/" + Ids.EventMap);
-			keys.Add("slate/Dialog_EventMain_" + Ids.EventMap.ToString("x8"));
-			keys.Add("slate/Dialog_EventSub_" + Ids.EventMap.ToString("x8"));
-			keys.Add("00c00000");
-			keys.Add("00e00000");
-			foreach (int[] u in Master.UnitSet) {
-				keys.Add(u[1].ToString("x8"));
-				keys.Add("unit/" + u[1].ToString("x8"));
-				keys.Add("unit/" + u[0].ToString("x8"));
-			}
-			foreach (Rec r in Master.Rows("Tm_item_info")) {
-				int id = r.Int("item_template_id");
-				keys.Add(id.ToString("x8"));
-				keys.Add("forest/" + id.ToString("x8"));
-			}
-			foreach (Rec r in Master.Rows("Tm_weapon_info")) {
-				keys.Add(r.Int("weapon_looks_id").ToString("x8"));
-			}
-			foreach (int id in new[] { Ids.Ticket, Ids.Money, Ids.Food, Ids.Gacha, Ids.GachaEvent, Ids.RecipeFirst, Ids.RecipeSecond }) {
-				keys.Add(id.ToString("x8"));
-			}
-			foreach (Rec r in Master.Rows("Tm_pioneer_landmark_info")) {
-				keys.Add("landmark/" + r.Int("landmark_asset_id").ToString("x8"));
-			}
-			foreach (Rec r in Master.Rows("Tm_pioneer_enemy_info")) {
-				keys.Add("monster/" + r.Int("enemy_asset_id").ToString("x8"));
-			}
-			bundleKeys = new List<string>(keys);
-			return bundleKeys;
 		}
 	}
 }

@@ -10,7 +10,9 @@ namespace GameServer.Data
 	internal static class Ids
 	{
 		// Maps and their landmarks (the tutorial uses 0x500002/0x500003 and the landmarks it points at).
-		public const int MapTutorial = 0x500002, MapForest = 0x500003, MapHill = 0x500004, MapEvent = 0x510001;
+		// World 0 holds the tutorial's maps; world 1 (the one the area select shows) the hill, the quarry the
+		// hill's main slate opens, and the event's isle.
+		public const int MapTutorial = 0x500002, MapForest = 0x500003, MapHill = 0x500004, MapQuarry = 0x500005, MapEvent = 0x510001;
 		// Units (status ids); 0x10FFFE is the tutorial's skill-mix material with skill 0x300000.
 		public const int UnitTutorial = 0x10FFFE;
 		// Items, tickets, recipes, shops.
@@ -22,7 +24,8 @@ namespace GameServer.Data
 		public const int Gacha = 0x900001, GachaEvent = 0x900002;
 		public const int ShopGachaTutorial = 0xB20015, ShopGacha = 0xB20016, ShopGachaEvent = 0xB20017, ShopPaidGacha = 0xB00001;
 		public const int Money = 0xF00000, Food = 0xF00001;
-		public const int QuestMainForest = 0x880000, QuestSubForest = 0x880001, QuestMainHill = 0x880002, QuestEvent = 0x890000;
+		// Slates: the hill's main (0x880000, the tutorial waits for its clear) and sub, the quarry's main.
+		public const int QuestMainHill = 0x880000, QuestSubHill = 0x880001, QuestMainQuarry = 0x880002, QuestEvent = 0x890000;
 		public const int EventMap = 0xE00001, EventForest = 0xE00002;
 	}
 
@@ -75,7 +78,6 @@ namespace GameServer.Data
 			Items();
 			Maps();
 			Quests();
-			Shops();
 			Events();
 			Forest();
 			Bonuses();
@@ -94,9 +96,13 @@ namespace GameServer.Data
 			new[] { 0x100005, 0x110501, 2, 1, 0x300005 },
 			new[] { 0x100006, 0x110601, 3, 2, 0x300001 },
 			new[] { Ids.UnitTutorial, 0x11FF01, 0, 0, 0x300000 },
+			new[] { 0x101000, 0x110701, 0, 0, 0x300001 },
+			new[] { 0x101001, 0x110801, 0, 1, 0x300002 },
+			new[] { 0x101002, 0x110901, 1, 2, 0x300003 },
+			new[] { 0x101003, 0x110A01, 2, 0, 0x300004 },
 		};
-		static readonly string[] UnitNames = { "Pip", "Moss", "Fennel", "Rook", "Sable", "Aurora", "Tutor" };
-		static readonly string[] TribeNames = { "Sprout", "Pebble", "Leaf", "Ember", "Mist", "Star" };
+		static readonly string[] UnitNames = { "Pip", "Moss", "Fennel", "Rook", "Sable", "Aurora", "Tutor", "Mogu", "Puff", "Nib", "Bramble" };
+		static readonly string[] TribeNames = { "Sprout", "Pebble", "Leaf", "Ember", "Mist", "Star", "Dawn", "Burrow", "Fluff", "Nibbler", "Thorn" };
 
 		public static int[] UnitRow(int statusId)
 		{
@@ -128,7 +134,7 @@ namespace GameServer.Data
 						defense = 20 + 5 * rr, defense_max = 100 + 25 * rr, search = 20 + 5 * rr, search_max = 120 + 20 * rr, move = 20 + 4 * rr, move_max = 90 + 15 * rr,
 						sale_value = 100 * (rr + 1), skill_open_level_0 = 1, skill_open_level_1 = 10, skill_open_level_2 = 20 });
 				}
-				T("Tm_unit_looks_info", new { unit_status_id = u[0], unit_looks_id = u[1], evolve_index = 0, change_level = 1, stamina = 100 + 10 * r });
+				T("Tm_unit_looks_info", new { unit_status_id = u[0], unit_looks_id = u[1], evolve_index = 0, change_level = 1, stamina = 800 + 100 * r });
 				Name("UNIT_LOOKS_NAME_" + X8(u[1]), UnitNames[i]);
 				int tribe = (u[1] >> 8) & 0xFF;
 				if (tribe < TribeNames.Length) {
@@ -137,19 +143,20 @@ namespace GameServer.Data
 			}
 			T("Tm_unit_evolve_list", new { base_unit_id = 0x100001, evolve_unit_id_0 = 0x100006, evolve_unit_id_1 = 0 });
 
-			// skills: id, type (ServerDefine SKILL_TYPE_*; Define.Skill for the status ones), rarity, value, invocation rate, name
+			// skills: id, type (ServerDefine SKILL_TYPE_*; Define.Skill for the status ones), rarity, value, invocation rate, name,
+			// per mille chance to learn it from a sacrifice below its max level
 			object[][] skills = {
-				new object[] { 0x300000, 10, 0, 10, 0, "Brave Heart" },
-				new object[] { 0x300001, 48, 0, 20, 0, "Sturdy" },
-				new object[] { 0x300002, 12, 0, 8, 0, "Thick Skin" },
-				new object[] { 0x300003, 14, 1, 10, 0, "Keen Eye" },
-				new object[] { 0x300004, 50, 1, 6, 0, "Swift Feet" },
-				new object[] { 0x300005, 4, 2, 15, 30, "War Cry" },
+				new object[] { 0x300000, 10, 0, 10, 0, "Brave Heart", 1000 },
+				new object[] { 0x300001, 48, 0, 20, 0, "Sturdy", 500 },
+				new object[] { 0x300002, 12, 0, 8, 0, "Thick Skin", 500 },
+				new object[] { 0x300003, 14, 1, 10, 0, "Keen Eye", 400 },
+				new object[] { 0x300004, 50, 1, 6, 0, "Swift Feet", 400 },
+				new object[] { 0x300005, 4, 2, 15, 30, "War Cry", 300 },
 			};
 			foreach (object[] s in skills) {
 				int id = (int)s[0];
 				T("Tm_skill_info", new { skill_id = id, type = s[1], rarity = s[2], value00 = s[3], invocation_rate = s[4], event_id = (int)s[4] > 0 ? 1 : 0,
-					skill_acquire_money = 300, skill_acquire_probability = 60, skill_acquire_probability_max = 100 });
+					skill_acquire_money = 300, skill_acquire_probability = s[6], skill_acquire_probability_max = 1000 });
 				Name("SKILL_NAME_" + X8(id), (string)s[5]);
 				Name("SKILL_INFO_" + X8(id), "Raises a status of the unit by " + s[3] + ".");
 			}
@@ -163,7 +170,7 @@ namespace GameServer.Data
 			object[][] items = {
 				new object[] { Ids.ItemMeat, 0, 0, 1, 0, 100, 10, "Meat" },
 				new object[] { Ids.ItemFeast, 0, 1, 2, 1, 300, 30, "Feast" },
-				new object[] { Ids.ItemSkillBook, 4, 1, 15, 20, 0, 50, "Skill Book" },
+				new object[] { Ids.ItemSkillBook, 4, 1, 15, 200, 0, 50, "Skill Book" },
 				new object[] { Ids.ItemScoutHorn, 3, 1, 13, 10, 0, 20, "Scout Horn" },
 				new object[] { Ids.ItemStone, 1, 0, 0, 0, 0, 5, "Stone" },
 				new object[] { Ids.ItemWood, 1, 0, 0, 0, 0, 5, "Wood" },
@@ -180,6 +187,7 @@ namespace GameServer.Data
 					sale_value = i[6], use_money_type = 1, view_priority = priority++, item_count_max = 999, is_delete = 0 });
 				Name("ITEM_NAME_" + X8(id), (string)i[7]);
 				Name("ITEM_INFO_" + X8(id), "A " + ((string)i[7]).ToLowerInvariant() + ".");
+				Name("ITEM_NAME_NOTFOUND_" + X8(id), "???");
 			}
 			T("Tm_item_use_money_list", new { use_money_type = 1, level = 1, use_money = 10 });
 			T("Tm_item_use_money_list", new { use_money_type = 1, level = 20, use_money = 30 });
@@ -231,6 +239,9 @@ namespace GameServer.Data
 			new[] { Ids.MapHill, 0x600201, 1, 0, 100, 100, 1, 0x7000F1 },
 			new[] { Ids.MapHill, 0x600207, 0, 0, 500, 600, 0, 0x7000F2 },
 			new[] { Ids.MapHill, 0x600208, 4, 0xD00002, 300, 850, 0, 0x7000F3 },
+			new[] { Ids.MapQuarry, 0x600301, 1, 0, 320, 900, 1, 0x7000F1 },
+			new[] { Ids.MapQuarry, 0x600302, 0, 0, 200, 400, 0, 0x7000F2 },
+			new[] { Ids.MapQuarry, 0x600303, 3, 0xD00001, 500, 200, 0, 0x7000F3 },
 			new[] { Ids.MapEvent, 0x610001, 1, 0, 100, 100, 1, 0x7000F1 },
 			new[] { Ids.MapEvent, 0x610002, 3, 0xD00002, 500, 700, 0, 0x7000F3 },
 		};
@@ -240,16 +251,25 @@ namespace GameServer.Data
 			return Array.Find(LandmarkSet, l => l[1] == landmarkId);
 		}
 
-		public static readonly int[] MapSet = { Ids.MapTutorial, Ids.MapForest, Ids.MapHill, Ids.MapEvent };
+		/// <summary>
+		/// Maps: id, world, area (stage), name.
+		/// </summary>
+		public static readonly object[][] MapSet = {
+			new object[] { Ids.MapTutorial, 0, 0, "Training Grounds" },
+			new object[] { Ids.MapForest, 0, 1, "Whisper Forest" },
+			new object[] { Ids.MapHill, 1, 0, "Windy Hill" },
+			new object[] { Ids.MapQuarry, 1, 1, "Old Quarry" },
+			new object[] { Ids.MapEvent, 1, 9, "Festival Isle" },
+		};
 
 		static void Maps()
 		{
-			string[] mapNames = { "Training Grounds", "Whisper Forest", "Windy Hill", "Festival Isle" };
 			for (int m = 0; m < MapSet.Length; m++) {
-				int map = MapSet[m];
+				int map = (int)MapSet[m][0];
+				string mapName = (string)MapSet[m][3];
 				bool isEvent = map == Ids.MapEvent;
 				T("Tm_pioneer_map_info", new { map_template_id = map, vector_w = 640, vector_h = 960, first_x = 320, first_y = 480, bg_type = m });
-				T("Tm_pioneer_world_info", new { world_no = 1, stage_no = isEvent ? 9 : m, map_template_id = map, draw_flag = 1, stamina_scale = 100, use_stamina = 10,
+				T("Tm_pioneer_world_info", new { world_no = MapSet[m][1], stage_no = MapSet[m][2], map_template_id = map, draw_flag = 1, stamina_scale = 100, use_stamina = 10,
 					landmark_asset_id = map, event_id = isEvent ? Ids.EventMap : 0, event_bg_type = 0 });
 				// chapters along the way: a walk with a find, and a meeting with a stray unit
 				T("Tm_pioneer_map_chapter", new { map_template_id = map, chapter_id = 0x700001, chapter_rate = 60, enemy_id = 0, map_event_template_id = 0, division_time_id = 0, local_notification_id = 0 });
@@ -259,26 +279,27 @@ namespace GameServer.Data
 						gain_item_template_id_battle = Ids.ItemStone, gain_item_count_battle = rank, gain_item_template_id_search = Ids.ItemWood, gain_item_count_search = rank,
 						gain_item_template_id_skill = Ids.ItemHerb, gain_item_count_skill = 1 });
 				}
-				Name("MAP_NAME_" + X8(map), mapNames[m]);
+				Name("MAP_NAME_" + X8(map), mapName);
+				Name("MAP_DETAIL_" + X8(map), "Explore " + mapName + " and read its slates.");
+				Name(string.Format("MAP_AREA_{0:d3}_{1:d3}", MapSet[m][1], MapSet[m][2]), mapName);
 			}
-			Name("MAP_AREA_001_000", "Training Grounds");
-			Name("MAP_AREA_001_001", "Whisper Forest");
-			Name("MAP_AREA_001_002", "Windy Hill");
-			Name("MAP_AREA_001_009", "Festival Isle");
 			Name("MAP_AREA_999_999", "???");
 			string[] landmarkKinds = { "Hunting Ground", "Village", "Old Ruins", "Battlefield", "Deep Cave", "Ark" };
 			foreach (int[] l in LandmarkSet) {
 				T("Tm_pioneer_landmark_info", new { landmark_id = l[1], type = l[2], enemy_id = l[3], resurrection_time = 60, healing_time = 60UL, healing_life = 10, enemy_draw_type = 0,
-					draw_type = 0, appearance_time = 0, landmark_asset_id = l[1], division_type = 0, event_bg_type = 0, visible_direction_type = 0, enemy_silhouette_flag = 0 });
+					draw_type = 1, appearance_time = 0, landmark_asset_id = l[1], division_type = 0, event_bg_type = 0, visible_direction_type = 0, enemy_silhouette_flag = 0 });
 				T("Tm_pioneer_landmark_points", new { map_template_id = l[0], position_x = l[4], position_y = l[5], position_left = l[4] - 40, position_bottom = l[5] - 40,
 					vector_w = 80, vector_h = 80, collision_x = l[4] - 40, collision_y = l[5] - 40, collision_w = 80, collision_h = 80, landmark_id = l[1], cloud_type = 0 });
 				T("Tm_pioneer_map_landmark_chapter", new { map_template_id = l[0], landmark_id = l[1], chapter_id = l[7], chapter_rate = 100, next_map_template_id = 0, map_event_template_id = 0, division_time_id = 0 });
 				Name("RANDMARK_NAME_" + X8(l[1]), landmarkKinds[l[2]] + " " + (l[1] & 0xFF));
+				Name("RANDMARK_INFO_" + X8(l[1]), "A " + landmarkKinds[l[2]].ToLowerInvariant() + (l[3] != 0 ? " guarded by a monster." : "."));
 			}
 			T("Tm_pioneer_enemy_info", new { enemy_id = 0xD00001, enemy_asset_id = 0xD00001, life = 120, map_scale = 100 });
 			T("Tm_pioneer_enemy_info", new { enemy_id = 0xD00002, enemy_asset_id = 0xD00002, life = 200, map_scale = 100 });
 			Name("MONSTER_NAME_" + X8(0xD00001), "Horned Boar");
 			Name("MONSTER_NAME_" + X8(0xD00002), "Cave Bear");
+			Name("ITEM_NAME_NOTFOUND_" + X8(0xD00001), "???");
+			Name("ITEM_NAME_NOTFOUND_" + X8(0xD00002), "???");
 			// chapters: id, reward; 0x700002 asks a question (select 0x7000A1) whose answers lead to 0x700003/0x700004
 			T("Tm_pioneer_chapter", new { chapter_id = 0x700001, event_type = 0, map_event_template_id = 0, pioneer_reward_id = 1, pioneer_select_id = 0 });
 			T("Tm_pioneer_chapter", new { chapter_id = 0x700002, event_type = 0, map_event_template_id = 0, pioneer_reward_id = 0, pioneer_select_id = 0x7000A1 });
@@ -294,8 +315,10 @@ namespace GameServer.Data
 				gain_item_template_id_1 = Ids.ItemHerb, gain_item_count_1 = 1, gain_item_rate_1 = 100, gain_item_template_id_2 = Ids.Money, gain_item_count_2 = 100, gain_item_rate_2 = 100, gain_exp_count = 50 });
 			T("Tm_pioneer_reward", new { pioneer_reward_id = 3, gain_item_template_id_0 = Ids.ItemStone, gain_item_count_0 = 3, gain_item_rate_0 = 100,
 				gain_item_template_id_1 = Ids.RecipeSecond, gain_item_count_1 = 1, gain_item_rate_1 = 100, gain_item_template_id_2 = Ids.Money, gain_item_count_2 = 200, gain_item_rate_2 = 100, gain_exp_count = 80 });
-			T("Tm_pioneer_battle_log_info", new { type = 0, damage_rate = 100, log_text_id = 0 });
-			T("Tm_pioneer_battle_log_info", new { type = 1, damage_rate = 100, log_text_id = 1 });
+			// the texts of a won (type 0) and lost (type 1) fight: LOG_SYSTEM_<log_text_id>, by damage taken
+			T("Tm_pioneer_battle_log_info", new { type = 0, damage_rate = 50, log_text_id = 16 });
+			T("Tm_pioneer_battle_log_info", new { type = 0, damage_rate = 0, log_text_id = 1 });
+			T("Tm_pioneer_battle_log_info", new { type = 1, damage_rate = 0, log_text_id = 17 });
 		}
 
 		/// <summary>
@@ -318,7 +341,7 @@ namespace GameServer.Data
 
 		static void Quests()
 		{
-			// quest: id, clear type (0 get), clear id (what the map totals count), value, reward item, count, text
+			// quest: id, clear type (0 get), clear id (what the map totals count), value, reward item, count
 			object[][] quests = {
 				new object[] { 0x800001, 0, Ids.ItemStone, 2, Ids.ItemMeat, 2, "Find 2 stones" },
 				new object[] { 0x800002, 0, Ids.ItemWood, 1, Ids.Ticket, 1, "Find wood" },
@@ -328,30 +351,19 @@ namespace GameServer.Data
 			foreach (object[] q in quests) {
 				T("Tm_quest_info", new { quest_id = q[0], quest_type = 0, difficulty = 0, clear_type = q[1], clear_id = q[2], clear_value = q[3],
 					get_item_template_id_0 = q[4], get_item_count_0 = q[5] });
-				Name("QUEST_NAME_" + X8((int)q[0]), (string)q[6]);
 			}
 			// slates: group, map, landmark whose totals count (0 the map), type (0 main, 1 sub, 2 event main), quests, reward, next
-			T("Tm_map_quest_list", new { quest_group_id = Ids.QuestMainForest, map_template_id = Ids.MapForest, landmark_id = 0, type = 0, draw_flag = 1, last_flag = 0,
-				quest_id_00 = 0x800001, quest_id_01 = 0x800002, get_item_template_id_0 = Ids.Ticket, get_item_count_0 = 1, next_quest_group_id_0 = Ids.QuestMainHill });
-			T("Tm_map_quest_list", new { quest_group_id = Ids.QuestSubForest, map_template_id = Ids.MapForest, landmark_id = 0, type = 1, draw_flag = 1, last_flag = 0,
+			T("Tm_map_quest_list", new { quest_group_id = Ids.QuestMainHill, map_template_id = Ids.MapHill, landmark_id = 0, type = 0, draw_flag = 1, last_flag = 0,
+				quest_id_00 = 0x800001, quest_id_01 = 0x800002, get_item_template_id_0 = Ids.Ticket, get_item_count_0 = 1, next_quest_group_id_0 = Ids.QuestMainQuarry });
+			T("Tm_map_quest_list", new { quest_group_id = Ids.QuestSubHill, map_template_id = Ids.MapHill, landmark_id = 0, type = 1, draw_flag = 1, last_flag = 0,
 				quest_id_00 = 0x800003, get_item_template_id_0 = Ids.ItemSkillBook, get_item_count_0 = 1 });
-			T("Tm_map_quest_list", new { quest_group_id = Ids.QuestMainHill, map_template_id = Ids.MapHill, landmark_id = 0, type = 0, draw_flag = 1, last_flag = 1,
+			T("Tm_map_quest_list", new { quest_group_id = Ids.QuestMainQuarry, map_template_id = Ids.MapQuarry, landmark_id = 0, type = 0, draw_flag = 1, last_flag = 1,
 				quest_id_00 = 0x800004, get_item_template_id_0 = Ids.RecipeSecond, get_item_count_0 = 1 });
 			T("Tm_event_quest_list", new { quest_group_id = Ids.QuestEvent, map_template_id = Ids.MapEvent, landmark_id = 0, type = 2, draw_flag = 1, last_flag = 1,
 				quest_id_00 = 0x800001, get_item_template_id_0 = Ids.Ticket, get_item_count_0 = 2 });
-			Name("SLATE_NAME_MAIN_" + X8(Ids.QuestMainForest), "The Forest Path");
-			Name("SLATE_NAME_SUB_" + X8(Ids.QuestSubForest), "Herbs of the Forest");
-			Name("SLATE_NAME_MAIN_" + X8(Ids.QuestMainHill), "Over the Hill");
-			Name("SLATE_NAME_MAIN_" + X8(Ids.QuestEvent), "Festival Hunt");
 		}
 
-		// --- shops and gacha ------------------------------------------------------------------
-
-		static void Shops()
-		{
-			Name("GACHA_NAME_" + X8(Ids.Gacha), "Scout");
-			Name("GACHA_NAME_" + X8(Ids.GachaEvent), "Festival Scout");
-		}
+		// --- gacha ----------------------------------------------------------------------------
 
 		/// <summary>
 		/// The units a gacha draws from.
@@ -373,15 +385,13 @@ namespace GameServer.Data
 				entry_item_template_id = Ids.ItemMeat, entry_item_count = 3, name = "", present_code_flag = 0, story_flag = 0 });
 			T("Tm_event_list", new { event_id = Ids.EventForest, event_type = 1, ready_date = ready, start_date = start, end_date = end, close_date = close,
 				entry_item_template_id = 0, entry_item_count = 0, name = "", present_code_flag = 0, story_flag = 0 });
-			Name("EVENT_NAME_" + X8(Ids.EventMap), "Island Festival");
-			Name("EVENT_NAME_" + X8(Ids.EventForest), "Forest Fair");
 			int[] points = { 100, 300, 600 };
 			for (int i = 0; i < points.Length; i++) {
 				T("Tm_event_bonus_total_list", new { event_id = Ids.EventMap, event_bonus_index = i, point = points[i], pickup_flag = i == 2 ? 1 : 0,
 					item_template_id = i == 2 ? 0x100005 : Ids.ItemMeat, item_count = i == 2 ? 1 : 2, name = i == 2 ? "Sable" : "", value00 = 1, value05 = 2, value06 = 1 });
 			}
 			for (int day = 0; day < 3; day++) {
-				T("Tm_event_bonus_daily_list", new { event_id = Ids.EventMap, day = day, event_bonus_index = 0, point = 50, item_template_id = Ids.ItemFeast, item_count = 1, name = "" });
+				T("Tm_event_bonus_daily_list", new { event_id = Ids.EventMap, day = day, event_bonus_index = day, point = 50, item_template_id = Ids.ItemFeast, item_count = 1, name = "" });
 			}
 			for (int c = 1; c <= 5; c++) {
 				T("Tm_event_bonus_login_list", new { event_id = Ids.EventMap, count = c, gain_item_template_id = c == 5 ? Ids.Ticket : Ids.ItemMeat, gain_item_count = 1, special_flag = c == 5 ? 1 : 0, name = "" });
@@ -392,13 +402,14 @@ namespace GameServer.Data
 		// --- forest ---------------------------------------------------------------------------
 
 		/// <summary>
-		/// Forest units: status id, forest level it needs, rarity, points.
+		/// Forest units: status id, forest level it needs, rarity, points (and exp) a catch brings.
+		/// 0x101000 is the forest tutorial's first catch, worth a level.
 		/// </summary>
 		public static readonly int[][] ForestSet = {
-			new[] { 0x100001, 1, 0, 10 },
-			new[] { 0x100002, 1, 0, 10 },
-			new[] { 0x100004, 2, 1, 20 },
-			new[] { 0x100006, 3, 2, 40 },
+			new[] { 0x101000, 1, 0, 100 },
+			new[] { 0x101001, 1, 0, 20 },
+			new[] { 0x101002, 2, 1, 40 },
+			new[] { 0x101003, 3, 2, 80 },
 		};
 
 		static void Forest()
@@ -408,7 +419,6 @@ namespace GameServer.Data
 				T("Tm_forest_lvup_info", new { level = i + 1, exp = exp[i] });
 			}
 			foreach (int[] f in ForestSet) {
-				int[] u = UnitRow(f[0]);
 				T("Tm_forest_unit_info", new { unit_status_id = f[0], level = 1, limit_level = f[1], forest_rarity = f[2], add_point = f[3],
 					use_item_template_id_0 = Ids.ItemFan, use_item_template_id_1 = Ids.ItemDish, use_item_template_id_2 = Ids.ItemLure });
 			}

@@ -16,7 +16,8 @@ namespace GameServer.State
 		public int LoginBonusIndex = -1;	// Tm_login_bonus_list index of the last bonus, -1 none yet
 		public bool LoginBonusDue;		// a new day's sign-in: the bonus is in the next replies
 		public int Money;
-		public int Food;
+		public int Food;				// the tank at FoodSince; it fills by 1 every Rules.FoodHealingTime seconds
+		public long FoodSince;
 		public int FoodMax = 100;
 		public int TutorialCount;
 		public int UnitMax = 50;
@@ -38,14 +39,17 @@ namespace GameServer.State
 		public readonly List<Quest> Quests = new List<Quest>();
 		public readonly List<Present> Presents = new List<Present>();
 		public readonly List<Present> PresentLog = new List<Present>();
-		public readonly List<int> Friends = new List<int>();
+		public readonly SortedDictionary<int, long[]> Friends = new SortedDictionary<int, long[]>();	// player id -> state (1 asked, 2 was asked, 3 friends), since
+		public int InvitedCount;			// players who named this one as their inviter
 		public readonly SortedDictionary<int, EventState> Events = new SortedDictionary<int, EventState>();
 		public readonly Forest Forest = new Forest();
 		public readonly Dictionary<int, int> ShopBuyCounts = new Dictionary<int, int>();	// shop item id -> bought
 		public readonly SortedDictionary<int, BookEntry> PictureBook = new SortedDictionary<int, BookEntry>();
 		public readonly Dictionary<string, int> Totals = new Dictionary<string, int>();	// RocTotalInfo counters
 		public readonly HashSet<string> UsedPresentCodes = new HashSet<string>();
+		public readonly Dictionary<string, int> Orders = new Dictionary<string, int>();	// paid orders: order id -> shop item id
 		int nextIndex = 1;
+		int nextUnitIndex;
 
 		public Player(int id, string signInId)
 		{
@@ -59,6 +63,14 @@ namespace GameServer.State
 		public int NewIndex()
 		{
 			return nextIndex++;
+		}
+
+		/// <summary>
+		/// A new unit index; the first units are 0, 1, 2, ... (the tutorial names them).
+		/// </summary>
+		public int NewUnitIndex()
+		{
+			return nextUnitIndex++;
 		}
 
 		public Unit Unit(int unitIndex)
@@ -145,7 +157,7 @@ namespace GameServer.State
 	/// </summary>
 	public sealed class Queue
 	{
-		public int Index, Kind, ChapterIndex, LandmarkId;
+		public int Index, Kind, ChapterIndex, LandmarkId, LandmarkIndex;
 		public long StartDate;
 	}
 
@@ -169,6 +181,7 @@ namespace GameServer.State
 		public int Money;
 		public readonly List<int[]> Exp = new List<int[]>();	// unit index, exp added, level up 0/1
 		public readonly List<int> OpenedLandmarks = new List<int>();
+		public int ExpEach;					// exp each member gets
 		public int RankAll;
 	}
 
@@ -201,6 +214,7 @@ namespace GameServer.State
 		public int PioneerRate;				// percent of the map explored
 		public readonly SortedDictionary<int, LandmarkState> Landmarks = new SortedDictionary<int, LandmarkState>();	// by landmark id
 		public readonly Dictionary<long, int[]> Totals = new Dictionary<long, int[]>();	// (landmark, get id) -> get, sale, use counts; first, new time
+		public readonly List<List<int[]>> Routes = new List<List<int[]>>();	// the routes sent here
 	}
 
 	public sealed class LandmarkState

@@ -38,11 +38,17 @@ namespace GameServer.Wire
 		public const int TEAM = 0x8025;				// ERR_TEAM_UPDATE
 		public const int ITEM = 0x8098;				// ERR_ITEM_GET: not enough of an item
 		public const int FRIEND_NOT = 0x80A9;		// ERR_FRIEND_NOT
+		public const int FRIEND_FULL = 0x80A5;		// ERR_FRIEND_FULL_RECV
+		public const int INVITATION = 0x80DD;		// ERR_INVITATION_GET
 		public const int NO_ITEM = 0x80AA;			// ERR_BUY_ITEM_NO_ITEM: no such offer, sold out
+		public const int PAYMENT_END = 0x80B9;		// ERR_PAYMENT_END
 		public const int NG_WORD = 0x880A;			// BRIDAFEN_ERROR_NG_WORD_ADD
 		public const int FOREST_POINT = 0x812B;		// ERR_FOREST_POINT_00
 		public const int PRESENT_CODE = 0x80EC;		// ERR_GET_PRESENT_CODE_02 (quiet)
 		public const int EVENT_TIME_OVER = 0x8118;	// ERR_GET_EVENT_BONUS_TIME_OVER (quiet)
+		public const int PIONEER_NOT_FOUND_TEAM = 0x8118;	// the same code: the map and log screens leave for my page
+		public const int EVENT_BONUS = 0x8117;		// ERR_GET_EVENT_BONUS_01 (quiet)
+		public const int EVENT_ENTRY_TIME_OVER = 0x811A;	// ERR_EVENT_ENTRY_TIME_OVER (quiet)
 	}
 
 	internal sealed class Request
@@ -53,13 +59,16 @@ namespace GameServer.Wire
 		public Player Player;	// the signed-in player named by player_id (null before sign-in)
 
 		/// <summary>
-		/// The signed-in player; a call without one is refused.
+		/// Refuses a call without a signed-in player.
 		/// </summary>
 		public void SignedIn()
 		{
 			Me.ToString();
 		}
 
+		/// <summary>
+		/// The signed-in player; a call without one is refused.
+		/// </summary>
 		public Player Me {
 			get {
 				if (Player == null) {
@@ -211,6 +220,8 @@ namespace GameServer.Wire
 					req.Player = server.State.Find(id);
 					if (req.Player != null) {
 						reply.PlayerId = req.Player.Id;
+						// the tank has filled since the last call
+						Commands.Rules.Food(req.Player, server.State.Now);
 					}
 					handler(req, reply);
 					if (req.Player != null) {
@@ -219,12 +230,13 @@ namespace GameServer.Wire
 				}
 			}
 			catch (ApiError e) {
-				Console.Error.WriteLine("GameServer: " + api + ": " + e.Message);
+				server.Write(api + " refused (0x" + e.Code.ToString("x") + "): " + e.Message);
 				var error = new Reply();
 				error.Code = e.Code;
 				error.PlayerId = reply.PlayerId;
 				return error.ToBytes();
 			}
+			server.Write(api + " player " + reply.PlayerId + ": " + string.Join(",", reply.Records.ConvertAll(x => x.Name)));
 			return reply.ToBytes();
 		}
 	}
