@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using MIRORIA;
 
@@ -89,16 +88,10 @@ public static class Launcher
 		return !Engine.HasQuit;
 	}
 
-	// The active objects under the scene roots (the engine stand-in keeps them; Unity has no list of roots).
+	// The active scene roots.
 	static List<Transform> Roots()
 	{
-		MethodInfo all = typeof( Engine ).GetMethod( "SceneObjects", BindingFlags.NonPublic | BindingFlags.Static );
-		List<Transform> roots = new List<Transform>();
-		foreach( GameObject go in (IEnumerable<GameObject>)all.Invoke( null, null ) )
-		{
-			if( go.transform.parent == null && go.activeInHierarchy ) roots.Add( go.transform );
-		}
-		return roots;
+		return Engine.Roots().FindAll( go => go.activeInHierarchy ).ConvertAll( go => go.transform );
 	}
 
 	/// <summary>By its path from a root, or else the first active object (in the order show prints) whose path ends with it.</summary>

@@ -177,6 +177,17 @@ namespace UnityEngine
 		internal static void Register( GameObject go ) { s_Objects.Add( go ); }
 		internal static void Register( MonoBehaviour mb ) { s_Behaviours.Add( mb ); }
 
+		/// <summary>The scene's root objects (not prefabs), in creation order: what the start shows and taps.</summary>
+		public static List<GameObject> Roots()
+		{
+			List<GameObject> roots = new List<GameObject>();
+			foreach( GameObject go in SceneObjects() )
+			{
+				if( go.transform.parent == null ) roots.Add( go );
+			}
+			return roots;
+		}
+
 		/// <summary>Live GameObjects in the scene (not prefabs), in creation order.</summary>
 		internal static IEnumerable<GameObject> SceneObjects()
 		{
