@@ -76,10 +76,11 @@ public class ListItem_PageSkip : MCView
 	}
 
 	/// <summary>
-	/// ページ送りをリストの最後に追加する.
+	/// ページ送りをリストの最後に追加する. Added again, it moves to the end (it is in the list once).
 	/// </summary>
 	public void AddListItem(UIList list)
 	{
+		list.Items.Remove(GetComponent<UIListItem>());
 		list.AddItem(GetComponent<UIListItem>());
 	}
 

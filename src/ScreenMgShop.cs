@@ -180,7 +180,9 @@ public class ScreenMgShop : MonoBehaviour
     void DidChangePage(ListItem_PageSkip pageSkip)
     {
         // DidChangePage assumes ChangeTab has set currentTab to a tab with a non-empty array.
-        // Tab.None has no entry in infos.
+        // Tab.None has no entry in infos. The page skip row is taken out first so the clear
+        // keeps it.
+        list.Items.Remove(pageSkip.GetComponent<UIListItem>());
         list.ClearItems(true);
         RocForestItemInfo[] ros = infos[currentTab];
 
@@ -249,6 +251,7 @@ public class ScreenMgShop : MonoBehaviour
         // cannot index an empty array.
         if (!infos.ContainsKey(tab) || infos[tab].Length <= 0)
         {
+            list.Items.Remove(pageSkip.GetComponent<UIListItem>());
             list.ClearItems(true);
             goNoItem.SetActive(true);
             return;

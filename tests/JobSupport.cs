@@ -1,5 +1,6 @@
 // The job tests' start: a server stand-in (in-process) whose platform user is created and past both
-// tutorials, and the start signed in as that player, on the scene after the title. The data folder
+// tutorials (or at the steps given), and the start signed in as that player, on the scene after the
+// title (or in the tutorial). The data folder
 // of the first such start is copied for the next ones, so the downloads run once per test run.
 using System;
 using System.IO;
@@ -12,7 +13,11 @@ static class Jobs
 {
 	static string template;
 
-	public static Server Start()
+	/// <summary>
+	/// seed (if any) changes the player's server-side state before the sign-in, under the state's lock;
+	/// debugMenu boots a debug build (the start's --debug-menu).
+	/// </summary>
+	public static Server Start( int tutorialCount = 36, int forestTutorialCount = 10, Action<Player> seed = null, bool debugMenu = false )
 	{
 		string dir = World.Begin();
 		Server server = Server.Start( 0 );
@@ -25,11 +30,16 @@ static class Jobs
 		}
 		lock( server.State )
 		{
-			p.TutorialCount = 36;
-			p.Forest.TutorialCount = 10;
+			p.TutorialCount = tutorialCount;
+			p.Forest.TutorialCount = forestTutorialCount;
+			// the tutorial names the player (player creation, step 15)
+			if( tutorialCount > 15 ) p.Name = "Tester";
+			if( seed != null ) seed( p );
 		}
 		if( template != null ) Copy( template, dir );
-		Launcher.Boot( server.BaseUrl );
+		// a new process: no login bonus of an earlier test is still waiting to be shown
+		MIRORIA.PlayerData.GainLoginBonus();
+		Launcher.Boot( server.BaseUrl, debugMenu );
 		Do( "wait 5" );
 		Do( "tap goStartButton" );
 		if( template == null )

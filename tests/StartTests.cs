@@ -35,7 +35,10 @@ public class StartTests
 			Do( "tap goStartButton" );
 			Player player = Assert.Single( server.State.ById ).Value;
 			Assert.True( player.IsCreated );
-			// The tutorial's first step (the opening movie and story) ends by asking for the next.
+			// The tutorial's first step (the opening movie and story, a tap a line) ends by asking for
+			// the next.
+			Do( "wait 3" );
+			for( int i = 0; i < 4; i++ ) Do( "tap TapScreen" );
 			Assert.True( player.TutorialCount >= 1 );
 			Assert.True( MIRORIAApp.IsEnableGetServerTime );
 

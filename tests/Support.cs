@@ -17,6 +17,9 @@ static class World
 	{
 		Engine.Reset();
 		Time.timeScale = 1;
+		// Statics a test may have left: the input gate and the server clock's gap.
+		UICamera.allowInput = true;
+		ElbeRix.Unity.MCSystem.ServerTimeGap = 0;
 		string dir = Path.Combine( Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString( "N" ) );
 		Environment.SetEnvironmentVariable( "GAME_DATA_DIR", dir );
 		return dir;

@@ -127,25 +127,33 @@ namespace UnityEngine
 		public Vector2 position { get; internal set; }
 	}
 
-	/// <summary>No touch screen: nothing is touched, except a press the start makes (Engine.Press).</summary>
+	/// <summary>No touch screen: nothing is touched, except a press the start makes (Engine.Press), one finger at a screen position if it gives one.</summary>
 	public static class Input
 	{
 		static bool s_PressQueued;
 		static bool s_Down;
+		static Vector2? s_TouchQueued;
+		static Vector2? s_Touch;
 
-		internal static void Press() { s_PressQueued = true; }
+		internal static void Press( Vector2? at ) { s_PressQueued = true; s_TouchQueued = at; }
 
 		internal static void NextFrame()
 		{
 			s_Down = s_PressQueued;
 			s_PressQueued = false;
+			s_Touch = s_TouchQueued;
+			s_TouchQueued = null;
 		}
 
-		internal static void Clear() { s_PressQueued = s_Down = false; }
+		internal static void Clear() { s_PressQueued = s_Down = false; s_TouchQueued = s_Touch = null; }
 
-		public static int touchCount { get { return 0; } }
+		public static int touchCount { get { return s_Touch.HasValue ? 1 : 0; } }
 
-		public static Touch GetTouch( int index ) { throw new ArgumentException( "Index out of bounds." ); }
+		public static Touch GetTouch( int index )
+		{
+			if( index != 0 || !s_Touch.HasValue ) throw new ArgumentException( "Index out of bounds." );
+			return new Touch { fingerId = 0, position = s_Touch.Value };
+		}
 		public static bool GetMouseButtonDown( int button ) { return button == 0 && s_Down; }
 		public static bool GetMouseButton( int button ) { return button == 0 && s_Down; }
 	}
@@ -171,12 +179,12 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		/// <summary>A TextAsset from the embedded text file "path.txt" (src/Resources/path.txt), else null.</summary>
+		/// <summary>A TextAsset from the embedded text file "path.txt" (src/Resources/path.txt) of an assembly built on the engine, else null.</summary>
 		public static Object Load( string path )
 		{
 			foreach( Assembly asm in AppDomain.CurrentDomain.GetAssemblies() )
 			{
-				if( asm.IsDynamic ) continue;
+				if( asm.IsDynamic || !Array.Exists( asm.GetReferencedAssemblies(), n => n.Name == typeof( Object ).Assembly.GetName().Name ) ) continue;
 				Stream stream = asm.GetManifestResourceStream( path + ".txt" );
 				if( stream == null ) continue;
 				using( StreamReader reader = new StreamReader( stream ) )

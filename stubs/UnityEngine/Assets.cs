@@ -1,6 +1,7 @@
 // Stand-in for Unity's assets: TextAsset (text and bytes), blank Texture2D, Mesh,
 // AudioClip (length 0), AnimationClip (length from its curves), AnimationCurve, and AssetBundle:
-// any file makes a bundle, and its main asset is a blank prefab (see Placeholders.cs).
+// any file makes a bundle, and its main asset is a blank prefab (see Placeholders.cs) named as the
+// file names it, carrying the game's component of that name if there is one.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -93,21 +94,45 @@ namespace UnityEngine
 
 		AssetBundle() { }
 
-		/// <summary>Any file makes a bundle (null when there is none).</summary>
+		/// <summary>
+		/// Any file makes a bundle (null when there is none). A file holding a name, as the served
+		/// stand-in bundles do ("story/StoryAssets"), names the bundle after its last part.
+		/// </summary>
 		public static AssetBundle CreateFromFile( string path )
 		{
 			if( !File.Exists( path ) ) return null;
 			AssetBundle bundle = new AssetBundle();
-			bundle.name = Path.GetFileNameWithoutExtension( path );
+			string text = File.ReadAllText( path ).Trim();
+			bundle.name = IsName( text ) ? text.Substring( text.LastIndexOf( '/' ) + 1 ) : Path.GetFileNameWithoutExtension( path );
 			return bundle;
 		}
 
-		/// <summary>A blank prefab (it carries whatever component is asked of it), the same one each time.</summary>
+		static bool IsName( string text )
+		{
+			if( text.Length == 0 || text.Length > 255 ) return false;
+			foreach( char c in text )
+			{
+				if( char.IsControl( c ) || char.IsWhiteSpace( c ) ) return false;
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// A blank prefab (it carries whatever component is asked of it), the same one each time. As
+		/// with a scene, the game's component class of the bundle's name, if there is one, is on it
+		/// already (the StoryAssets bundle's prefab carries StoryAssets).
+		/// </summary>
 		public Object mainAsset
 		{
 			get
 			{
-				if( m_MainAsset == null ) m_MainAsset = Placeholders.BlankPrefab( name );
+				if( m_MainAsset == null )
+				{
+					GameObject prefab = Placeholders.BlankPrefab( name );
+					Type type = TypeIndex.Find( name );
+					if( type != null && typeof( MonoBehaviour ).IsAssignableFrom( type ) ) prefab.AddComponent( type );
+					m_MainAsset = prefab;
+				}
 				return m_MainAsset;
 			}
 		}

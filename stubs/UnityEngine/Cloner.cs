@@ -32,6 +32,11 @@ namespace UnityEngine
 			foreach( KeyValuePair<Component, Component> pair in cloner.m_Components ) cloner.CopyFields( pair.Key, pair.Value, pair.Key.GetType(), 0 );
 			root.m_Prefab = false;
 			Engine.RefreshActive( root );
+			foreach( Object o in cloner.m_Map.Values )
+			{
+				GameObject go = o as GameObject;
+				if( go != null && go.m_Placeholder ) go.m_AwokeAtClone = go.activeInHierarchy;
+			}
 			return cloner.m_Map[original];
 		}
 

@@ -52,6 +52,13 @@ namespace UnityEngine
 			Vector3 local = new Vector3( ( v.x - 0.5f ) * 2 * m_OrthographicSize * aspect, ( v.y - 0.5f ) * 2 * m_OrthographicSize, v.z );
 			return transform.position + transform.rotation * local;
 		}
+
+		/// <summary>The inverse of ScreenToWorldPoint.</summary>
+		public Vector3 WorldToScreenPoint( Vector3 p )
+		{
+			Vector3 local = Quaternion.Inverse( transform.rotation ) * ( p - transform.position );
+			return new Vector3( ( local.x / ( 2 * m_OrthographicSize * aspect ) + 0.5f ) * Screen.width, ( local.y / ( 2 * m_OrthographicSize ) + 0.5f ) * Screen.height, local.z );
+		}
 	}
 
 	public class Collider : Component

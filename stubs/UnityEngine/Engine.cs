@@ -153,7 +153,13 @@ namespace UnityEngine
 		/// <summary>A press on the screen: Input.GetMouseButtonDown(0) holds in the next frame.</summary>
 		public static void Press()
 		{
-			Input.Press();
+			Input.Press( null );
+		}
+
+		/// <summary>A touch at a screen position: Input.touchCount is 1 (and GetMouseButtonDown(0) holds) in the next frame.</summary>
+		public static void Press( Vector2 screenPosition )
+		{
+			Input.Press( screenPosition );
 		}
 
 		/// <summary>While a WWW is in flight, waits until the real clock has caught up with game time.</summary>
@@ -336,7 +342,7 @@ namespace UnityEngine
 			if( b != null ) b.RefreshLive();
 		}
 
-		static void Awake( Component c )
+		internal static void Awake( Component c )
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
 			if( mb == null || mb.m_Awoken || mb.m_Destroyed ) return;

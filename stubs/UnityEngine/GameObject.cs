@@ -14,6 +14,8 @@ namespace UnityEngine
 		/// <summary>On a root: a template outside the scene (blank prefab, bundle asset); never active.</summary>
 		internal bool m_Prefab;
 		internal bool m_Placeholder;
+		/// <summary>A placeholder clone active when instantiated: what it adds on request wakes as the prefab's component would have at Instantiate.</summary>
+		internal bool m_AwokeAtClone;
 		internal bool m_KeepOnLoad;
 		/// <summary>activeInHierarchy as of the last refresh (Engine.RefreshActive).</summary>
 		internal bool m_WasActive;
@@ -134,7 +136,11 @@ namespace UnityEngine
 		public Component GetComponent( Type type )
 		{
 			Component c = GetComponentNoAdd( type );
-			if( c == null && m_Placeholder && typeof( Component ).IsAssignableFrom( type ) && !type.IsAbstract ) c = AddComponent( type );
+			if( c == null && m_Placeholder && typeof( Component ).IsAssignableFrom( type ) && !type.IsAbstract )
+			{
+				c = AddComponent( type );
+				if( c != null && m_AwokeAtClone ) Engine.Awake( c );
+			}
 			return c;
 		}
 

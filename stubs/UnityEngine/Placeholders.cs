@@ -6,16 +6,25 @@
 //    One line per child, "path ComponentType [ComponentType...]" (path may be nested "a/b/c",
 //    "quoted" when it holds blanks, "." for the object itself; types by simple class name; a
 //    button type written "UIButtonMessage:OnClickX" is wired as its prefab would be: its target is
-//    the view, its functionName OnClickX); "@field path ComponentType..." lines build the blank
-//    prefab of the view's GameObject field "field" the same way (a class-less prefab the code
-//    instantiates); "field = N" fills a serialised array or list field with N blank items (a
-//    component item is a child named "field[i]"); '#' starts a comment line.
+//    the view, its functionName OnClickX; a type written "Type:field:Value" gets that value in
+//    a serialised field, an enum by name, an asset (e.g. an Animation's clip) an empty one of that
+//    name, as its prefab would hold it); "@field path
+//    ComponentType..." lines build the blank prefab of the view's GameObject field "field" the
+//    same way (a class-less prefab the code instantiates); "field = N" fills a serialised array or
+//    list field with N blank items (a component item is a child named "field[i]"), "field = A B"
+//    with items named A and B (prefab names the code looks for; "@A ..." builds one); the word
+//    "inactive" among a line's types leaves that object inactive, as its prefab saved it; the word
+//    "only" on an "@field ." line makes that prefab carry only what its lines give it (it adds
+//    nothing when asked, for code that asks its clones whether they carry a class); '#'
+//    starts a comment line.
 // 2. Each field Unity would serialise (public or [SerializeField], not static, not readonly, not
 //    [NonSerialized]) that is still null gets a blank placeholder: a component type a child named
 //    after the field (an existing child of that name is reused) carrying it; a GameObject the
 //    existing child of that name (an anchor a layout places), else a blank prefab; an asset
 //    (AudioClip, Texture2D, TextAsset, Mesh, ...; UIAtlas and UIFont, NGUI's asset components, on
-//    a blank prefab) an empty one; a [Serializable] class a new instance
+//    a blank prefab) the game's resource of that name if it holds one (a text file under
+//    src/Resources, e.g. the item "Story/Tutorial000" of a "StoryList = ..." line), else an empty
+//    one; a [Serializable] class a new instance
 //    filled the same way; a string ""; an array or list an empty one. Placeholder objects and
 //    their clones answer GetComponent by adding the component. Nesting is bounded and a class is
 //    never nested in itself.
@@ -40,6 +49,7 @@ namespace UnityEngine
 		{
 			public readonly List<string[]> children = new List<string[]>();
 			public readonly List<KeyValuePair<string, int>> counts = new List<KeyValuePair<string, int>>();
+			public readonly Dictionary<string, string[]> itemNames = new Dictionary<string, string[]>();
 			public readonly Dictionary<string, List<string[]>> prefabs = new Dictionary<string, List<string[]>>();
 		}
 
@@ -133,7 +143,9 @@ namespace UnityEngine
 			if( typeof( Object ).IsAssignableFrom( ft ) )
 			{
 				if( ft.IsAbstract ) return null;
-				Object asset = (Object)Activator.CreateInstance( ft, true );
+				Object asset = ft == typeof( TextAsset ) ? Resources.Load( name ) : null;
+				if( asset != null ) return asset;
+				asset = (Object)Activator.CreateInstance( ft, true );
 				asset.name = name;
 				return asset;
 			}
@@ -185,9 +197,11 @@ namespace UnityEngine
 				}
 				Type elem = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
 				Array items = Array.CreateInstance( elem, count.Value );
+				string[] names;
+				layout.itemNames.TryGetValue( count.Key, out names );
 				for( int i = 0; i < count.Value; i++ )
 				{
-					object item = elem == typeof( string ) ? "" : Make( c, f.Name + "[" + i + "]", elem );
+					object item = elem == typeof( string ) ? "" : Make( c, names != null ? names[i] : f.Name + "[" + i + "]", elem );
 					if( item != null ) items.SetValue( item, i );
 				}
 				if( f.FieldType.IsArray ) f.SetValue( c, items );
@@ -214,6 +228,16 @@ namespace UnityEngine
 				}
 				for( int i = 1; i < line.Length; i++ )
 				{
+					if( line[i] == "inactive" )
+					{
+						t.gameObject.SetActive( false );
+						continue;
+					}
+					if( line[i] == "only" )
+					{
+						t.gameObject.m_Placeholder = false;
+						continue;
+					}
 					string[] spec = line[i].Split( ':' );
 					Type ct = TypeIndex.Find( spec[0] );
 					if( ct == null ) Debug.LogError( "Layout of " + type.Name + ": no component class '" + spec[0] + "'." );
@@ -221,7 +245,8 @@ namespace UnityEngine
 					else
 					{
 						Component added = t.gameObject.GetComponentNoAdd( ct ) ?? t.gameObject.AddComponent( ct );
-						if( spec.Length > 1 ) Wire( added, c.gameObject, spec[1] );
+						if( spec.Length > 2 ) Set( added, spec[1], spec[2] );
+						else if( spec.Length > 1 ) Wire( added, c.gameObject, spec[1] );
 					}
 				}
 			}
@@ -238,6 +263,23 @@ namespace UnityEngine
 			}
 			t.SetValue( button, target );
 			f.SetValue( button, function );
+		}
+
+		/// <summary>A value a prefab holds in a serialised field: an enum by name, a number, a bool, a string, or an asset (an empty one of that name).</summary>
+		static void Set( Component component, string field, string value )
+		{
+			FieldInfo f = null;
+			foreach( FieldInfo sf in SerializedFields( component.GetType() ) )
+			{
+				if( sf.Name == field ) f = sf;
+			}
+			if( f == null )
+			{
+				Debug.LogError( "Layout: " + component.GetType().Name + " has no serialised field '" + field + "'." );
+				return;
+			}
+			if( typeof( Object ).IsAssignableFrom( f.FieldType ) ) f.SetValue( component, Make( component, value, f.FieldType ) );
+			else f.SetValue( component, f.FieldType.IsEnum ? Enum.Parse( f.FieldType, value ) : Convert.ChangeType( value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture ) );
 		}
 
 		static Layout FindLayout( Type type )
@@ -276,7 +318,14 @@ namespace UnityEngine
 					int eq = line.IndexOf( '=' );
 					if( eq > 0 )
 					{
-						layout.counts.Add( new KeyValuePair<string, int>( line.Substring( 0, eq ).Trim(), int.Parse( line.Substring( eq + 1 ).Trim() ) ) );
+						string field = line.Substring( 0, eq ).Trim(), value = line.Substring( eq + 1 ).Trim();
+						int count;
+						if( !int.TryParse( value, out count ) )
+						{
+							layout.itemNames[field] = Tokens( value );
+							count = layout.itemNames[field].Length;
+						}
+						layout.counts.Add( new KeyValuePair<string, int>( field, count ) );
 						continue;
 					}
 					string[] tokens = Tokens( line );

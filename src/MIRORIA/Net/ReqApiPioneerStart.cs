@@ -13,6 +13,59 @@ namespace MIRORIA.Net
 		{
 		}
 
+		/// <summary>
+		/// The route, chapters, log and queues of the run that the start returns are stored under
+		/// the requested team.
+		/// </summary>
+		public override void PostConnectProcess()
+		{
+			if (Response.IsError) {
+				return;
+			}
+			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerLogList)) {
+				var info = Response.Result[ServerClassCode.RocPioneerLogList] as RocPioneerLogList;
+				if (info != null) {
+					TeamList.SetLogList(team_no, info);
+				}
+			}
+			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerRouteList)) {
+				var info = Response.Result[ServerClassCode.RocPioneerRouteList] as RocPioneerRouteList;
+				if (info != null) {
+					TeamList.SetRouteList(team_no, info);
+				}
+			}
+			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerChapterList)) {
+				var info = Response.Result[ServerClassCode.RocPioneerChapterList] as RocPioneerChapterList;
+				if (info != null) {
+					TeamList.SetChapterList(team_no, info);
+				}
+			}
+			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerLandmarksQueueList)) {
+				var info = Response.Result[ServerClassCode.RocPioneerLandmarksQueueList] as RocPioneerLandmarksQueueList;
+				if (info != null) {
+					TeamList.SetLandmarkQueueList(team_no, info);
+				}
+			}
+			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerNormalQueueList)) {
+				var info = Response.Result[ServerClassCode.RocPioneerNormalQueueList] as RocPioneerNormalQueueList;
+				if (info != null) {
+					TeamList.SetNormalQueueList(team_no, info);
+				}
+			}
+			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerCloudQueueList)) {
+				var info = Response.Result[ServerClassCode.RocPioneerCloudQueueList] as RocPioneerCloudQueueList;
+				if (info != null) {
+					TeamList.SetCloudQueueList(team_no, info);
+				}
+			}
+			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerLocalNotificationQueueList)) {
+				var info = Response.Result[ServerClassCode.RocPioneerLocalNotificationQueueList] as RocPioneerLocalNotificationQueueList;
+				if (info != null) {
+					TeamList.SetLocalNotificationQueueList(team_no, info);
+				}
+			}
+		}
+
 		public override string ApiName { get { return "pioneer_start"; } }
 		public override bool IsSync { get { return false; } }
 		public override bool IsSecure { get { return false; } }

@@ -208,7 +208,7 @@ namespace GameServer.Commands
 						continue;
 					}
 					p.Units.Add(u);
-					Book(p, templateId, now);
+					Book(p, u.LooksId, now);
 					g.Units.Add(u);
 				}
 				return;
@@ -276,7 +276,7 @@ namespace GameServer.Commands
 		}
 
 		/// <summary>
-		/// The picture book: what the player has got.
+		/// The picture book: what the player has got (items by template id, units by looks id).
 		/// </summary>
 		public static void Book(Player p, int id, long now)
 		{

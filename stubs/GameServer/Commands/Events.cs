@@ -104,7 +104,8 @@ namespace GameServer.Commands
 		}
 
 		/// <summary>
-		/// Enters an open event: pays its entry items and opens its map.
+		/// Enters an event from its ready date (the entry screen) until its end: pays its entry items and
+		/// opens its map.
 		/// </summary>
 		[Api("event_entry")]
 		static void Entry(Request q, Reply r)
@@ -113,8 +114,8 @@ namespace GameServer.Commands
 			long now = q.State.Now;
 			int eventId = q.Int("event_id");
 			Rec e = Row(eventId);
-			if (e == null || !IsOpen(eventId, now)) {
-				throw new ApiError(ResultCode.EVENT_ENTRY_TIME_OVER, "event " + eventId.ToString("x") + " is not open");
+			if (e == null || (ulong)now < Convert.ToUInt64(e.Get("ready_date")) || (ulong)now >= Convert.ToUInt64(e.Get("end_date"))) {
+				throw new ApiError(ResultCode.EVENT_ENTRY_TIME_OVER, "event " + eventId.ToString("x") + " can't be entered now");
 			}
 			EventState s = State(p, eventId);
 			var g = new Gains();

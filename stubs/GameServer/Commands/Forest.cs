@@ -42,13 +42,13 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// A new unit for the slot, appearing from the time on: a forest unit the forest's level
-		/// allows, the rarer ones less often.
+		/// allows (and, for some, once the unit they follow has been caught), the rarer ones less often.
 		/// </summary>
 		static void Fill(Player p, ForestUnit u, long from)
 		{
 			var pool = new List<int>();
 			foreach (int[] f in Master.ForestSet) {
-				if (f[1] <= p.Forest.Level) {
+				if (f[1] <= p.Forest.Level && (f[4] == 0 || p.Forest.Got.ContainsKey(f[4]))) {
 					for (int w = 0; w < 4 - f[2]; w++) {
 						pool.Add(f[0]);
 					}

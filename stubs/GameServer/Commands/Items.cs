@@ -44,8 +44,8 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// Uses items by their use type: tank food (11 a number, 12 a share of the tank) fills the
-		/// tank, unit food (1, 2) gives a unit exp, forest goods (17-19) go into the forest slot of
-		/// their kind (fan, dish, lure) and make the forest grow faster.
+		/// tank, unit food (1, 2) gives a unit exp, forest goods (17-19) are set into the forest slot
+		/// of their kind (fan, dish, lure), staying held, and make the forest grow faster.
 		/// </summary>
 		[Api("item_use")]
 		static void Use(Request q, Reply r)
@@ -98,7 +98,10 @@ namespace GameServer.Commands
 			default:
 				throw new ApiError(ResultCode.ITEM, "item " + templateId.ToString("x") + " can't be used");
 			}
-			Rules.Take(p, templateId, count, g);
+			// forest goods stay held while set (the forest shop shows them owned and in use)
+			if (!Shops.IsForestGood(templateId)) {
+				Rules.Take(p, templateId, count, g);
+			}
 			BookEntry b;
 			if (p.PictureBook.TryGetValue(templateId, out b)) {
 				b.UseCount += count;

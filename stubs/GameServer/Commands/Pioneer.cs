@@ -327,17 +327,20 @@ namespace GameServer.Commands
 			t.Scouts.Clear();
 			t.Reward = new Reward();
 			t.TargetLandmarkId = Nearest(m.MapTemplateId, route[route.Count - 1]);
-			Plan(t);
+			Plan(t, q.State.Dice);
 			foreach (Queue x in t.Queues) {
 				LandmarkState l;
 				if (x.LandmarkId != 0 && m.Landmarks.TryGetValue(x.LandmarkId, out l)) {
 					x.LandmarkIndex = l.Index;
 				}
 			}
+			// setting out happens at once: the log starts with it
+			Run(p, t, t.Queues[0], now);
 			r.Add(Out.Team(p, t));
 			r.Add(Out.Food(p, -food));
 			r.Add("RocPioneerRouteList", new { PioneerRouteList = Routes(t) });
 			r.Add("RocPioneerChapterList", new { ChapterList = Chapters(t) });
+			r.Add("RocPioneerLogList", new { LogList = Logs(t) });
 			AddQueues(r, t);
 		}
 
@@ -365,12 +368,12 @@ namespace GameServer.Commands
 		/// The run's chapters: start (0-10%), a happening of the map (10-50%), the landmark reached
 		/// (50-90%, or more walking), the way home; each due as a queue entry at its start.
 		/// </summary>
-		static void Plan(Team t)
+		static void Plan(Team t, Random dice)
 		{
 			long s = t.StartDate, d = t.EndDate - t.StartDate;
 			Func<double, long> at = f => s + (long)(d * f);
 			var mapChapters = Master.Rows("Tm_pioneer_map_chapter").FindAll(x => x.Int("map_template_id") == t.MapTemplateId);
-			int roll = Rules.Random(100), sum = 0, happening = 0;
+			int roll = dice.Next(100), sum = 0, happening = 0;
 			foreach (Rec c in mapChapters) {
 				sum += c.Int("chapter_rate");
 				if (happening == 0 && roll < sum) {
@@ -517,7 +520,7 @@ namespace GameServer.Commands
 		}
 
 		/// <summary>
-		/// A stray unit the team met, to scout after the run (45.5% base chance).
+		/// A stray unit the team met, to scout after the run (45.5% base chance, Scout.Probability).
 		/// </summary>
 		static void Meet(Player p, Team t, Chapter c, long when)
 		{
@@ -723,7 +726,7 @@ namespace GameServer.Commands
 			return Rec.Of("RocPioneerGachaInfo", new { PioneerGachaIndex = s.Index, State = s.State, TeamNumber = t.Number, IsWinner = s.IsWinner, UnitStatusId = s.StatusId,
 				UnitLooksId = s.LooksId, UnitName = Localisation.NameOf("UNIT_LOOKS_NAME_" + s.LooksId.ToString("x8")), Rarity = s.Rarity, StatusType = s.StatusType,
 				Level = s.Level, Exp = 0, Life = u.Life, Stamina = u.Stamina, Attribute = 0, Person = s.Person, Attack = u.Attack, Defense = u.Defense, Move = u.Move,
-				Search = u.Search, Luck = u.Luck, Combination = 0, SkillId0 = s.Skills[0], SkillId1 = s.Skills[1], SkillId2 = s.Skills[2], GetProbability = 455 });
+				Search = u.Search, Luck = u.Luck, Combination = 0, SkillId0 = s.Skills[0], SkillId1 = s.Skills[1], SkillId2 = s.Skills[2], GetProbability = s.Probability });
 		}
 
 		[Api("pioneer_gacha_list")]
@@ -735,7 +738,7 @@ namespace GameServer.Commands
 		}
 
 		/// <summary>
-		/// Scouts a unit the team met: 45.5% and what the item adds (use type 13: its value in
+		/// Scouts a unit the team met: its chance and what the item adds (use type 13: its value in
 		/// percent; 14: the chance times its value in percent). State 2 caught, 3 gone.
 		/// </summary>
 		[Api("pioneer_gacha_catch")]
@@ -751,7 +754,7 @@ namespace GameServer.Commands
 				throw new ApiError(ResultCode.PLAYER, "no scout " + index);
 			}
 			var g = new Gains();
-			int rate = 455;
+			int rate = s.Probability;
 			if (item != 0 && count > 0) {
 				Rec info = Master.Find("Tm_item_info", "item_template_id", item);
 				if (info == null || !Rules.Take(p, item, count, g)) {
@@ -796,7 +799,6 @@ namespace GameServer.Commands
 				t.State = Rules.TEAM_STAND;
 			}
 			Start(q, r);
-			r.Add("RocPioneerLogList", new { LogList = Logs(t) });
 		}
 	}
 }

@@ -134,12 +134,13 @@ namespace GameServer.Commands
 			foreach (int status in new[] { 0x100001, 0x100002, 0x100003, 0x100004 }) {
 				Unit u = Rules.NewUnit(p, status, 1, now);
 				p.Units.Add(u);
-				Rules.Book(p, status, now);
+				Rules.Book(p, u.LooksId, now);
 			}
 			p.Teams[0].Members = new[] { p.Units[0].Index, p.Units[1].Index, -1, -1, -1 };
 			p.Teams[1].Name = "";
 			var g = new Gains();
 			Rules.Give(p, Ids.ItemMeat, 5, g, now);
+			Rules.Give(p, Ids.ItemBerry, 5, g, now);
 			Rules.Give(p, Ids.ItemStone, 4, g, now);
 			Rules.Give(p, Ids.ItemWood, 2, g, now);
 			Rules.Give(p, Ids.RecipeFirst, 1, g, now);

@@ -134,15 +134,26 @@ namespace GameServer.Commands
 		}
 
 		/// <summary>
-		/// A post of the day brings a present (a coin gift) once per day and kind.
+		/// The present of an other bonus (Tm_other_bonus_list, by its BONUS_* type), if the table has one.
 		/// </summary>
-		static void Posted(Request q, Reply r, int presentType, ref long last)
+		static void Bonus(Player p, int presentType, int bonusType, long now)
+		{
+			Rec row = Master.Find("Tm_other_bonus_list", "type", bonusType);
+			if (row != null) {
+				Presents.NewPresent(p, presentType, row.Int("gain_item_template_id"), row.Int("gain_item_count"), now);
+			}
+		}
+
+		/// <summary>
+		/// A post of the day brings its bonus once per day and kind.
+		/// </summary>
+		static void Posted(Request q, Reply r, int presentType, int bonusType, ref long last)
 		{
 			Player p = q.Me;
 			long now = q.State.Now;
 			// the day turns at 04:00 JST (RocSystemInfo.IsCompDateTime)
 			if ((last + 32400 - 14400) / 86400 != (now + 32400 - 14400) / 86400) {
-				Presents.NewPresent(p, presentType, Ids.Money, 100, now);
+				Bonus(p, presentType, bonusType, now);
 			}
 			last = now;
 			r.Add(PlayerCommands.System(p));
@@ -160,10 +171,10 @@ namespace GameServer.Commands
 				throw new ApiError(ResultCode.ERR_VALIDATION + 0x10, "empty message");
 			}
 			if (type == 0) {
-				Posted(q, r, 11, ref p.LastTwitterTime);
+				Posted(q, r, 11, 1, ref p.LastTwitterTime);
 			}
 			else {
-				Posted(q, r, 12, ref p.LastFacebookTime);
+				Posted(q, r, 12, 2, ref p.LastFacebookTime);
 			}
 		}
 
@@ -174,7 +185,7 @@ namespace GameServer.Commands
 			int type = q.Int("sns_type", 0, 1);
 			string key = "sns-entry-" + type;
 			if (p.UsedPresentCodes.Add(key)) {
-				Presents.NewPresent(p, type == 0 ? 16 : 17, Ids.Ticket, 1, q.State.Now);
+				Bonus(p, type == 0 ? 16 : 17, type == 0 ? 5 : 6, q.State.Now);
 			}
 			r.Add(PlayerCommands.System(p));
 		}
@@ -183,7 +194,7 @@ namespace GameServer.Commands
 		static void WriteLine(Request q, Reply r)
 		{
 			Player p = q.Me;
-			Posted(q, r, 13, ref p.LastLineTime);
+			Posted(q, r, 13, 4, ref p.LastLineTime);
 		}
 
 		[Api("sns_send_mail")]
@@ -192,7 +203,7 @@ namespace GameServer.Commands
 			Player p = q.Me;
 			long last = 0;
 			if (p.UsedPresentCodes.Add("mail")) {
-				Posted(q, r, 18, ref last);
+				Posted(q, r, 18, 7, ref last);
 			}
 			else {
 				r.Add(PlayerCommands.System(p));
@@ -208,7 +219,7 @@ namespace GameServer.Commands
 			Player p = q.Me;
 			if (p.Review == 0) {
 				p.Review = 1;
-				Presents.NewPresent(p, 10, Ids.Ticket, 1, q.State.Now);
+				Bonus(p, 10, 3, q.State.Now);
 			}
 			r.Add(PlayerCommands.System(p));
 		}

@@ -79,7 +79,7 @@ namespace GameServer.Commands
 			Rules.Give(p, Ids.Money, status.Int("sale_value"), g, now);
 			Rules.Give(p, rarity.Int("get_ticket_id"), rarity.Int("get_ticket_count"), g, now);
 			BookEntry b;
-			if (p.PictureBook.TryGetValue(u.StatusId, out b)) {
+			if (p.PictureBook.TryGetValue(u.LooksId, out b)) {
 				b.SaleCount++;
 			}
 			p.Count("SaleTotalCount", 1);
@@ -199,9 +199,11 @@ namespace GameServer.Commands
 		}
 
 		/// <summary>
-		/// Skill mix: the sacrifice goes, the coins are paid, and with the sacrifice skill's chance
-		/// (per mille; its max at max level, plus the item's bonus) the base unit learns the skill
-		/// in the slot. RocUnitAcquireSkill.Result is 0x1000 on success.
+		/// Skill mix: the sacrifice goes, the coins are paid (the skill's price at the sacrifice's
+		/// level discount), and with the sacrifice skill's chance (per mille; its max at max level,
+		/// raised by the item as the client's ItemData.UseSuccessRate shows it) the base unit learns
+		/// the skill in the slot; the sacrifice's rarity leaves its bonus items (and its max ones from
+		/// a unit at max level). RocUnitAcquireSkill.Result is 0x1000 on success.
 		/// </summary>
 		[Api("unit_acquire_skill")]
 		static void AcquireSkill(Request q, Reply r)
@@ -219,7 +221,7 @@ namespace GameServer.Commands
 				throw new ApiError(ResultCode.PLAYER, "bad skill mix");
 			}
 			Rec skill = Master.Find("Tm_skill_info", "skill_id", add);
-			Rec lv = Master.Find("Tm_unit_lvup_info", "level", b.Level);
+			Rec lv = Master.Find("Tm_unit_lvup_info", "level", s.Level);
 			int price = skill.Int("skill_acquire_money") * (lv == null ? 1000 : lv.Int("skill_acquire_discount")) / 1000;
 			if (p.Money < price) {
 				throw new ApiError(ResultCode.MONEY, "needs " + price + " coins");
@@ -231,10 +233,24 @@ namespace GameServer.Commands
 				if (info == null || !Rules.Take(p, item, itemCount, g)) {
 					throw new ApiError(ResultCode.ITEM, "no item " + item.ToString("x"));
 				}
-				rate += info.Int("item_value_0") * itemCount;
+				switch (info.Int("item_use_type")) {
+				case 13:
+				case 15:
+					rate += info.Int("item_value_0") * 1000 / 100;
+					break;
+				case 12:
+				case 14:
+					rate += rate * info.Int("item_value_0") / 100;
+					break;
+				}
 			}
 			p.Money -= price;
 			Remove(p, s);
+			Rec rarity = Master.Find("Tm_unit_rarity_info", "rarity", s.Rarity);
+			Rules.Give(p, rarity.Int("skill_acquire_item_id"), rarity.Int("skill_acquire_item_count"), g, q.State.Now);
+			if (s.Level >= Rules.LevelMax(s.Rarity)) {
+				Rules.Give(p, rarity.Int("skill_acquire_item_id_max"), rarity.Int("skill_acquire_item_count_max"), g, q.State.Now);
+			}
 			bool success = Rules.Random(1000) < rate;
 			if (success) {
 				b.Skills[pos] = add;

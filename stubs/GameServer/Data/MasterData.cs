@@ -19,6 +19,8 @@ namespace GameServer.Data
 		public const int ItemMeat = 0x400001, ItemFeast = 0x400002, ItemSkillBook = 0x400010, ItemScoutHorn = 0x400020;
 		public const int ItemStone = 0x410001, ItemWood = 0x410002, ItemHerb = 0x410003, ItemOil = 0x440001;
 		public const int ItemFan = 0x480001, ItemDish = 0x490001, ItemLure = 0x4A0001;
+		// Strengthening food (0x42....: what the level-up screen feeds).
+		public const int ItemBerry = 0x420001;
 		public const int Ticket = 0xA00001;
 		public const int RecipeFirst = 0xC00000, RecipeSecond = 0xC00001;
 		public const int Gacha = 0x900001, GachaEvent = 0x900002;
@@ -141,7 +143,8 @@ namespace GameServer.Data
 					Name("UNIT_TRIBE_NAME_" + tribe.ToString("d3"), TribeNames[tribe]);
 				}
 			}
-			T("Tm_unit_evolve_list", new { base_unit_id = 0x100001, evolve_unit_id_0 = 0x100006, evolve_unit_id_1 = 0 });
+			// evolutions by looks id (Pip's look to Aurora's), as the client's unit data compares them
+			T("Tm_unit_evolve_list", new { base_unit_id = 0x110101, evolve_unit_id_0 = 0x110601, evolve_unit_id_1 = 0 });
 
 			// skills: id, type (ServerDefine SKILL_TYPE_*; Define.Skill for the status ones), rarity, value, invocation rate, name,
 			// per mille chance to learn it from a sacrifice below its max level
@@ -166,19 +169,20 @@ namespace GameServer.Data
 
 		static void Items()
 		{
-			// id, category (0 food, 1 material, 2 protein, 3 scout, 4 skill mix), rarity, use type, value, exp, sale, name
+			// id, category (0 food: the tank's, 1 material, 2 protein: a unit's, 3 scout, 4 skill mix), rarity, use type, value, exp, sale, name
 			object[][] items = {
-				new object[] { Ids.ItemMeat, 0, 0, 1, 0, 100, 10, "Meat" },
-				new object[] { Ids.ItemFeast, 0, 1, 2, 1, 300, 30, "Feast" },
+				new object[] { Ids.ItemMeat, 2, 0, 1, 0, 100, 10, "Meat" },
+				new object[] { Ids.ItemFeast, 2, 1, 2, 1, 300, 30, "Feast" },
 				new object[] { Ids.ItemSkillBook, 4, 1, 15, 200, 0, 50, "Skill Book" },
 				new object[] { Ids.ItemScoutHorn, 3, 1, 13, 10, 0, 20, "Scout Horn" },
 				new object[] { Ids.ItemStone, 1, 0, 0, 0, 0, 5, "Stone" },
 				new object[] { Ids.ItemWood, 1, 0, 0, 0, 0, 5, "Wood" },
 				new object[] { Ids.ItemHerb, 1, 0, 0, 0, 0, 8, "Herb" },
-				new object[] { Ids.ItemOil, 2, 0, 11, 50, 0, 10, "Tank Oil" },
+				new object[] { Ids.ItemOil, 0, 0, 11, 50, 0, 10, "Tank Oil" },
 				new object[] { Ids.ItemFan, 2, 0, 17, 2, 0, 0, "Leaf Fan" },
 				new object[] { Ids.ItemDish, 2, 0, 18, 2, 0, 0, "Sweet Dish" },
 				new object[] { Ids.ItemLure, 2, 0, 19, 2, 0, 0, "Lure" },
+				new object[] { Ids.ItemBerry, 2, 0, 1, 0, 150, 10, "Growth Berry" },
 			};
 			int priority = 1;
 			foreach (object[] i in items) {
@@ -196,6 +200,8 @@ namespace GameServer.Data
 			Name("ITEM_INFO_" + X8(Ids.Ticket), "Calls a new unit at the scout tent.");
 			Name("ITEM_NAME_" + X8(Ids.Money), "Coins");
 			Name("ITEM_NAME_" + X8(Ids.Food), "Food");
+			Name("ITEM_NAME_" + X8(Ids.Gacha), "a scouted unit");
+			Name("ITEM_NAME_" + X8(Ids.GachaEvent), "a festival unit");
 
 			// weapons: id, looks, type, rarity, sale, skill, name
 			object[][] weapons = {
@@ -239,11 +245,28 @@ namespace GameServer.Data
 			new[] { Ids.MapHill, 0x600201, 1, 0, 100, 100, 1, 0x7000F1 },
 			new[] { Ids.MapHill, 0x600207, 0, 0, 500, 600, 0, 0x7000F2 },
 			new[] { Ids.MapHill, 0x600208, 4, 0xD00002, 300, 850, 0, 0x7000F3 },
+			new[] { Ids.MapHill, 0x600209, 2, 0, 520, 200, 0, 0x7000F2 },
+			new[] { Ids.MapHill, 0x60020A, 2, 0, 150, 500, 0, 0x7000F3 },
 			new[] { Ids.MapQuarry, 0x600301, 1, 0, 320, 900, 1, 0x7000F1 },
 			new[] { Ids.MapQuarry, 0x600302, 0, 0, 200, 400, 0, 0x7000F2 },
 			new[] { Ids.MapQuarry, 0x600303, 3, 0xD00001, 500, 200, 0, 0x7000F3 },
 			new[] { Ids.MapEvent, 0x610001, 1, 0, 100, 100, 1, 0x7000F1 },
 			new[] { Ids.MapEvent, 0x610002, 3, 0xD00002, 500, 700, 0, 0x7000F3 },
+		};
+
+		/// <summary>
+		/// Remains that open at set times (draw type 5): landmark, division type (1 daily, 2
+		/// guerrilla), its division times; and those times: id, open and close (seconds after
+		/// midnight JST, every day).
+		/// </summary>
+		public static readonly int[][] Remains = {
+			new[] { 0x600209, 1, 1, 2 },
+			new[] { 0x60020A, 2, 3 },
+		};
+		public static readonly int[][] DivisionTimes = {
+			new[] { 1, 0, 43200 },
+			new[] { 2, 43200, 86400 },
+			new[] { 3, 43200, 46800 },
 		};
 
 		public static int[] Landmark(int landmarkId)
@@ -286,13 +309,18 @@ namespace GameServer.Data
 			Name("MAP_AREA_999_999", "???");
 			string[] landmarkKinds = { "Hunting Ground", "Village", "Old Ruins", "Battlefield", "Deep Cave", "Ark" };
 			foreach (int[] l in LandmarkSet) {
+				int[] remains = Array.Find(Remains, d => d[0] == l[1]) ?? new int[2];
 				T("Tm_pioneer_landmark_info", new { landmark_id = l[1], type = l[2], enemy_id = l[3], resurrection_time = 60, healing_time = 60UL, healing_life = 10, enemy_draw_type = 0,
-					draw_type = 1, appearance_time = 0, landmark_asset_id = l[1], division_type = 0, event_bg_type = 0, visible_direction_type = 0, enemy_silhouette_flag = 0 });
+					draw_type = remains[0] == 0 ? 1 : 5, draw_value0 = remains.Length > 2 ? remains[2] : 0, draw_value1 = remains.Length > 3 ? remains[3] : 0,
+					appearance_time = 0, landmark_asset_id = l[1], division_type = remains[1], event_bg_type = 0, visible_direction_type = 0, enemy_silhouette_flag = 0 });
 				T("Tm_pioneer_landmark_points", new { map_template_id = l[0], position_x = l[4], position_y = l[5], position_left = l[4] - 40, position_bottom = l[5] - 40,
-					vector_w = 80, vector_h = 80, collision_x = l[4] - 40, collision_y = l[5] - 40, collision_w = 80, collision_h = 80, landmark_id = l[1], cloud_type = 0 });
+					vector_w = 80, vector_h = 80, collision_x = -40, collision_y = -40, collision_w = 80, collision_h = 80, landmark_id = l[1], cloud_type = 0 });
 				T("Tm_pioneer_map_landmark_chapter", new { map_template_id = l[0], landmark_id = l[1], chapter_id = l[7], chapter_rate = 100, next_map_template_id = 0, map_event_template_id = 0, division_time_id = 0 });
 				Name("RANDMARK_NAME_" + X8(l[1]), landmarkKinds[l[2]] + " " + (l[1] & 0xFF));
 				Name("RANDMARK_INFO_" + X8(l[1]), "A " + landmarkKinds[l[2]].ToLowerInvariant() + (l[3] != 0 ? " guarded by a monster." : "."));
+			}
+			foreach (int[] d in DivisionTimes) {
+				T("Tm_pioneer_division_info", new { division_time_id = d[0], open_clear_map_template_id = 0, open_dayoftheweek = 0, open_time = d[1], close_time = d[2] });
 			}
 			T("Tm_pioneer_enemy_info", new { enemy_id = 0xD00001, enemy_asset_id = 0xD00001, life = 120, map_scale = 100 });
 			T("Tm_pioneer_enemy_info", new { enemy_id = 0xD00002, enemy_asset_id = 0xD00002, life = 200, map_scale = 100 });
@@ -312,7 +340,8 @@ namespace GameServer.Data
 			T("Tm_pioneer_reward", new { pioneer_reward_id = 1, gain_item_template_id_0 = Ids.ItemStone, gain_item_count_0 = 2, gain_item_rate_0 = 100,
 				gain_item_template_id_1 = Ids.ItemWood, gain_item_count_1 = 1, gain_item_rate_1 = 100, gain_exp_count = 30 });
 			T("Tm_pioneer_reward", new { pioneer_reward_id = 2, gain_item_template_id_0 = Ids.ItemMeat, gain_item_count_0 = 1, gain_item_rate_0 = 100,
-				gain_item_template_id_1 = Ids.ItemHerb, gain_item_count_1 = 1, gain_item_rate_1 = 100, gain_item_template_id_2 = Ids.Money, gain_item_count_2 = 100, gain_item_rate_2 = 100, gain_exp_count = 50 });
+				gain_item_template_id_1 = Ids.ItemHerb, gain_item_count_1 = 1, gain_item_rate_1 = 100, gain_item_template_id_2 = Ids.Money, gain_item_count_2 = 100, gain_item_rate_2 = 100,
+				gain_item_template_id_3 = Ids.ItemScoutHorn, gain_item_count_3 = 1, gain_item_rate_3 = 100, gain_exp_count = 50 });
 			T("Tm_pioneer_reward", new { pioneer_reward_id = 3, gain_item_template_id_0 = Ids.ItemStone, gain_item_count_0 = 3, gain_item_rate_0 = 100,
 				gain_item_template_id_1 = Ids.RecipeSecond, gain_item_count_1 = 1, gain_item_rate_1 = 100, gain_item_template_id_2 = Ids.Money, gain_item_count_2 = 200, gain_item_rate_2 = 100, gain_exp_count = 80 });
 			// the texts of a won (type 0) and lost (type 1) fight: LOG_SYSTEM_<log_text_id>, by damage taken
@@ -380,8 +409,9 @@ namespace GameServer.Data
 
 		static void Events()
 		{
+			// The map event is entered on its ready day (the day before it opens).
 			ulong ready = (ulong)(Epoch - 86400), start = (ulong)(Epoch - 86400), end = (ulong)(Epoch + 30 * 86400), close = (ulong)(Epoch + 31 * 86400);
-			T("Tm_event_list", new { event_id = Ids.EventMap, event_type = 0, ready_date = ready, start_date = start, end_date = end, close_date = close,
+			T("Tm_event_list", new { event_id = Ids.EventMap, event_type = 0, ready_date = ready - 86400, start_date = start, end_date = end, close_date = close,
 				entry_item_template_id = Ids.ItemMeat, entry_item_count = 3, name = "", present_code_flag = 0, story_flag = 0 });
 			T("Tm_event_list", new { event_id = Ids.EventForest, event_type = 1, ready_date = ready, start_date = start, end_date = end, close_date = close,
 				entry_item_template_id = 0, entry_item_count = 0, name = "", present_code_flag = 0, story_flag = 0 });
@@ -402,14 +432,15 @@ namespace GameServer.Data
 		// --- forest ---------------------------------------------------------------------------
 
 		/// <summary>
-		/// Forest units: status id, forest level it needs, rarity, points (and exp) a catch brings.
+		/// Forest units: status id, forest level it needs, rarity, points (and exp) a catch brings,
+		/// the unit that must have been caught first (0 none).
 		/// 0x101000 is the forest tutorial's first catch, worth a level.
 		/// </summary>
 		public static readonly int[][] ForestSet = {
-			new[] { 0x101000, 1, 0, 100 },
-			new[] { 0x101001, 1, 0, 20 },
-			new[] { 0x101002, 2, 1, 40 },
-			new[] { 0x101003, 3, 2, 80 },
+			new[] { 0x101000, 1, 0, 100, 0 },
+			new[] { 0x101001, 1, 0, 20, 0 },
+			new[] { 0x101002, 2, 1, 40, 0x101000 },
+			new[] { 0x101003, 3, 2, 80, 0x101001 },
 		};
 
 		static void Forest()
@@ -420,7 +451,7 @@ namespace GameServer.Data
 			}
 			foreach (int[] f in ForestSet) {
 				T("Tm_forest_unit_info", new { unit_status_id = f[0], level = 1, limit_level = f[1], forest_rarity = f[2], add_point = f[3],
-					use_item_template_id_0 = Ids.ItemFan, use_item_template_id_1 = Ids.ItemDish, use_item_template_id_2 = Ids.ItemLure });
+					use_item_template_id_0 = Ids.ItemFan, use_item_template_id_1 = Ids.ItemDish, use_item_template_id_2 = Ids.ItemLure, get_unit_status_id_0 = f[4] });
 			}
 		}
 
@@ -436,6 +467,13 @@ namespace GameServer.Data
 			}
 			T("Tm_invitation_bonus_list", new { count = 1, money = 500, item_template_id = Ids.Ticket, item_count = 1, present_item_template_id = Ids.Ticket, present_item_count = 1, name = "" });
 			T("Tm_invitation_bonus_list", new { count = 3, money = 1000, item_template_id = Ids.Ticket, item_count = 3, present_item_template_id = Ids.Ticket, present_item_count = 1, name = "" });
+			// The other bonuses, by ServerDefine BONUS_* type: 0 being invited, 1 and 2 a post to Twitter or
+			// Facebook, 3 the review, 4 a LINE post, 5 and 6 an account set up, 7 a mail sent.
+			int[][] others = { new[] { 0, Ids.Ticket, 1 }, new[] { 1, Ids.Money, 100 }, new[] { 2, Ids.Money, 100 }, new[] { 3, Ids.Ticket, 1 },
+				new[] { 4, Ids.Money, 100 }, new[] { 5, Ids.Ticket, 1 }, new[] { 6, Ids.Ticket, 1 }, new[] { 7, Ids.Money, 100 } };
+			foreach (int[] o in others) {
+				T("Tm_other_bonus_list", new { type = o[0], gain_item_template_id = o[1], gain_item_count = o[2], start_date = 0UL, end_date = 0UL });
+			}
 		}
 	}
 }

@@ -38,5 +38,10 @@ namespace GameServer.State
 		/// </summary>
 		public long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ClockOffset; } }
 		public long ClockOffset;
+
+		/// <summary>
+		/// The dice that choose what happens on the way of a run; tests may load them.
+		/// </summary>
+		public Random Dice = new Random();
 	}
 }

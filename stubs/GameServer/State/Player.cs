@@ -173,6 +173,7 @@ namespace GameServer.State
 	{
 		public int Index, StatusId, LooksId, Rarity, StatusType, Level, Person, State, IsWinner;
 		public int[] Skills = new int[3];
+		public int Probability = 455;		// the chance to scout it, per mille (items add to it)
 	}
 
 	public sealed class Reward

@@ -24,13 +24,19 @@ public class Localization
 	List<string> mKeys = new List<string>();	// keys in the order they were first loaded
 
 	/// <summary>
-	/// Name of the language in use; Reload reads the resource of that name.
+	/// Name of the language in use. As in NGUI, setting a new one loads the resource of that name
+	/// (the texts shown before anything is downloaded); Reload reads it again.
 	/// </summary>
 
 	public string currentLanguage
 	{
 		get { return mLanguage; }
-		set { mLanguage = value; }
+		set
+		{
+			if (mLanguage == value) return;
+			mLanguage = value;
+			if (!string.IsNullOrEmpty(value)) Load(Resources.Load(value) as TextAsset);
+		}
 	}
 
 	/// <summary>
