@@ -432,9 +432,11 @@ public class MapViewController : MCView
 	}
 
 	// 探検中の部隊が帰り着いたら知らせる(一度だけ)
+	// The tutorial finishes its runs itself (it clears this callback, which the map sets again on
+	// its return from the log): no notice while it plays.
 	void CheckFinishPioneer()
 	{
-		if (!IsReady || !IsEnabled || OnFinishPioneer == null)
+		if (!IsReady || !IsEnabled || OnFinishPioneer == null || TutorialController.IsPlayingTutorial)
 			return;
 
 		TeamInfo team = TeamList.Get(CurrentTeamNumber);

@@ -118,7 +118,7 @@ public class JobsExplorationTests
 			Assert.Contains( "labelAreaName \"Windy Hill\"", screen );
 			Assert.Contains( "labelAreaName \"???\"", screen );	// the quarry's area: no map of it open yet
 
-			screen = Tap( "areas[0]" );
+			screen = Tap( "Map00ButtonA" );
 			Assert.Contains( "labelMapName \"Windy Hill\"", screen );
 			Assert.Contains( "labelMapNum \"10\"", screen );
 			Assert.Contains( "labelMainSlateNum \"0/2\"", screen );
@@ -161,7 +161,7 @@ public class JobsExplorationTests
 				Assert.Equal( food - 1, me.Food );
 			}
 			Assert.Equal( "Scene_Log", SceneManager.SharedInstance.CurrentScene.name );
-			Assert.Contains( "label \"We set out from the base.\"", screen );
+			Assert.True( Real( () => Jobs.Do( "show" ).Contains( "label \"We set out from the base.\"" ), 5 ) );
 
 			// The run is over: its log ends, and the end button leads to the finish on the map.
 			Clock( server, 40 );

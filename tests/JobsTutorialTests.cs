@@ -193,6 +193,85 @@ public class JobsTutorialTests
 		}
 	}
 
+	/// <summary>
+	/// Moves the server's clock on, and the client's measure of it (as its next time check would),
+	/// so a team out on a map is back at once.
+	/// </summary>
+	static void MoveClock( Server server, int seconds )
+	{
+		lock( server.State ) server.State.ClockOffset += seconds;
+		ElbeRix.Unity.MCSystem.ServerTimeGap += seconds;
+	}
+
+	[Fact]
+	public void TheFirstExplorationStepsSendTheTeamOutFromTheTutorialMapAndShowWhatItBroughtBack()
+	{
+		Server server = Jobs.Start( 1, 10 );
+		try
+		{
+			// Step 1: the tutorial map, its message, then the landmark the arrow points at and go.
+			Assert.Equal( "Scene_PioneerMap", Scene );
+			Assert.Contains( "PGM_Serif \"" + Localization.Localize( "TUTORIAL_PIONEER00_START_00" ) + "\"", Do( "show" ) );
+			TapNavigator();
+			Do( "tap 00600003" );
+			Do( "tap StartButton" );
+			Assert.Equal( 2, Locked( server, p => p.TutorialCount ) );
+			Assert.Equal( 0x500002, Locked( server, p => p.Teams[0].MapTemplateId ) );
+			Assert.Equal( 2, Locked( server, p => p.Teams[0].State ) );
+			// Step 2: the team's log while it is out; once it is back, the messages, the log's end
+			// button, and the map shows what it found.
+			Assert.Equal( "Scene_Log", Scene );
+			SettleUntil( () => Do( "show" ).Contains( "label \"We set out from the base.\"" ) );
+			Assert.Contains( "label \"We set out from the base.\"", Do( "show" ) );
+			MoveClock( server, 20 );
+			SettleUntil( () => Launcher.Find( "NaviExp" ) != null );
+			Assert.Contains( "PGM_Serif \"" + Localization.Localize( "TUTORIAL_PIONEER00_END_00" ) + "\"", Do( "show" ) );
+			for( int i = 0; i < 3; i++ ) TapNavigator();
+			Do( "tap goEndButton" );
+			SettleUntil( () => Launcher.Find( "dialogMapResultPrefab(Clone)/NextButton" ) != null );
+			string screen = Do( "show" );
+			Assert.Contains( "labelTitle \"Success!\"", screen );
+			Assert.Contains( "labelItemName \"Scout Horn\"", screen );
+			Assert.DoesNotContain( Localization.Localize( "PIONEER_006" ), screen );	// the map's own notice of the return
+			Assert.Equal( 3, Locked( server, p => p.TutorialCount ) );
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void TheLifeLessonPointsAtTheHpOfTheTeamsResultRowAndTheNextButtonEndsIt()
+	{
+		Server server = Jobs.Start( 9, 10 );
+		try
+		{
+			// Step 9 (the map opens ready to plan, from the base), then 10: back, the result, and
+			// the two messages about life while the arrow points at the status row's HP icon.
+			TapNavigator();
+			Do( "tap 00600105" );
+			Do( "tap StartButton" );
+			Assert.Equal( 10, Locked( server, p => p.TutorialCount ) );
+			MoveClock( server, 40 );
+			SettleUntil( () => Launcher.Find( "NaviExp" ) != null );
+			TapNavigator();
+			SettleUntil( () => Launcher.Find( "HpIcon/ArrowList[4](Clone)" ) != null );
+			string screen = Do( "show" );
+			Assert.Contains( "PGM_Serif \"" + Localization.Localize( "TUTORIAL_PIONEER03_END_01" ) + "\"", screen );
+			Assert.NotNull( Launcher.Find( "Listitem_UnitStartus(Clone)/HpIcon/ArrowList[4](Clone)" ) );
+			TapNavigator();
+			Assert.Contains( "PGM_Serif \"" + Localization.Localize( "TUTORIAL_PIONEER03_END_02" ) + "\"", Do( "show" ) );
+			TapNavigator();
+			Do( "tap NextButton" );
+			Assert.Equal( 11, Locked( server, p => p.TutorialCount ) );
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
 	[Fact]
 	public void TheTeamStepSendsTheNewTeamAndTheNextStepOpensTheMap()
 	{

@@ -162,7 +162,7 @@ public class JobsUnitTests
 			Jobs.Do( "tap DockButton" );
 			Jobs.Do( "tap Dock_TeamEdit(Clone)" );
 			Assert.Contains( "PGM_MemberCount \"編成人数2/5\"", Jobs.Do( "show" ) );
-			Jobs.Do( "tap ListItem_TeamSelect(Clone)" );
+			Jobs.Do( "tap Listitem_TeamSelect1(Clone)" );
 			// the third slot (the first empty one): the units in no team, rarest first
 			Jobs.Do( "tap ListItem_UnitList_NoUnit(Clone)" );
 			Assert.Equal( new List<string> { "Fennel", "Rook" }, Texts( Jobs.Do( "show" ), "Common_UnitName" ) );
@@ -187,7 +187,7 @@ public class JobsUnitTests
 		{
 			Jobs.Do( "tap DockButton" );
 			Jobs.Do( "tap Dock_TeamEdit(Clone)" );
-			Jobs.Do( "tap ListItem_TeamSelect(Clone)" );
+			Jobs.Do( "tap Listitem_TeamSelect1(Clone)" );
 			// the recommended battle team: every free unit, strongest first
 			Jobs.Do( "tap RecommendButton" );
 			Jobs.Do( "tap Dialog_SortList(Clone)/OKButton" );
@@ -200,7 +200,7 @@ public class JobsUnitTests
 			Assert.False( UnitList.IsChangeTeam() );
 
 			// team 0 can't be left without its leader: no request is sent
-			Jobs.Do( "tap ListItem_TeamSelect(Clone)" );
+			Jobs.Do( "tap Listitem_TeamSelect1(Clone)" );
 			Jobs.Do( "tap BreakButton" );
 			Jobs.Do( "tap Dialog_Message/Button1" );
 			Jobs.Do( "tap OKButton" );
@@ -390,10 +390,10 @@ public class JobsUnitTests
 			Jobs.Do( "tap Dock_SubUnit(Clone)" );
 			Jobs.Do( "tap Dock_SkillMix(Clone)" );
 			// the sacrifice (Fennel) and its skill, the base (Rook) and the slot, the item, go
-			Jobs.Do( "tap UIListRoot/ListItem_UnitList(Clone)" );
-			Jobs.Do( "tap ListItem_SkillList(Clone)" );
-			Jobs.Do( "tap UIListRoot/ListItem_UnitList(Clone)" );
-			Jobs.Do( "tap ListItem_SkillList(Clone)" );
+			Jobs.Do( "tap UIListRoot/Listitem_UnitList(Clone)" );
+			Jobs.Do( "tap Listitem_SkillMixList(Clone)" );
+			Jobs.Do( "tap UIListRoot/Listitem_UnitList(Clone)" );
+			Jobs.Do( "tap Listitem_SkillMixList(Clone)" );
 			Jobs.Do( "tap UseButton" );
 			string screen = Jobs.Do( "show" );
 			Assert.Contains( "PGM_Rate \"100\"", screen );

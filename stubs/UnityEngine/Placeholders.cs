@@ -12,11 +12,13 @@
 //    ComponentType..." lines build the blank prefab of the view's GameObject field "field" the
 //    same way (a class-less prefab the code instantiates); "field = N" fills a serialised array or
 //    list field with N blank items (a component item is a child named "field[i]"), "field = A B"
-//    with items named A and B (prefab names the code looks for; "@A ..." builds one); the word
-//    "inactive" among a line's types leaves that object inactive, as its prefab saved it; the word
-//    "only" on an "@field ." line makes that prefab carry only what its lines give it (it adds
-//    nothing when asked, for code that asks its clones whether they carry a class); '#'
-//    starts a comment line.
+//    with items named A and B (prefab names the code looks for; "@A ..." builds one); for a
+//    GameObject field "field = Name" names its blank prefab as the original prefab asset was
+//    named (its clones are "Name(Clone)", names the code looks for; "@field ..." lines still
+//    build it); the word "inactive" among a line's types leaves that object inactive, as its
+//    prefab saved it; the word "only" on an "@field ." line makes that prefab carry only what its
+//    lines give it (it adds nothing when asked, for code that asks its clones whether they carry a
+//    class); '#' starts a comment line.
 // 2. Each field Unity would serialise (public or [SerializeField], not static, not readonly, not
 //    [NonSerialized]) that is still null gets a blank placeholder: a component type a child named
 //    after the field (an existing child of that name is reused) carrying it; a GameObject the
@@ -195,10 +197,17 @@ namespace UnityEngine
 					Debug.LogError( "Layout of " + type.Name + ": no serialised field '" + count.Key + "'." );
 					continue;
 				}
-				Type elem = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
-				Array items = Array.CreateInstance( elem, count.Value );
 				string[] names;
 				layout.itemNames.TryGetValue( count.Key, out names );
+				if( f.FieldType == typeof( GameObject ) )
+				{
+					GameObject prefab = (GameObject)Make( c, f.Name, f.FieldType );
+					if( prefab != null && names != null ) prefab.name = names[0];
+					f.SetValue( c, prefab );
+					continue;
+				}
+				Type elem = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+				Array items = Array.CreateInstance( elem, count.Value );
 				for( int i = 0; i < count.Value; i++ )
 				{
 					object item = elem == typeof( string ) ? "" : Make( c, names != null ? names[i] : f.Name + "[" + i + "]", elem );
