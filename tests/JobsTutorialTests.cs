@@ -324,10 +324,10 @@ public class JobsTutorialTests
 	}
 
 	[Fact]
-	public void AUsedRecipeSkipsTheEquipmentLessonAndTheClearedSlateUnlocksSkillMix()
+	public void AUsedRecipeSkipsTheEquipmentLessonAndTheClearedSlateUnlocksSkillMixAndItsLesson()
 	{
 		// The recipe was used already, so 20 skips its lesson (21 has none); the second slate is
-		// cleared, so 22 unlocks skill mix at once and hands over the lesson's unit.
+		// cleared, so 22 unlocks skill mix at once and hands over the lesson's two units.
 		Server server = Jobs.Start( 20, 10, p =>
 		{
 			p.Recipes.Find( r => r.RecipeId == 0xC00000 ).ResultCounts[0] = 1;
@@ -346,6 +346,16 @@ public class JobsTutorialTests
 			TapNavigator();
 			Assert.Equal( "Scene_SkillMix", Scene );
 			Assert.Contains( "PGM_Serif \"" + Localization.Localize( "TUTORIAL_SKILL_MIX_00" ) + "\"", Do( "show" ) );
+			// 23: the lesson's unit as material, its skill, the base unit, its skill to replace, use, go;
+			// the mix plays and its result counts the step.
+			foreach( string tap in new[] { "Listitem_UnitList(Clone)", "Listitem_SkillMixList(Clone)", "Listitem_UnitList(Clone)", "Listitem_SkillMixList(Clone)", "UseButton", "NextButton" } )
+			{
+				TapNavigator();
+				Assert.Equal( "", Do( "tap " + tap ) );
+			}
+			Do( "tap SkipButton" );
+			Assert.Contains( "PGM_Arert \"The skill was learnt!\"", Do( "show" ) );
+			Assert.Equal( 24, Locked( server, p => p.TutorialCount ) );
 		}
 		finally
 		{

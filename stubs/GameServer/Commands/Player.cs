@@ -252,7 +252,7 @@ namespace GameServer.Commands
 
 		/// <summary>
 		/// One step of the tutorial; some steps hand over what the next part needs (a scout ticket at
-		/// 11, the skill-mix unit and book at 22).
+		/// 11, the skill-mix units and book at 22).
 		/// </summary>
 		[Api("tutorial_step")]
 		static void TutorialStep(Request q, Reply r)
@@ -266,6 +266,7 @@ namespace GameServer.Commands
 			}
 			if (p.TutorialCount == 22) {
 				Rules.Give(p, Ids.UnitTutorial, 1, g, now);
+				Rules.Give(p, Ids.UnitTutorialBase, 1, g, now);
 				Rules.Give(p, Ids.ItemSkillBook, 1, g, now);
 			}
 			if (p.TutorialCount == 36) {

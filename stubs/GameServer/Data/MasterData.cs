@@ -13,8 +13,9 @@ namespace GameServer.Data
 		// World 0 holds the tutorial's maps; world 1 (the one the area select shows) the hill, the quarry the
 		// hill's main slate opens, and the event's isle.
 		public const int MapTutorial = 0x500002, MapForest = 0x500003, MapHill = 0x500004, MapQuarry = 0x500005, MapEvent = 0x510001;
-		// Units (status ids); 0x10FFFE is the tutorial's skill-mix material with skill 0x300000.
-		public const int UnitTutorial = 0x10FFFE;
+		// Units (status ids); 0x10FFFE is the tutorial's skill-mix material with skill 0x300000, 0x10FFFF
+		// the lesson's base unit with skill 0x30FFFF.
+		public const int UnitTutorial = 0x10FFFE, UnitTutorialBase = 0x10FFFF;
 		// Items, tickets, recipes, shops.
 		public const int ItemMeat = 0x400001, ItemFeast = 0x400002, ItemSkillBook = 0x400010, ItemScoutHorn = 0x400020;
 		public const int ItemStone = 0x410001, ItemWood = 0x410002, ItemHerb = 0x410003, ItemOil = 0x440001;
@@ -98,12 +99,13 @@ namespace GameServer.Data
 			new[] { 0x100005, 0x110501, 2, 1, 0x300005 },
 			new[] { 0x100006, 0x110601, 3, 2, 0x300001 },
 			new[] { Ids.UnitTutorial, 0x11FF01, 0, 0, 0x300000 },
+			new[] { Ids.UnitTutorialBase, 0x11FF02, 0, 0, 0x30FFFF },
 			new[] { 0x101000, 0x110701, 0, 0, 0x300001 },
 			new[] { 0x101001, 0x110801, 0, 1, 0x300002 },
 			new[] { 0x101002, 0x110901, 1, 2, 0x300003 },
 			new[] { 0x101003, 0x110A01, 2, 0, 0x300004 },
 		};
-		static readonly string[] UnitNames = { "Pip", "Moss", "Fennel", "Rook", "Sable", "Aurora", "Tutor", "Mogu", "Puff", "Nib", "Bramble" };
+		static readonly string[] UnitNames = { "Pip", "Moss", "Fennel", "Rook", "Sable", "Aurora", "Tutor", "Pupil", "Mogu", "Puff", "Nib", "Bramble" };
 		static readonly string[] TribeNames = { "Sprout", "Pebble", "Leaf", "Ember", "Mist", "Star", "Dawn", "Burrow", "Fluff", "Nibbler", "Thorn" };
 
 		public static int[] UnitRow(int statusId)
@@ -155,6 +157,7 @@ namespace GameServer.Data
 				new object[] { 0x300003, 14, 1, 10, 0, "Keen Eye", 400 },
 				new object[] { 0x300004, 50, 1, 6, 0, "Swift Feet", 400 },
 				new object[] { 0x300005, 4, 2, 15, 30, "War Cry", 300 },
+				new object[] { 0x30FFFF, 12, 0, 2, 0, "Soft Skin", 1000 },
 			};
 			foreach (object[] s in skills) {
 				int id = (int)s[0];
