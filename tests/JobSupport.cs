@@ -55,6 +55,22 @@ static class Jobs
 		lock( server.State ) return server.State.BySignInId["open:local-user"];
 	}
 
+	/// <summary>What read gives of the server-side player, under the state's lock.</summary>
+	public static T Locked<T>( Server server, Func<Player, T> read )
+	{
+		lock( server.State ) return read( Me( server ) );
+	}
+
+	/// <summary>
+	/// Moves the server's clock on, and the client's measure of it (as its next time check would),
+	/// so a team out on a map is back at once.
+	/// </summary>
+	public static void MoveClock( Server server, int seconds )
+	{
+		lock( server.State ) server.State.ClockOffset += seconds;
+		ElbeRix.Unity.MCSystem.ServerTimeGap += seconds;
+	}
+
 	/// <summary>One command of the start; what it printed.</summary>
 	public static string Do( string command )
 	{

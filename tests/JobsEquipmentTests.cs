@@ -25,11 +25,6 @@ public class JobsEquipmentTests
 		p.LastLogin = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 	}
 
-	static T Locked<T>( Server server, Func<Player, T> read )
-	{
-		lock( server.State ) return read( Jobs.Me( server ) );
-	}
-
 	static int Count( string screen, string name )
 	{
 		return Regex.Matches( screen, "^ *" + Regex.Escape( name ) + "( |$)", RegexOptions.Multiline ).Count;
@@ -57,10 +52,10 @@ public class JobsEquipmentTests
 			Do( "tap NextButton" );
 
 			// One of the recipe's three weapons, shown in the result.
-			Weapon made = Locked( server, p => p.Weapons.Single() );
+			Weapon made = Jobs.Locked( server, p => p.Weapons.Single() );
 			Assert.Contains( made.WeaponId, new[] { 0x200001, 0x200002, 0x200003 } );
 			Assert.Contains( "PGM_EquipmentName \"" + EquipmentList.GetDataFromID( made.WeaponId ).Name + "\"", Do( "show" ) );
-			Assert.Equal( new[] { 900, 2, 1 }, Locked( server, p => new[] { p.Money, p.Item( Stone ).Count, p.Item( Wood ).Count } ) );
+			Assert.Equal( new[] { 900, 2, 1 }, Jobs.Locked( server, p => new[] { p.Money, p.Item( Stone ).Count, p.Item( Wood ).Count } ) );
 
 			// "Again" goes back to the list, with the coins left.
 			Do( "tap Dialog_EquipmentCreateResult(Clone)/Button1" );
@@ -92,8 +87,8 @@ public class JobsEquipmentTests
 			Assert.Contains( "PGM_Body \"Equip this?\"", Do( "show" ) );
 			Do( "tap Dialog_Message/Button1" );
 			Assert.Contains( "Dialog_Equipment(Clone)", Do( "show" ) );
-			Assert.Equal( WoodBow, Locked( server, p => p.Unit( unit ).Weapons[0] ) );
-			Assert.Equal( 1, Locked( server, p => p.Weapons.Single().Count ) );
+			Assert.Equal( WoodBow, Jobs.Locked( server, p => p.Unit( unit ).Weapons[0] ) );
+			Assert.Equal( 1, Jobs.Locked( server, p => p.Weapons.Single().Count ) );
 
 			// Back in the list one bow is left; the unit choice for it shows the other on the unit.
 			Do( "tap Dialog_Equipment(Clone)/Button1" );
@@ -127,7 +122,7 @@ public class JobsEquipmentTests
 			Assert.Contains( "PGM_TankNumAfter \"100\"", screen );
 			Do( "tap Dialog_ItemUse(Clone)/Button1" );
 			Assert.Contains( "PGM_Body \"The tank was filled.\"", Do( "show" ) );
-			Assert.Equal( new[] { 100, 1 }, Locked( server, p => new[] { p.Food, p.Item( TankOil ).Count } ) );
+			Assert.Equal( new[] { 100, 1 }, Jobs.Locked( server, p => new[] { p.Food, p.Item( TankOil ).Count } ) );
 			Do( "tap Dialog_Message/Button1" );
 			Assert.Contains( "PGM_ItemNum \"x1\"", Do( "show" ) );
 
@@ -138,8 +133,8 @@ public class JobsEquipmentTests
 			screen = Do( "show" );
 			Assert.DoesNotContain( "Tank Oil", screen );
 			Assert.Contains( "NoItem_Food", screen );
-			Assert.Equal( 1010, Locked( server, p => p.Money ) );
-			Assert.Null( Locked( server, p => p.Item( TankOil ) ) );
+			Assert.Equal( 1010, Jobs.Locked( server, p => p.Money ) );
+			Assert.Null( Jobs.Locked( server, p => p.Item( TankOil ) ) );
 		}
 		finally
 		{
@@ -160,9 +155,9 @@ public class JobsEquipmentTests
 			// A touch on the first grass; the grown creatures under it are caught.
 			Do( "tap grassPrefab(Clone)" );
 			Do( "wait 3" );
-			int points = Locked( server, p => p.Forest.Point );
+			int points = Jobs.Locked( server, p => p.Forest.Point );
 			Assert.True( points > 0 );
-			Assert.Contains( 0x101000, Locked( server, p => p.Forest.Got.Keys.ToList() ) );
+			Assert.Contains( 0x101000, Jobs.Locked( server, p => p.Forest.Got.Keys.ToList() ) );
 			screen = Do( "show" );
 			Assert.Contains( "labelMgPoint \"" + points + "\"", screen );
 			// The first of a kind is shown, then its picture book card.
@@ -197,15 +192,15 @@ public class JobsEquipmentTests
 			screen = Do( "show" );
 			Assert.Contains( "labelTotalMp \"50\"", screen );
 			Assert.Contains( "PGM_Body \"Set it now?\"", screen );
-			Assert.Equal( 50, Locked( server, p => p.Forest.Point ) );
+			Assert.Equal( 50, Jobs.Locked( server, p => p.Forest.Point ) );
 
 			Do( "tap Dialog_Message/Button1" );
 			screen = Do( "show" );
 			Assert.Contains( "PGM_Body \"Set.\"", screen );
 			Assert.Contains( "labelEquipName \"Sweet Dish\"", screen );
 			Assert.Contains( "Label_Set \"In use\"", screen );
-			Assert.Equal( SweetDish, Locked( server, p => p.Forest.UseItems[1] ) );
-			Assert.Equal( 1, Locked( server, p => p.Item( SweetDish ).Count ) );
+			Assert.Equal( SweetDish, Jobs.Locked( server, p => p.Forest.UseItems[1] ) );
+			Assert.Equal( 1, Jobs.Locked( server, p => p.Item( SweetDish ).Count ) );
 
 			// Back in the forest the dish is out.
 			Do( "tap Dialog_Message/Button1" );
@@ -230,14 +225,14 @@ public class JobsEquipmentTests
 			Assert.Equal( 5, Count( screen, "ListItem_Shop(Clone)" ) );
 			Assert.Contains( "PGM_ItemName \"Scout (paid)\"", screen );
 			Assert.Contains( "PGM_ItemName \"10000 Coins\"", screen );
-			int units = Locked( server, p => p.Units.Count );
+			int units = Jobs.Locked( server, p => p.Units.Count );
 
 			// The order is opened, the bank doesn't pay: nothing comes, and the shop takes input again.
 			Do( "tap BuyButton" );
 			Assert.DoesNotContain( "Dialog_Message", Do( "show" ) );
 			Assert.True( UICamera.allowInput );
-			Assert.Single( Locked( server, p => p.Orders.Keys.ToList() ) );
-			Assert.Equal( units, Locked( server, p => p.Units.Count ) );
+			Assert.Single( Jobs.Locked( server, p => p.Orders.Keys.ToList() ) );
+			Assert.Equal( units, Jobs.Locked( server, p => p.Units.Count ) );
 		}
 		finally
 		{
@@ -264,8 +259,8 @@ public class JobsEquipmentTests
 			Assert.Contains( "PGM_Type1_00 \"Some materials are missing.\"", Do( "show" ) );
 			Assert.False( Launcher.Find( "NextButton" ).GetComponent<UIButton>().isEnabled );
 			Do( "tap NextButton" );
-			Assert.Empty( Locked( server, p => p.Weapons.ToList() ) );
-			Assert.Equal( 1000, Locked( server, p => p.Money ) );
+			Assert.Empty( Jobs.Locked( server, p => p.Weapons.ToList() ) );
+			Assert.Equal( 1000, Jobs.Locked( server, p => p.Money ) );
 		}
 		finally
 		{
@@ -289,7 +284,7 @@ public class JobsEquipmentTests
 			Do( "tap ListItem_EquipmentList(Clone)" );
 			Do( "tap UIListRoot/ListItem_UnitList(Clone)" );
 			Assert.Contains( "PGM_Body \"The unit already has it.\"", Do( "show" ) );
-			Assert.Equal( 1, Locked( server, p => p.Weapons.Single().Count ) );
+			Assert.Equal( 1, Jobs.Locked( server, p => p.Weapons.Single().Count ) );
 		}
 		finally
 		{
@@ -317,7 +312,7 @@ public class JobsEquipmentTests
 			Assert.False( Launcher.Find( "UseButton" ).GetComponent<UIButton>().isEnabled );
 			Do( "tap UseButton" );
 			Assert.DoesNotContain( "dialogMpItemSaleCheckPrefab", Do( "show" ) );
-			Assert.Equal( 10, Locked( server, p => p.Forest.Point ) );
+			Assert.Equal( 10, Jobs.Locked( server, p => p.Forest.Point ) );
 		}
 		finally
 		{
@@ -345,7 +340,7 @@ public class JobsEquipmentTests
 			// The touch covers several grasses; only the first holds a grown creature.
 			Do( "tap grassPrefab(Clone)" );
 			Do( "wait 3" );
-			Assert.Equal( 100, Locked( server, p => p.Forest.Point ) );
+			Assert.Equal( 100, Jobs.Locked( server, p => p.Forest.Point ) );
 			Assert.Contains( "labelMgPoint \"100\"", Do( "show" ) );
 		}
 		finally
@@ -361,13 +356,13 @@ public class JobsEquipmentTests
 		BridaFenBankManager.AnswerPaid = true;
 		try
 		{
-			int units = Locked( server, p => p.Units.Count );
+			int units = Jobs.Locked( server, p => p.Units.Count );
 			Do( "tap Dock_SubShop(Clone)" );
 			Do( "tap Dock_Shop(Clone)" );
 			Do( "tap BuyButton" );
 			Assert.Contains( "PGM_Body \"Bought.\"", Do( "show" ) );
-			Assert.Empty( Locked( server, p => p.Orders.Keys.ToList() ) );
-			Assert.Equal( units + 1, Locked( server, p => p.Units.Count ) );
+			Assert.Empty( Jobs.Locked( server, p => p.Orders.Keys.ToList() ) );
+			Assert.Equal( units + 1, Jobs.Locked( server, p => p.Units.Count ) );
 			Do( "tap Dialog_Message/Button1" );
 			Assert.Equal( 5, Count( Do( "show" ), "ListItem_Shop(Clone)" ) );
 		}

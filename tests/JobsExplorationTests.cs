@@ -42,13 +42,6 @@ public class JobsExplorationTests
 			Tap( screen.Contains( " goButton1" ) ? "goButton1" : "TapScreen" );
 	}
 
-	/// <summary>Moves the server's clock and the client's gap to it.</summary>
-	static void Clock( Server server, int seconds )
-	{
-		lock( server.State ) server.State.ClockOffset += seconds;
-		ElbeRix.Unity.MCSystem.ServerTimeGap += seconds;
-	}
-
 	/// <summary>Runs frames until done, for at most that many real seconds (the log asks the server once a second).</summary>
 	static bool Real( Func<bool> done, double seconds )
 	{
@@ -164,7 +157,7 @@ public class JobsExplorationTests
 			Assert.True( Real( () => Jobs.Do( "show" ).Contains( "label \"We set out from the base.\"" ), 5 ) );
 
 			// The run is over: its log ends, and the end button leads to the finish on the map.
-			Clock( server, 40 );
+			Jobs.MoveClock( server, 40 );
 			Home();
 			screen = Tap( "goEndButton" );
 			Assert.Contains( "pioneer_wait", calls() );
@@ -204,7 +197,7 @@ public class JobsExplorationTests
 
 			// The hunting ground: a stray unit is met there, and a scout horn found.
 			SendOut( "00600207" );
-			Clock( server, 40 );
+			Jobs.MoveClock( server, 40 );
 			Home();
 			string screen = Tap( "goEndButton" );
 			Assert.Contains( "shop_get_list", calls() );
@@ -253,7 +246,7 @@ public class JobsExplorationTests
 			SendOut( "00600201" );
 
 			// On the way the team comes to a sign, and the log asks.
-			Clock( server, 2 );
+			Jobs.MoveClock( server, 2 );
 			LogListItem question = null;
 			Assert.True( Real( () => ( question = Array.Find( SceneManager.SharedInstance.CurrentScene.GetComponentsInChildren<LogListItem>(),
 				i => i.goYesButton.activeSelf ) ) != null, 10 ) );
@@ -348,7 +341,7 @@ public class JobsExplorationTests
 		{
 			SendOut( "00600201" );
 			lock( server.State ) Jobs.Me( server ).Teams[0].State = 1;
-			Clock( server, 2 );
+			Jobs.MoveClock( server, 2 );
 			Assert.True( Real( () => Jobs.Do( "show" ).Contains( "PGM_Body \"The exploration is no longer available.\"" ), 10 ) );
 			Tap( "Dialog_Message/Button1" );
 			Assert.Equal( "Scene_MyPage", SceneManager.SharedInstance.CurrentScene.name );

@@ -71,11 +71,6 @@ public class JobsTutorialTests
 		Do( "tap CloseButton" );
 	}
 
-	static T Locked<T>( Server server, Func<Player, T> read )
-	{
-		lock( server.State ) return read( Jobs.Me( server ) );
-	}
-
 	#region job 3: player creation
 
 	[Fact]
@@ -96,11 +91,11 @@ public class JobsTutorialTests
 			Assert.Contains( name, surnames );
 			Do( "tap SubmitButton" );
 
-			Assert.Equal( name, Locked( server, p => p.Name ) );
+			Assert.Equal( name, Jobs.Locked( server, p => p.Name ) );
 			Assert.Equal( "Scene_MyPage", Scene );
 			Assert.Contains( "labelUserName \"" + name + "\"", Do( "show" ) );
 			// Counted once My Page is reached; 16 has nothing to do and is counted at once.
-			Assert.Equal( 17, Locked( server, p => p.TutorialCount ) );
+			Assert.Equal( 17, Jobs.Locked( server, p => p.TutorialCount ) );
 		}
 		finally
 		{
@@ -116,7 +111,7 @@ public class JobsTutorialTests
 		try
 		{
 			// As the title sends a player whose name the platform refused, to come back to the title.
-			string before = Locked( server, p => p.Name );
+			string before = Jobs.Locked( server, p => p.Name );
 			options[IScene.OptionKey_PlayerId] = PlayerData.PlayerID;
 			options[IScene.OptionKey_NextScene] = "Scene_Title";
 			GoTo( "Scene_PlayerCreate", options );
@@ -126,13 +121,13 @@ public class JobsTutorialTests
 			Do( "tap SubmitButton" );
 			Assert.Contains( "PGM_Body \"That name can't be used. Please choose another.\"", Do( "show" ) );
 			Do( "tap Dialog_Message/Button1" );
-			Assert.Equal( before, Locked( server, p => p.Name ) );
+			Assert.Equal( before, Jobs.Locked( server, p => p.Name ) );
 			Assert.Equal( "Scene_PlayerCreate", Scene );
 
 			// A name with a blank is escaped on the way and kept as typed.
 			Do( "type labelPlayerName Oak Hill" );
 			Do( "tap SubmitButton" );
-			Assert.Equal( "Oak Hill", Locked( server, p => p.Name ) );
+			Assert.Equal( "Oak Hill", Jobs.Locked( server, p => p.Name ) );
 			Assert.Equal( "Oak Hill", PlayerData.Name );
 			Assert.Equal( "Scene_Title", Scene );
 		}
@@ -162,8 +157,8 @@ public class JobsTutorialTests
 			Assert.Equal( "Yes! Let's explore together.", lines[3] );
 			Assert.Equal( "Deep in the forest little creatures hide in the grass.", lines[4] );
 			Assert.Equal( 7, lines.Count );
-			Assert.Equal( 1, Locked( server, p => p.TutorialCount ) );
-			Assert.Equal( 1, Locked( server, p => p.Forest.TutorialCount ) );
+			Assert.Equal( 1, Jobs.Locked( server, p => p.TutorialCount ) );
+			Assert.Equal( 1, Jobs.Locked( server, p => p.Forest.TutorialCount ) );
 			Assert.Equal( "Scene_Forest", Scene );
 			Assert.Contains( "PGM_Serif \"" + Localization.Localize( "TUTORIAL_FOREST_CATCH1_00" ) + "\"", Do( "show" ) );
 			Assert.True( TutorialController.IsPlayingTutorial );
@@ -183,24 +178,14 @@ public class JobsTutorialTests
 				Do( "wait 1" );
 			}
 			Assert.Contains( "PGM_Serif \"" + Localization.Localize( "TUTORIAL_FOREST_CATCH1_02" ) + "\"", Do( "show" ) );
-			Assert.Equal( 2, Locked( server, p => p.Forest.Level ) );
+			Assert.Equal( 2, Jobs.Locked( server, p => p.Forest.Level ) );
 			TapNavigator();
-			Assert.Equal( 2, Locked( server, p => p.Forest.TutorialCount ) );
+			Assert.Equal( 2, Jobs.Locked( server, p => p.Forest.TutorialCount ) );
 		}
 		finally
 		{
 			server.Stop();
 		}
-	}
-
-	/// <summary>
-	/// Moves the server's clock on, and the client's measure of it (as its next time check would),
-	/// so a team out on a map is back at once.
-	/// </summary>
-	static void MoveClock( Server server, int seconds )
-	{
-		lock( server.State ) server.State.ClockOffset += seconds;
-		ElbeRix.Unity.MCSystem.ServerTimeGap += seconds;
 	}
 
 	[Fact]
@@ -215,15 +200,15 @@ public class JobsTutorialTests
 			TapNavigator();
 			Do( "tap 00600003" );
 			Do( "tap StartButton" );
-			Assert.Equal( 2, Locked( server, p => p.TutorialCount ) );
-			Assert.Equal( 0x500002, Locked( server, p => p.Teams[0].MapTemplateId ) );
-			Assert.Equal( 2, Locked( server, p => p.Teams[0].State ) );
+			Assert.Equal( 2, Jobs.Locked( server, p => p.TutorialCount ) );
+			Assert.Equal( 0x500002, Jobs.Locked( server, p => p.Teams[0].MapTemplateId ) );
+			Assert.Equal( 2, Jobs.Locked( server, p => p.Teams[0].State ) );
 			// Step 2: the team's log while it is out; once it is back, the messages, the log's end
 			// button, and the map shows what it found.
 			Assert.Equal( "Scene_Log", Scene );
 			SettleUntil( () => Do( "show" ).Contains( "label \"We set out from the base.\"" ) );
 			Assert.Contains( "label \"We set out from the base.\"", Do( "show" ) );
-			MoveClock( server, 20 );
+			Jobs.MoveClock( server, 20 );
 			SettleUntil( () => Launcher.Find( "NaviExp" ) != null );
 			Assert.Contains( "PGM_Serif \"" + Localization.Localize( "TUTORIAL_PIONEER00_END_00" ) + "\"", Do( "show" ) );
 			for( int i = 0; i < 3; i++ ) TapNavigator();
@@ -233,7 +218,7 @@ public class JobsTutorialTests
 			Assert.Contains( "labelTitle \"Success!\"", screen );
 			Assert.Contains( "labelItemName \"Scout Horn\"", screen );
 			Assert.DoesNotContain( Localization.Localize( "PIONEER_006" ), screen );	// the map's own notice of the return
-			Assert.Equal( 3, Locked( server, p => p.TutorialCount ) );
+			Assert.Equal( 3, Jobs.Locked( server, p => p.TutorialCount ) );
 		}
 		finally
 		{
@@ -252,8 +237,8 @@ public class JobsTutorialTests
 			TapNavigator();
 			Do( "tap 00600105" );
 			Do( "tap StartButton" );
-			Assert.Equal( 10, Locked( server, p => p.TutorialCount ) );
-			MoveClock( server, 40 );
+			Assert.Equal( 10, Jobs.Locked( server, p => p.TutorialCount ) );
+			Jobs.MoveClock( server, 40 );
 			SettleUntil( () => Launcher.Find( "NaviExp" ) != null );
 			TapNavigator();
 			SettleUntil( () => Launcher.Find( "HpIcon/ArrowList[4](Clone)" ) != null );
@@ -264,7 +249,7 @@ public class JobsTutorialTests
 			Assert.Contains( "PGM_Serif \"" + Localization.Localize( "TUTORIAL_PIONEER03_END_02" ) + "\"", Do( "show" ) );
 			TapNavigator();
 			Do( "tap NextButton" );
-			Assert.Equal( 11, Locked( server, p => p.TutorialCount ) );
+			Assert.Equal( 11, Jobs.Locked( server, p => p.TutorialCount ) );
 		}
 		finally
 		{
@@ -280,8 +265,8 @@ public class JobsTutorialTests
 		{
 			Assert.Contains( "Two new friends joined the team.", TapThroughStory() );
 			// Units 0 to 3 make the first team; then step 7 opens the second tutorial map.
-			Assert.Equal( new[] { 0, 1, 2, 3, -1 }, Locked( server, p => p.Teams[0].Members ) );
-			Assert.Equal( 7, Locked( server, p => p.TutorialCount ) );
+			Assert.Equal( new[] { 0, 1, 2, 3, -1 }, Jobs.Locked( server, p => p.Teams[0].Members ) );
+			Assert.Equal( 7, Jobs.Locked( server, p => p.TutorialCount ) );
 			Assert.Equal( "Scene_PioneerMap", Scene );
 			Assert.Contains( "PGM_Serif \"" + Localization.Localize( "TUTORIAL_PIONEER02_START_00" ) + "\"", Do( "show" ) );
 		}
@@ -307,15 +292,15 @@ public class JobsTutorialTests
 			string screen = Do( "show" );
 			Assert.Contains( "Dialog_EquipmentCreateResult(Clone)", screen );
 			Assert.Contains( "Stone Axe\"", screen );
-			Assert.Equal( 21, Locked( server, p => p.TutorialCount ) );
-			Assert.Equal( 1, Locked( server, p => p.Weapons.Count ) );
+			Assert.Equal( 21, Jobs.Locked( server, p => p.TutorialCount ) );
+			Assert.Equal( 1, Jobs.Locked( server, p => p.Weapons.Count ) );
 
 			// Equipping is shown next; its message closes the step and My Page opens.
 			Do( "tap Button2" );
 			Assert.Equal( "Scene_EquipmentList", Scene );
 			TapNavigator();
 			Assert.Equal( "Scene_MyPage", Scene );
-			Assert.Equal( 22, Locked( server, p => p.TutorialCount ) );
+			Assert.Equal( 22, Jobs.Locked( server, p => p.TutorialCount ) );
 		}
 		finally
 		{
@@ -339,8 +324,8 @@ public class JobsTutorialTests
 			Do( "wait 3" );
 			Assert.Equal( "Scene_MyPage", Scene );
 			Assert.Contains( "PGM_Serif \"" + Localization.Localize( "TUTORIAL_SKILL_MIX_UNLOCK_00" ) + "\"", Do( "show" ) );
-			Assert.Equal( 23, Locked( server, p => p.TutorialCount ) );
-			Assert.Equal( 0, Locked( server, p => p.Weapons.Count ) );
+			Assert.Equal( 23, Jobs.Locked( server, p => p.TutorialCount ) );
+			Assert.Equal( 0, Jobs.Locked( server, p => p.Weapons.Count ) );
 			Assert.True( Launcher.Find( "SkillMix(Clone)/Nomal" ) != null );
 
 			TapNavigator();
@@ -355,7 +340,7 @@ public class JobsTutorialTests
 			}
 			Do( "tap SkipButton" );
 			Assert.Contains( "PGM_Arert \"The skill was learnt!\"", Do( "show" ) );
-			Assert.Equal( 24, Locked( server, p => p.TutorialCount ) );
+			Assert.Equal( 24, Jobs.Locked( server, p => p.TutorialCount ) );
 		}
 		finally
 		{
@@ -371,7 +356,7 @@ public class JobsTutorialTests
 		Server server = Jobs.Start( 23, 10 );
 		try
 		{
-			Assert.Equal( 36, Locked( server, p => p.TutorialCount ) );
+			Assert.Equal( 36, Jobs.Locked( server, p => p.TutorialCount ) );
 			Assert.False( TutorialController.IsPlayingTutorial );
 			Assert.Equal( "Scene_MyPage", Scene );
 		}
@@ -406,7 +391,7 @@ public class JobsTutorialTests
 			Assert.Contains( "labelGaugNum \"0/2\"", screen );
 			Assert.DoesNotContain( "quest_step", calls.ToString() );
 			Do( "tap goButton1" );
-			Assert.Equal( 1, Locked( server, p => p.Quests.Find( q => q.GroupId == 0x880000 ).Step ) );
+			Assert.Equal( 1, Jobs.Locked( server, p => p.Quests.Find( q => q.GroupId == 0x880000 ).Step ) );
 			Assert.Contains( "The slate's goals were accepted.", TapThroughStory() );
 			Assert.Null( Launcher.Find( "Screen_Story(Clone)" ) );
 		}
@@ -430,7 +415,7 @@ public class JobsTutorialTests
 				hill.Totals[0x410001] = new[] { 2, 0, 0, 0, 0 };
 				hill.Totals[0x410002] = new[] { 1, 0, 0, 0, 0 };
 			}
-			int presents = Locked( server, p => p.Presents.Count );
+			int presents = Jobs.Locked( server, p => p.Presents.Count );
 			server.Log = calls;
 			bool? error = null;
 			StoryController.Play( "Quest00880000_Finish", e => error = e, false, 0 );
@@ -447,9 +432,9 @@ public class JobsTutorialTests
 			Do( "tap goButton1" );
 			Assert.Contains( "The slate is glowing. A new road leads to the quarry.", TapThroughStory() );
 			Assert.False( error );
-			Assert.Equal( 20, Locked( server, p => p.Quests.Find( q => q.GroupId == 0x880000 ).Step ) );
-			Assert.True( Locked( server, p => p.Presents.Count ) > presents );
-			Assert.True( Locked( server, p => p.Maps.ContainsKey( 0x500005 ) ) );
+			Assert.Equal( 20, Jobs.Locked( server, p => p.Quests.Find( q => q.GroupId == 0x880000 ).Step ) );
+			Assert.True( Jobs.Locked( server, p => p.Presents.Count ) > presents );
+			Assert.True( Jobs.Locked( server, p => p.Maps.ContainsKey( 0x500005 ) ) );
 			Assert.NotNull( MapList.Get( 0x500005 ) );
 		}
 		finally
@@ -471,7 +456,7 @@ public class JobsTutorialTests
 			Assert.Equal( "The slate's goals were accepted.", lines[lines.Count - 1] );
 			Assert.Null( Launcher.Find( "slateViewControllerPrefab(Clone)" ) );
 			Assert.False( error );
-			Assert.Equal( 0, Locked( server, p => p.Quests.Find( q => q.GroupId == 0x880000 ).Step ) );
+			Assert.Equal( 0, Jobs.Locked( server, p => p.Quests.Find( q => q.GroupId == 0x880000 ).Step ) );
 
 			error = null;
 			Assert.False( StoryController.IsExistStory( "Quest00999999_Start" ) );
@@ -518,8 +503,8 @@ public class JobsTutorialTests
 			Assert.Null( Launcher.Find( "screenLoginBonusPrefab(Clone)" ) );
 			Assert.Null( PlayerData.LoginBonusInfo );
 			// The server put the day's bonuses in the present box at sign-in (beginner 7, daily 8).
-			Assert.Contains( 7, Locked( server, p => p.Presents.ConvertAll( x => x.Type ) ) );
-			Assert.Contains( 8, Locked( server, p => p.Presents.ConvertAll( x => x.Type ) ) );
+			Assert.Contains( 7, Jobs.Locked( server, p => p.Presents.ConvertAll( x => x.Type ) ) );
+			Assert.Contains( 8, Jobs.Locked( server, p => p.Presents.ConvertAll( x => x.Type ) ) );
 			// My Page shows it no more.
 			GoTo( "Scene_MyPage" );
 			Assert.Null( Launcher.Find( "Screen_LoginBonus(Clone)" ) );
