@@ -22,12 +22,6 @@ namespace MIRORIA.Net
 			if (Response.IsError) {
 				return;
 			}
-			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerLogList)) {
-				var info = Response.Result[ServerClassCode.RocPioneerLogList] as RocPioneerLogList;
-				if (info != null) {
-					TeamList.SetLogList(team_no, info);
-				}
-			}
 			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerRouteList)) {
 				var info = Response.Result[ServerClassCode.RocPioneerRouteList] as RocPioneerRouteList;
 				if (info != null) {
@@ -40,24 +34,7 @@ namespace MIRORIA.Net
 					TeamList.SetChapterList(team_no, info);
 				}
 			}
-			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerLandmarksQueueList)) {
-				var info = Response.Result[ServerClassCode.RocPioneerLandmarksQueueList] as RocPioneerLandmarksQueueList;
-				if (info != null) {
-					TeamList.SetLandmarkQueueList(team_no, info);
-				}
-			}
-			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerNormalQueueList)) {
-				var info = Response.Result[ServerClassCode.RocPioneerNormalQueueList] as RocPioneerNormalQueueList;
-				if (info != null) {
-					TeamList.SetNormalQueueList(team_no, info);
-				}
-			}
-			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerCloudQueueList)) {
-				var info = Response.Result[ServerClassCode.RocPioneerCloudQueueList] as RocPioneerCloudQueueList;
-				if (info != null) {
-					TeamList.SetCloudQueueList(team_no, info);
-				}
-			}
+			ReqApiPioneerUpdateQueue.StoreLogAndQueues(Response.Result, team_no);
 			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerLocalNotificationQueueList)) {
 				var info = Response.Result[ServerClassCode.RocPioneerLocalNotificationQueueList] as RocPioneerLocalNotificationQueueList;
 				if (info != null) {

@@ -21,26 +21,35 @@ namespace MIRORIA.Net
 			if (Response.IsError) {
 				return;
 			}
-			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerLogList)) {
-				var info = Response.Result[ServerClassCode.RocPioneerLogList] as RocPioneerLogList;
+			StoreLogAndQueues(Response.Result, team_no);
+		}
+
+		/// <summary>
+		/// Stores the log and the three queues of a reply under the team (the start's reply holds
+		/// them too).
+		/// </summary>
+		internal static void StoreLogAndQueues(Dictionary<ServerClassCode, IMsgPack> result, int team_no)
+		{
+			if (result.ContainsKey(ServerClassCode.RocPioneerLogList)) {
+				var info = result[ServerClassCode.RocPioneerLogList] as RocPioneerLogList;
 				if (info != null) {
 					TeamList.SetLogList(team_no, info);
 				}
 			}
-			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerLandmarksQueueList)) {
-				var info = Response.Result[ServerClassCode.RocPioneerLandmarksQueueList] as RocPioneerLandmarksQueueList;
+			if (result.ContainsKey(ServerClassCode.RocPioneerLandmarksQueueList)) {
+				var info = result[ServerClassCode.RocPioneerLandmarksQueueList] as RocPioneerLandmarksQueueList;
 				if (info != null) {
 					TeamList.SetLandmarkQueueList(team_no, info);
 				}
 			}
-			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerNormalQueueList)) {
-				var info = Response.Result[ServerClassCode.RocPioneerNormalQueueList] as RocPioneerNormalQueueList;
+			if (result.ContainsKey(ServerClassCode.RocPioneerNormalQueueList)) {
+				var info = result[ServerClassCode.RocPioneerNormalQueueList] as RocPioneerNormalQueueList;
 				if (info != null) {
 					TeamList.SetNormalQueueList(team_no, info);
 				}
 			}
-			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerCloudQueueList)) {
-				var info = Response.Result[ServerClassCode.RocPioneerCloudQueueList] as RocPioneerCloudQueueList;
+			if (result.ContainsKey(ServerClassCode.RocPioneerCloudQueueList)) {
+				var info = result[ServerClassCode.RocPioneerCloudQueueList] as RocPioneerCloudQueueList;
 				if (info != null) {
 					TeamList.SetCloudQueueList(team_no, info);
 				}
