@@ -71,6 +71,20 @@ static class Jobs
 		ElbeRix.Unity.MCSystem.ServerTimeGap += seconds;
 	}
 
+	/// <summary>Runs frames until done, for at most that many real seconds (the log asks the server once a second).</summary>
+	public static bool RunUntil( Func<bool> done, double seconds )
+	{
+		System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+		while( !done() )
+		{
+			if( watch.Elapsed.TotalSeconds > seconds ) return false;
+			Engine.Run( 1 );
+			System.Threading.Thread.Sleep( 2 );
+		}
+		Launcher.Settle();
+		return true;
+	}
+
 	/// <summary>One command of the start; what it printed.</summary>
 	public static string Do( string command )
 	{

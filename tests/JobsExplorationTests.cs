@@ -4,9 +4,7 @@
 // withdrawal and its daily limit, a log whose team is no longer out).
 using System;
 using System.Collections;
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using GameServer;
 using GameServer.State;
 using UnityEngine;
@@ -28,7 +26,7 @@ public class JobsExplorationTests
 	/// <summary>A tap once the screen takes taps (the log turns them off while it asks the server).</summary>
 	static string Tap( string path )
 	{
-		Real( () => UICamera.allowInput, 5 );
+		Jobs.RunUntil( () => UICamera.allowInput, 5 );
 		string said = Jobs.Do( "tap " + path );
 		Assert.True( said == "", path + ": " + said );
 		return Jobs.Do( "show" );
@@ -40,20 +38,6 @@ public class JobsExplorationTests
 		string screen;
 		for( int i = 0; i < 30 && ( ( screen = Jobs.Do( "show" ) ).Contains( " TapScreen" ) || screen.Contains( " goButton1" ) ); i++ )
 			Tap( screen.Contains( " goButton1" ) ? "goButton1" : "TapScreen" );
-	}
-
-	/// <summary>Runs frames until done, for at most that many real seconds (the log asks the server once a second).</summary>
-	static bool Real( Func<bool> done, double seconds )
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while( !done() )
-		{
-			if( watch.Elapsed.TotalSeconds > seconds ) return false;
-			Engine.Run( 1 );
-			Thread.Sleep( 2 );
-		}
-		Launcher.Settle();
-		return true;
 	}
 
 	/// <summary>What the server answers from now on, one line a call.</summary>
@@ -68,7 +52,7 @@ public class JobsExplorationTests
 	/// <summary>Until the run's log has come home and takes taps again.</summary>
 	static void Home()
 	{
-		Assert.True( Real( () => UICamera.allowInput && Jobs.Do( "show" ).Contains( "label \"We are back at the base.\"" ), 15 ) );
+		Assert.True( Jobs.RunUntil( () => UICamera.allowInput && Jobs.Do( "show" ).Contains( "label \"We are back at the base.\"" ), 15 ) );
 	}
 
 	/// <summary>Signed in and on Windy Hill's map, its opening story read.</summary>
@@ -154,7 +138,7 @@ public class JobsExplorationTests
 				Assert.Equal( food - 1, me.Food );
 			}
 			Assert.Equal( "Scene_Log", SceneManager.SharedInstance.CurrentScene.name );
-			Assert.True( Real( () => Jobs.Do( "show" ).Contains( "label \"We set out from the base.\"" ), 5 ) );
+			Assert.True( Jobs.RunUntil( () => Jobs.Do( "show" ).Contains( "label \"We set out from the base.\"" ), 5 ) );
 
 			// The run is over: its log ends, and the end button leads to the finish on the map.
 			Jobs.MoveClock( server, 40 );
@@ -248,7 +232,7 @@ public class JobsExplorationTests
 			// On the way the team comes to a sign, and the log asks.
 			Jobs.MoveClock( server, 2 );
 			LogListItem question = null;
-			Assert.True( Real( () => ( question = Array.Find( SceneManager.SharedInstance.CurrentScene.GetComponentsInChildren<LogListItem>(),
+			Assert.True( Jobs.RunUntil( () => ( question = Array.Find( SceneManager.SharedInstance.CurrentScene.GetComponentsInChildren<LogListItem>(),
 				i => i.goYesButton.activeSelf ) ) != null, 10 ) );
 			Assert.Equal( "A strange sign. Shall we follow it?", question.label.Text );
 			Assert.True( question.goNoButton.activeSelf );
@@ -260,7 +244,7 @@ public class JobsExplorationTests
 			lock( server.State ) Assert.Equal( 2, me.Teams[0].Logs.Find( l => l.IsSelect != 0 ).SelectType );
 
 			// Following the sign finds what its chapter holds, in the log.
-			Assert.True( Real( () => Jobs.Do( "show" ).Contains( "label \"Found Herb.\"" ), 10 ) );
+			Assert.True( Jobs.RunUntil( () => Jobs.Do( "show" ).Contains( "label \"Found Herb.\"" ), 10 ) );
 		}
 		finally
 		{
@@ -342,7 +326,7 @@ public class JobsExplorationTests
 			SendOut( "00600201" );
 			lock( server.State ) Jobs.Me( server ).Teams[0].State = 1;
 			Jobs.MoveClock( server, 2 );
-			Assert.True( Real( () => Jobs.Do( "show" ).Contains( "PGM_Body \"The exploration is no longer available.\"" ), 10 ) );
+			Assert.True( Jobs.RunUntil( () => Jobs.Do( "show" ).Contains( "PGM_Body \"The exploration is no longer available.\"" ), 10 ) );
 			Tap( "Dialog_Message/Button1" );
 			Assert.Equal( "Scene_MyPage", SceneManager.SharedInstance.CurrentScene.name );
 		}

@@ -46,18 +46,6 @@ public class JobsTutorialTests
 		return lines;
 	}
 
-	/// <summary>
-	/// Frames until done, letting real time pass too (a team's log is polled once a real second).
-	/// </summary>
-	static void SettleUntil( Func<bool> done )
-	{
-		for( int i = 0; i < 100 && !done(); i++ )
-		{
-			System.Threading.Thread.Sleep( 100 );
-			Launcher.Settle();
-		}
-	}
-
 	static void GoTo( string scene, Hashtable options = null )
 	{
 		SceneManager.SharedInstance.GoToScene( scene, options );
@@ -149,7 +137,7 @@ public class JobsTutorialTests
 		{
 			// After downloading, the title waits for one more tap before a new player's tutorial.
 			if( Launcher.Find( "goStartButton" ) != null ) Do( "tap goStartButton" );
-			SettleUntil( () => Launcher.Find( "Screen_Story(Clone)" ) != null );
+			Jobs.RunUntil( () => Launcher.Find( "Screen_Story(Clone)" ) != null, 10 );
 			// Step 0: the opening movie, then the first story; step 1 first runs the forest tutorial:
 			// its story, then the first catch in the forest.
 			List<string> lines = TapThroughStory();
@@ -206,14 +194,14 @@ public class JobsTutorialTests
 			// Step 2: the team's log while it is out; once it is back, the messages, the log's end
 			// button, and the map shows what it found.
 			Assert.Equal( "Scene_Log", Scene );
-			SettleUntil( () => Do( "show" ).Contains( "label \"We set out from the base.\"" ) );
+			Jobs.RunUntil( () => Do( "show" ).Contains( "label \"We set out from the base.\"" ), 10 );
 			Assert.Contains( "label \"We set out from the base.\"", Do( "show" ) );
 			Jobs.MoveClock( server, 20 );
-			SettleUntil( () => Launcher.Find( "NaviExp" ) != null );
+			Jobs.RunUntil( () => Launcher.Find( "NaviExp" ) != null, 10 );
 			Assert.Contains( "PGM_Serif \"" + Localization.Localize( "TUTORIAL_PIONEER00_END_00" ) + "\"", Do( "show" ) );
 			for( int i = 0; i < 3; i++ ) TapNavigator();
 			Do( "tap goEndButton" );
-			SettleUntil( () => Launcher.Find( "dialogMapResultPrefab(Clone)/NextButton" ) != null );
+			Jobs.RunUntil( () => Launcher.Find( "dialogMapResultPrefab(Clone)/NextButton" ) != null, 10 );
 			string screen = Do( "show" );
 			Assert.Contains( "labelTitle \"Success!\"", screen );
 			Assert.Contains( "labelItemName \"Scout Horn\"", screen );
@@ -239,9 +227,9 @@ public class JobsTutorialTests
 			Do( "tap StartButton" );
 			Assert.Equal( 10, Jobs.Locked( server, p => p.TutorialCount ) );
 			Jobs.MoveClock( server, 40 );
-			SettleUntil( () => Launcher.Find( "NaviExp" ) != null );
+			Jobs.RunUntil( () => Launcher.Find( "NaviExp" ) != null, 10 );
 			TapNavigator();
-			SettleUntil( () => Launcher.Find( "HpIcon/ArrowList[4](Clone)" ) != null );
+			Jobs.RunUntil( () => Launcher.Find( "HpIcon/ArrowList[4](Clone)" ) != null, 10 );
 			string screen = Do( "show" );
 			Assert.Contains( "PGM_Serif \"" + Localization.Localize( "TUTORIAL_PIONEER03_END_01" ) + "\"", screen );
 			Assert.NotNull( Launcher.Find( "Listitem_UnitStartus(Clone)/HpIcon/ArrowList[4](Clone)" ) );
@@ -552,7 +540,7 @@ public class JobsTutorialTests
 
 			// The player opens the game from it: the team's log.
 			Do( "resume" );
-			SettleUntil( () => Scene == "Scene_Log" );
+			Jobs.RunUntil( () => Scene == "Scene_Log", 10 );
 			Assert.Equal( "Scene_Log", Scene );
 			Assert.Contains( "label \"We set out from the base.\"", Do( "show" ) );
 			Assert.Empty( Device.Received );
