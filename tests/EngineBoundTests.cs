@@ -12,6 +12,8 @@ public class SceneManagerTests
 	{
 		World.Begin();
 		SceneManager sm = World.Add<SceneManager>();
+		// The boot scene's fade, which the scenes' screens open with.
+		World.Add<AnimationFade>();
 		Engine.Run( 1 );
 		return sm;
 	}
