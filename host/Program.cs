@@ -94,7 +94,9 @@ public static class Launcher
 				if( go.GetComponents<Collider>().Length > 0 && go.GetComponents<UIButtonMessage>().Length == 0 && UICamera.mainCamera != null ) Engine.Press( UICamera.mainCamera.WorldToScreenPoint( go.transform.position ) );
 				else Engine.Press();
 				// NGUI sends the press, its release, then the click (a banner opens on the release).
-				if( UICamera.allowInput )
+				// A disabled button turns its collider off: no touch hits that object.
+				if( Array.Exists( go.GetComponents<Collider>(), c => !c.enabled ) ) output.WriteLine( "(nothing there takes the tap)" );
+				else if( UICamera.allowInput )
 				{
 					go.SendMessage( "OnPress", true, SendMessageOptions.DontRequireReceiver );
 					go.SendMessage( "OnPress", false, SendMessageOptions.DontRequireReceiver );

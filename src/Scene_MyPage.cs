@@ -200,7 +200,7 @@ public class Scene_MyPage : IScene
 
     void Update()
     {
-        // Runs every frame until the forest badge first switches from First to On, then does
+        // Runs every frame until the forest badge first switches from None to On, then does
         // nothing more.
         if(villageController != null
         && villageController.Buildings != null // Configが未ロードの時は軍隊バッジ表示時に落ちるため

@@ -899,8 +899,8 @@ public class Scene_Title : IScene
 		{
 			switch(t.Info.State)
 			{
-			// State 2 sends no request and leaves the battle result as it is; states 3 and 4 fetch
-			// the victory or defeat log.
+			// State 2 clears the battle result with no request; states 3 and 4 fetch the victory
+			// or defeat log.
 			case 2 :
 				t.UpdateBattleResult (null);	// バトル結果を通信しません
 				break;

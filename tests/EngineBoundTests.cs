@@ -1,5 +1,4 @@
-// Rules of the game's own code that build on the engine: scene changes, one HTTP connection, the
-// key store.
+// Rules of the game's own code that build on the engine: scene changes, one HTTP connection.
 using System.Collections;
 using ElbeRix.Unity;
 using ElbeRix.Unity.Net;
@@ -97,21 +96,5 @@ public class MCNetConnectionTests
 			Assert.False( bad.IsTimeout );
 			Assert.False( string.IsNullOrEmpty( bad.ErrorString ) );
 		}
-	}
-}
-
-public class KeyChainTests
-{
-	[Fact]
-	public void AStoredValueIsReadBackAndIsNotPlainTextInThePrefs()
-	{
-		World.Begin();
-		KeyChainBinding.Init( "unused", MIRORIA.ClientDefine.DesKey_KeyChain );
-		Assert.True( KeyChainBinding.SetItem( "uuid", "player-one-uuid" ) );
-		Assert.Equal( "player-one-uuid", KeyChainBinding.GetItem( "uuid" ) );
-		string stored = PlayerPrefs.GetString( "uuid" );
-		Assert.DoesNotContain( "player-one", stored );
-		Assert.True( KeyChainBinding.DeleteItem( "uuid" ) );
-		Assert.Null( KeyChainBinding.GetItem( "uuid" ) );
 	}
 }

@@ -94,6 +94,7 @@ public class JobsExplorationTests
 			string screen = Jobs.Do( "show" );
 			Assert.Contains( "labelAreaName \"Windy Hill\"", screen );
 			Assert.Contains( "labelAreaName \"???\"", screen );	// the quarry's area: no map of it open yet
+			Assert.Contains( "nothing there takes the tap", Jobs.Do( "tap Map00ButtonB" ) );
 
 			screen = Tap( "Map00ButtonA" );
 			Assert.Contains( "labelMapName \"Windy Hill\"", screen );
@@ -245,6 +246,46 @@ public class JobsExplorationTests
 
 			// Following the sign finds what its chapter holds, in the log.
 			Assert.True( Jobs.RunUntil( () => Jobs.Do( "show" ).Contains( "label \"Found Herb.\"" ), 10 ) );
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void ASignInWithATeamOutOpensItsLogAndTheRunEndsThroughIt()
+	{
+		// The tutorial's first run: the team out from the tutorial map.
+		Server server = Jobs.Start( 1, 10 );
+		try
+		{
+			Jobs.Do( "wait 1" );
+			Jobs.Do( "tap NaviExp" );
+			Jobs.Do( "tap 00600003" );
+			Jobs.Do( "tap StartButton" );
+			// The game starts again on the same data folder, the team still out: the title clears
+			// its battle result, and the tutorial opens its log.
+			lock( server.State ) server.State.ClockOffset -= 60;
+			Func<string> calls = Calls( server );
+			Engine.Reset();
+			Launcher.Boot( server.BaseUrl );
+			Jobs.Do( "wait 5" );
+			Jobs.Do( "tap goStartButton" );
+			Assert.Equal( "Scene_Log", SceneManager.SharedInstance.CurrentScene.name );
+
+			// Once the team is back, the log's end button brings its result.
+			Jobs.MoveClock( server, 80 );
+			Assert.True( Jobs.RunUntil( () => Launcher.Find( "NaviExp" ) != null, 10 ) );
+			for( int i = 0; i < 3; i++ )
+			{
+				Jobs.Do( "wait 1" );
+				Jobs.Do( "tap NaviExp" );
+			}
+			Tap( "goEndButton" );
+			Assert.True( Jobs.RunUntil( () => Launcher.Find( "dialogMapResultPrefab(Clone)/NextButton" ) != null, 10 ) );
+			Assert.Contains( "pioneer_wait", calls() );
+			Assert.Contains( "labelTitle \"Success!\"", Jobs.Do( "show" ) );
 		}
 		finally
 		{

@@ -524,6 +524,8 @@ public class JobsSocialTests
 		StringWriter calls = Calls( server );
 		try
 		{
+			// the device's key chain holds the uuid the dummy sign-in sends (the debug menu's "Delete Player" writes one)
+			ElbeRix.Unity.KeyChainBinding.SetItem( MIRORIA.ClientDefine.UuidKey, "0123456789abcdef0123456789abcdef" );
 			Engine.Reset();
 			Launcher.Boot( server.BaseUrl, false, "Tutorial000" );
 			Jobs.Do( "wait 3" );

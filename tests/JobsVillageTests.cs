@@ -191,6 +191,7 @@ public class JobsVillageTests
 			string maps = Jobs.Do( "show" );
 			Assert.Contains( "labelMapName \"Windy Hill\"", maps );
 			Assert.Equal( 1, Count( maps, "labelMapName" ) );
+			Assert.DoesNotContain( "PGM_Timer", maps );	// the timer goes with its alert
 		}
 		finally
 		{

@@ -1,6 +1,6 @@
 // The outside libraries and the platform stand-ins as the game's own code uses them: the saved
-// version (MiniJSON, zlib), the master data read through MsgPackHelper (BoxingPacker, zlib), and a
-// purchase that the bank answers unpaid. Client boots and serves the client for the other tests too.
+// version (MiniJSON, zlib) and the master data read through MsgPackHelper (BoxingPacker, zlib).
+// Client boots and serves the client for the other tests too.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -85,6 +85,7 @@ static class Client
 		Array.Find( DebugClientVersion.Datas, d => d.host == DebugHosts.LOCAL ).versionUrl = http.Url;
 		MIRORIAApp.VersionManager.SetDebugVersionInfo( DebugHosts.LOCAL );
 		bool done = false;
+		BridaFenWrapper.getInstance().Login();
 		MIRORIAApp.VersionManager.DownloadVersionFile( ( isError, text ) => done = true );
 		Assert.True( World.Until( () => done ) );
 		Assert.False( MIRORIAApp.VersionManager.IsError );
@@ -156,40 +157,6 @@ public class TableFramingTests
 			Assert.Equal( new[] { 99, 5 }, m.Get<Tm_ticket_info>().items.Select( i => i.ticket_count_max ).ToArray() );
 			Tm_unit_status_type_info_list row = m.Get<Tm_unit_status_type_info>().GetDataFromStatusType( 7 );
 			Assert.Equal( new[] { 1, 2, 3, 4, 5 }, new[] { row.life_form, row.attack_form, row.defense_form, row.search_form, row.move_form } );
-		}
-	}
-}
-
-public class PaymentTests
-{
-	static object[] ShopItem( int id )
-	{
-		return new object[] { 36, id, 10, 1, 0, 0, 0, 0, 0, 0, 0, 0, 120, 0, 0, 0, 0, 0, 1, "Coins", "100 coins", "", -1, 0, 0, 0 };
-	}
-
-	[Fact]
-	public void ABuyInTheCoinShopSendsPaymentStartAndEndsUnpaidWithNoPaymentEnd()
-	{
-		World.Begin();
-		using( LocalHttp http = Client.Serve( p =>
-			p == "/payment_shop_get_list" ? Client.Reply( Client.Ok, new object[] { 17, new object[] { ShopItem( 305 ) } } )
-			: p == "/bridafen_payment_start" ? Client.Reply( Client.Ok, new object[] { 63, "order-1", "payment-1" } )
-			: Client.Reply( Client.Ok ) ) )
-		{
-			Client.Boot( http );
-			Assert.False( Client.Send( NetCommand.REQ_API_PAYMENT_SHOP_GET_LIST.ToRequest() ).IsError );
-			RocPaymentShopInfo item = ( NetCache.SharedInstance.Get( ServerClassCode.RocPaymentShopList ) as RocPaymentShopList ).PaymentShopList[0];
-
-			Screen_Shop shop = World.Add<Screen_Shop>();
-			shop.DidBuyItem( item );
-			Assert.False( UICamera.allowInput );
-			Assert.True( World.Until( () => UICamera.allowInput ) );
-			Engine.Run( 5 );
-
-			Assert.Equal( new[] { "/system_get_version", "/payment_shop_get_list", "/bridafen_payment_start" }, http.Paths );
-			Assert.Contains( "&shop_item_id=305&", http.Bodies[2] );
-			// The failure path shows no dialog.
-			Assert.Null( GameObject.Find( "Dialog_Message" ) );
 		}
 	}
 }

@@ -124,6 +124,7 @@ static class Game
 		VersionManager version = MIRORIAApp.VersionManager;
 		version.InitRemoteVersion();
 		version.LoadLocalVersion();
+		BridaFenWrapper.getInstance().Login();	// the title's platform sign-in: the request carries its open id
 		version.DownloadVersionFile( null );
 		Assert.True( World.Until( () => !version.IsConnecting ) );
 		Assert.False( version.IsError );

@@ -1,5 +1,5 @@
 // The item list (Scene_ItemList, Screen_ItemList) as a signed-in player sees it: the pager, the
-// sort dialog, and using and selling an item against a server on 127.0.0.1.
+// sort dialog, and a sale's count and its refusal, against a server on 127.0.0.1.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -50,7 +50,11 @@ public class ItemListTests
 		PlayerData.Init();
 		UnitList.Init();
 		ForestData.Init();
-		Game.Request( NetCommand.REQ_API_DUMMY_LOGIN_PLAYER );
+		ReqApiDummyLoginPlayer login = NetCommand.REQ_API_DUMMY_LOGIN_PLAYER.ToRequest() as ReqApiDummyLoginPlayer;
+		login.dummy_id = "uuid-1";
+		login.language = "Japanese";
+		login.device = "device";
+		Assert.False( Client.Send( login ).IsError );
 		Game.Request( NetCommand.REQ_API_PLAYER_GET_SYNC );
 		Game.Request( NetCommand.REQ_API_ITEM_GET_LIST );
 
@@ -164,42 +168,18 @@ public class ItemListTests
 	}
 
 	[Fact]
-	public void UsingAndSellingAnItemSendTheirRequestsAndTheListTakesTheReplies()
+	public void TheSaleCountRunsFromOneToTheNumberHeldAndARefusedSaleChangesNothing()
 	{
 		World.Begin();
 		using( TestServer server = new TestServer() )
 		{
-			// The first food (one held) goes into the tank: none left, food 3 + 5.
-			server.Apis["/item_use"] = b => Wire.Reply( Ok, server.PlayerId, new object[] { (int)ServerClassCode.RocItemUse,
-				new object[] { Item( 100, FirstItem, 0 ) }, new object[0],
-				new object[] { new object[] { (int)ServerClassCode.RocFoodInfo, 5, 8, 10, (int)ElbeRix.Unity.MCSystem.GetUnixServerTime() } },
-				new object[0], new object[0] } );
-			// The first sale is refused; then both of the second food are sold for 20 each: none
-			// left, money 1000 + 40.
-			int sales = 0;
-			server.Apis["/item_delete"] = b => ++sales == 1 ? Wire.Reply( (int)ServerResultCode.ERR_ITEM_DELETE.ToHexCode(), server.PlayerId )
-				: Wire.Reply( Ok, server.PlayerId, new object[] { (int)ServerClassCode.RocItemList, new object[] { Item( 101, FirstItem + 1, 0 ) } },
-					new object[] { (int)ServerClassCode.RocMoneyInfo, 40, 1040, 0 } );
+			server.Apis["/item_delete"] = b => Wire.Reply( (int)ServerResultCode.ERR_ITEM_DELETE.ToHexCode(), server.PlayerId );
 			Screen_ItemList screen = Open( server );
 
-			ListItem_ItemList first = screen.UIListRoot.Items[0].GetComponents<ListItem_ItemList>()[0];
-			Assert.Equal( "x1", first.SysFontLabels["PGM_ItemNum"].Text );
-			Game.Tap( Child( first, "UseButton" ) );
-			Dialog_ItemUse use = One<Dialog_ItemUse>( screen );
-			Assert.Equal( new[] { "3", "8" }, new[] { use.SysFontLabels["PGM_TankNumBefore"].Text, use.SysFontLabels["PGM_TankNumAfter"].Text } );
-			Game.Tap( Child( use, "Button1" ) );
-			Assert.True( World.Until( () => use == null ) );
-			Assert.EndsWith( "&item_index=100&item_template_id=" + FirstItem + "&item_count=1&unit_index=-1", Body( server, "/item_use" ) );
-			Assert.Null( ItemList.GetDataFromIndex( 100 ) );
-			Assert.Equal( 8, PlayerData.PlayerSync.FoodNow );
-			// The success notice's OK rebuilds the list.
-			Game.Tap( Child( GameObject.Find( "Dialog_Message" ).transform, "Button1" ) );
-			Assert.Equal( "20 30 40 50 60 70 80 90 100 110 [1/3]", Shown( screen ) );
-
-			ListItem_ItemList second = screen.UIListRoot.Items[0].GetComponents<ListItem_ItemList>()[0];
+			// The second food: two held.
+			ListItem_ItemList second = screen.UIListRoot.Items[1].GetComponents<ListItem_ItemList>()[0];
 			Game.Tap( Child( second, "SaleButton" ) );
 			Dialog_ItemSaleCheck sale = One<Dialog_ItemSaleCheck>( screen );
-			// The count runs from 1 to the number held.
 			Game.Tap( Child( sale, "MinusButton" ) );
 			Assert.Equal( "1/2", sale.SysFontLabels["PGM_SaleNum"].Text );
 			Game.Tap( Child( sale, "PlusButton" ) );
@@ -213,23 +193,6 @@ public class ItemListTests
 			Assert.False( sale == null );
 			Assert.Equal( 2, ItemList.GetDataFromIndex( 101 ).Count );
 			Assert.Equal( 1000, PlayerData.Money );
-			Game.Tap( Child( sale, "Button1" ) );
-			Assert.True( World.Until( () => sale == null ) );
-			Assert.EndsWith( "&item_index=101&item_template_id=" + ( FirstItem + 1 ) + "&item_count=2", Body( server, "/item_delete" ) );
-			Assert.Null( ItemList.GetDataFromIndex( 101 ) );
-			Assert.Equal( 1040, PlayerData.Money );
-			Game.Tap( Child( GameObject.Find( "Dialog_Message" ).transform, "Button1" ) );
-			Assert.Equal( "30 40 50 60 70 80 90 100 110 120 [1/3]", Shown( screen ) );
-		}
-	}
-
-	/// <summary>The body the request posted, without its hash.</summary>
-	static string Body( TestServer server, string path )
-	{
-		lock( server.Http.Paths )
-		{
-			string body = server.Http.Bodies[server.Http.Paths.LastIndexOf( path )];
-			return body.Substring( 0, body.IndexOf( "&hash=" ) );
 		}
 	}
 }

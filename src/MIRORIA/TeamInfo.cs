@@ -174,10 +174,14 @@ public class TeamInfo
 	
 	/// <summary>
 	/// Takes this team's entries of a fetched log list (victory) or battle log list (defeat).
-	/// Null, or any other record, leaves the logs unchanged.
+	/// Null clears the battle result: no logs and no battle logs.
 	/// </summary>
 	public void UpdateBattleResult(IMsgPack result){
-		if (result is RocPioneerLogList) {
+		if (result == null) {
+			Logs = new RocPioneerLogInfo[0];
+			BattleLogs = new RocPioneerBattleLogInfo[0];
+		}
+		else if (result is RocPioneerLogList) {
 			Logs = (result as RocPioneerLogList).GetLogInfoByTeamNumber(Info.TeamNumber).ToArray();
 		}
 		else if (result is RocPioneerBattleLogList) {

@@ -47,7 +47,6 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		internal static string s_LoadedLevelName = "";
 		internal static LogCallback s_LogCallback;
 
 		public delegate void LogCallback( string condition, string stackTrace, LogType type );
@@ -74,7 +73,6 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		/// <summary>The device's language: the game's own market.</summary>
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.Japanese; } }
-		public static string loadedLevelName { get { return s_LoadedLevelName; } }
 		public static bool isLoadingLevel { get { return Engine.IsLoadingLevel; } }
 
 		/// <summary>In the next frame: everything not kept by DontDestroyOnLoad goes, then the scene's root is made.</summary>

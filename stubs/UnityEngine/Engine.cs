@@ -126,7 +126,6 @@ namespace UnityEngine
 			Time.s_FrameCount = 0;
 			Time.timeScale = 1;
 			Input.Clear();
-			Application.s_LoadedLevelName = "";
 			Screen.orientation = ScreenOrientation.Portrait;
 			HasQuit = false;
 		}
@@ -401,7 +400,6 @@ namespace UnityEngine
 					{
 						if( go.transform.parent == null && !go.m_KeepOnLoad ) DestroyNow( go );
 					}
-					Application.s_LoadedLevelName = level.Key;
 				}
 				Type type = TypeIndex.Find( level.Key );
 				if( type == null || !typeof( MonoBehaviour ).IsAssignableFrom( type ) || type.IsAbstract )

@@ -12,7 +12,9 @@
 //    ComponentType..." lines build the blank prefab of the view's GameObject field "field" the
 //    same way (a class-less prefab the code instantiates); "field = N" fills a serialised array or
 //    list field with N blank items (a component item is a child named "field[i]"), "field = A B"
-//    with items named A and B (prefab names the code looks for; "@A ..." builds one); for a
+//    with items named A and B (prefab names the code looks for; "@A ..." builds one); "field =
+//    path" of a field that is no array points it at the object the layout built at that path
+//    ("." the view's own object: a button that is its own); else, for a
 //    GameObject field "field = Name" names its blank prefab as the original prefab asset was
 //    named (its clones are "Name(Clone)", names the code looks for; "@field ..." lines still
 //    build it); the word "inactive" among a line's types leaves that object inactive, as its
@@ -199,6 +201,12 @@ namespace UnityEngine
 				}
 				string[] names;
 				layout.itemNames.TryGetValue( count.Key, out names );
+				Transform at = names == null || f.FieldType.IsArray || IsList( f.FieldType ) ? null : names[0] == "." ? c.transform : c.transform.Find( names[0] );
+				if( at != null )
+				{
+					f.SetValue( c, f.FieldType == typeof( GameObject ) ? at.gameObject : at.gameObject.GetComponentNoAdd( f.FieldType ) ?? at.gameObject.AddComponent( f.FieldType ) );
+					continue;
+				}
 				if( f.FieldType == typeof( GameObject ) )
 				{
 					GameObject prefab = (GameObject)Make( c, f.Name, f.FieldType );

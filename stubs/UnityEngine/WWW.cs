@@ -163,18 +163,10 @@ namespace UnityEngine
 		public static string EscapeURL( string s ) { return WebUtility.UrlEncode( s ); }
 	}
 
-	/// <summary>Fields for a form POST (application/x-www-form-urlencoded).</summary>
+	/// <summary>A form POST (application/x-www-form-urlencoded); the code adds no fields.</summary>
 	public sealed class WWWForm
 	{
-		readonly StringBuilder m_Body = new StringBuilder();
-
-		public void AddField( string fieldName, string value )
-		{
-			if( m_Body.Length > 0 ) m_Body.Append( '&' );
-			m_Body.Append( WWW.EscapeURL( fieldName ) ).Append( '=' ).Append( WWW.EscapeURL( value ) );
-		}
-
-		public byte[] data { get { return Encoding.UTF8.GetBytes( m_Body.ToString() ); } }
+		public byte[] data { get { return new byte[0]; } }
 
 		public Hashtable headers
 		{

@@ -25,8 +25,6 @@ namespace MIRORIA.Net
 	/// - Reply: the bytes NetCache.Update reads (see NetCache). The records of a good reply are
 	///   merged into the data holders (UpdateHolders), so a reply that changes what the player
 	///   holds carries the changed records (e.g. unit_cheng_weapon: the unit and the weapons).
-	/// Connect does not call IsValid: the server validates (ERR_VALIDATION_*, api_base 00..0b
-	/// for the twelve base fields in the order above).
 	/// </remarks>
 	public abstract class ReqApiBase
 	{
@@ -248,6 +246,11 @@ namespace MIRORIA.Net
 			m_callback = callback;
 			Response = null;
 			IsConnecting = true;
+			// An invalid request is not sent: it ends at once as a failed request.
+			if (!IsValid()) {
+				DidLoad(null, new NetResponse("invalid request: " + ApiName));
+				return;
+			}
 			RequestManager.SharedInstance.EnqueueConnect(this);
 		}
 

@@ -100,11 +100,6 @@ namespace MIRORIA.Net
 				MapList.SetLandmarkList(mapTemplateId, Response.Result[ServerClassCode.RocPioneerLandmarksList] as RocPioneerLandmarksList);
 			}
 
-			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerGachaList))
-			{
-				TeamList.SetPioneerGachaList(team_no, Response.Result[ServerClassCode.RocPioneerGachaList] as RocPioneerGachaList);
-			}
-
 			if (Response.Result.ContainsKey(ServerClassCode.RocPioneerActivateSkillList))
 			{
 				TeamList.SetActivateSkillList(team_no, Response.Result[ServerClassCode.RocPioneerActivateSkillList] as RocPioneerActivateSkillList);

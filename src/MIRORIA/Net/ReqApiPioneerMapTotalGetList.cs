@@ -67,23 +67,5 @@ namespace MIRORIA.Net
 	
 			return sb.ToString();
 		}
-
-		public override object[] Pack()
-		{
-			var list = new List<object>();
-			list.AddRange(base.Pack());
-
-			list.Add(map_template_id);
-
-			return list.ToArray();
-		}
-
-		public override void Unpack(object[] obj, ref int count)
-		{
-			base.Unpack(obj, ref count);
-
-			map_template_id = Convert.ToInt32(obj[count++]);
-
-		}
 	}
 }

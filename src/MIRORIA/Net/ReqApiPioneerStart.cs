@@ -95,29 +95,5 @@ namespace MIRORIA.Net
 	
 			return sb.ToString();
 		}
-
-		public override object[] Pack()
-		{
-			var list = new List<object>();
-			list.AddRange(base.Pack());
-
-			list.Add(team_no);
-			list.Add(map_template_id);
-			list.Add(vector_x);
-			list.Add(vector_y);
-
-			return list.ToArray();
-		}
-
-		public override void Unpack(object[] obj, ref int count)
-		{
-			base.Unpack(obj, ref count);
-
-			team_no = Convert.ToInt32(obj[count++]);
-			map_template_id = Convert.ToInt32(obj[count++]);
-			vector_x = Encoding.UTF8.GetString(obj[count++] as byte[]);
-			vector_y = Encoding.UTF8.GetString(obj[count++] as byte[]);
-
-		}
 	}
 }

@@ -90,23 +90,5 @@ namespace MIRORIA.Net
 	
 			return sb.ToString();
 		}
-
-		public override object[] Pack()
-		{
-			var list = new List<object>();
-			list.AddRange(base.Pack());
-
-			list.Add(team_no);
-
-			return list.ToArray();
-		}
-
-		public override void Unpack(object[] obj, ref int count)
-		{
-			base.Unpack(obj, ref count);
-
-			team_no = Convert.ToInt32(obj[count++]);
-
-		}
 	}
 }

@@ -77,33 +77,5 @@ namespace MIRORIA.Net
 	
 			return sb.ToString();
 		}
-
-		public override object[] Pack()
-		{
-			var list = new List<object>();
-			list.AddRange(base.Pack());
-
-			list.Add(team_no);
-			list.Add(unit_index_0);
-			list.Add(unit_index_1);
-			list.Add(unit_index_2);
-			list.Add(unit_index_3);
-			list.Add(unit_index_4);
-
-			return list.ToArray();
-		}
-
-		public override void Unpack(object[] obj, ref int count)
-		{
-			base.Unpack(obj, ref count);
-
-			team_no = Convert.ToInt32(obj[count++]);
-			unit_index_0 = Convert.ToInt32(obj[count++]);
-			unit_index_1 = Convert.ToInt32(obj[count++]);
-			unit_index_2 = Convert.ToInt32(obj[count++]);
-			unit_index_3 = Convert.ToInt32(obj[count++]);
-			unit_index_4 = Convert.ToInt32(obj[count++]);
-
-		}
 	}
 }

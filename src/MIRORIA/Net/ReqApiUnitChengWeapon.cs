@@ -65,29 +65,5 @@ namespace MIRORIA.Net
 	
 			return sb.ToString();
 		}
-
-		public override object[] Pack()
-		{
-			var list = new List<object>();
-			list.AddRange(base.Pack());
-
-			list.Add(unit_index);
-			list.Add(set_weapon_pos);
-			list.Add(set_weapon_id);
-			list.Add(delete_weapon_id);
-
-			return list.ToArray();
-		}
-
-		public override void Unpack(object[] obj, ref int count)
-		{
-			base.Unpack(obj, ref count);
-
-			unit_index = Convert.ToInt32(obj[count++]);
-			set_weapon_pos = Convert.ToInt32(obj[count++]);
-			set_weapon_id = Convert.ToInt32(obj[count++]);
-			delete_weapon_id = Convert.ToInt32(obj[count++]);
-
-		}
 	}
 }

@@ -53,25 +53,5 @@ namespace MIRORIA.Net
 	
 			return sb.ToString();
 		}
-
-		public override object[] Pack()
-		{
-			var list = new List<object>();
-			list.AddRange(base.Pack());
-
-			list.Add(unit_index);
-			list.Add(unit_status_id);
-
-			return list.ToArray();
-		}
-
-		public override void Unpack(object[] obj, ref int count)
-		{
-			base.Unpack(obj, ref count);
-
-			unit_index = Convert.ToInt32(obj[count++]);
-			unit_status_id = Convert.ToInt32(obj[count++]);
-
-		}
 	}
 }

@@ -53,25 +53,5 @@ namespace MIRORIA.Net
 	
 			return sb.ToString();
 		}
-
-		public override object[] Pack()
-		{
-			var list = new List<object>();
-			list.AddRange(base.Pack());
-
-			list.Add(recipe_id);
-			list.Add(create_count);
-
-			return list.ToArray();
-		}
-
-		public override void Unpack(object[] obj, ref int count)
-		{
-			base.Unpack(obj, ref count);
-
-			recipe_id = Convert.ToInt32(obj[count++]);
-			create_count = Convert.ToInt32(obj[count++]);
-
-		}
 	}
 }

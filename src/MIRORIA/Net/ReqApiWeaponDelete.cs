@@ -59,27 +59,5 @@ namespace MIRORIA.Net
 	
 			return sb.ToString();
 		}
-
-		public override object[] Pack()
-		{
-			var list = new List<object>();
-			list.AddRange(base.Pack());
-
-			list.Add(weapon_index);
-			list.Add(weapon_id);
-			list.Add(weapon_count);
-
-			return list.ToArray();
-		}
-
-		public override void Unpack(object[] obj, ref int count)
-		{
-			base.Unpack(obj, ref count);
-
-			weapon_index = Convert.ToInt32(obj[count++]);
-			weapon_id = Convert.ToInt32(obj[count++]);
-			weapon_count = Convert.ToInt32(obj[count++]);
-
-		}
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for the platform SDK's façade BridaFenWrapper (sign-in, payment, analytics, web pages).
 // The service is not rebuilt. Sign-in signs in one fixed local user: OpenID names that user and the
-// verifier that authorize(token) leaves is "<token>.<OpenID>". DebugDisabled and isDebugDisabled are
+// verifier that authorize(token) leaves is "<token>.<OpenID>". As the SDK keeps its session on the
+// device, a user signed in once is known at the next start until Logout. DebugDisabled and isDebugDisabled are
 // one value. Payment sends BRIDAFEN_PAYMENT_START through the game's RequestManager, then asks the
 // bank stand-in (BridaFenBankManager.Pay), which answers unpaid unless a test said otherwise; only a
 // paid order is closed with BRIDAFEN_PAYMENT_END. Analytics and the SDK's pages and buttons only
@@ -18,12 +19,12 @@ public class BridaFenWrapper
 		Error,
 	}
 
-	// The one user this device signs in as.
+	// The one user this device signs in as, and where the device keeps the session.
 	const string LocalUser = "local-user";
+	const string SessionKey = "BridaFenOpenID";
 
 	static BridaFenWrapper instance;
 	static bool debugDisabled = false;
-	static string openId = string.Empty;
 	static string verifier = string.Empty;
 
 	bool loginFinish = false;
@@ -50,7 +51,7 @@ public class BridaFenWrapper
 	}
 	public static bool isDebugDisabled { get { return debugDisabled; } }
 
-	public static string OpenID { get { return openId; } }
+	public static string OpenID { get { return PlayerPrefs.GetString(SessionKey, string.Empty); } }
 	public static string Verifier { get { return verifier; } }
 
 	public void init()
@@ -60,7 +61,7 @@ public class BridaFenWrapper
 
 	public void Login()
 	{
-		openId = LocalUser;
+		PlayerPrefs.SetString(SessionKey, LocalUser);
 		loginSuccess = true;
 		loginFinish = true;
 	}
@@ -69,7 +70,7 @@ public class BridaFenWrapper
 
 	public void Logout()
 	{
-		openId = string.Empty;
+		PlayerPrefs.DeleteKey(SessionKey);
 		verifier = string.Empty;
 		loginFinish = false;
 		loginSuccess = false;
@@ -83,7 +84,7 @@ public class BridaFenWrapper
 	public void authorize(string token)
 	{
 		authorizeSuccess = loginSuccess && !string.IsNullOrEmpty(token);
-		verifier = authorizeSuccess ? token + "." + openId : string.Empty;
+		verifier = authorizeSuccess ? token + "." + OpenID : string.Empty;
 		authorizeFinish = true;
 	}
 	public bool isAuthorizeFinish() { return authorizeFinish; }

@@ -1,6 +1,6 @@
-// The UI library stand-in through a game view: the tab bar of the item, event and picture-book
-// lists (ItemTab), its labels as the code set them, a tab's click reaching the handler, and the
-// shown tab's disabled button dropping the click.
+// The game's tab bar of the item, event and picture-book lists (ItemTab): its labels as the code
+// set them, a tab's click reaching the handler, and the shown tab's disabled button dropping the
+// click.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
