@@ -278,6 +278,7 @@ public class JobsExplorationTests
 		try
 		{
 			Player me = Jobs.Me( server );
+			int meat = Jobs.Locked( server, p => p.Item( 0x400001 ).Count );
 			Func<string> calls = Calls( server );
 			SendOut( "00600201" );
 			Tap( "goBackButton" );
@@ -291,6 +292,7 @@ public class JobsExplorationTests
 			{
 				Assert.Equal( 1, me.PioneerEndCount );
 				Assert.Equal( 3, me.Teams[0].State );
+				Assert.Equal( meat, me.Item( 0x400001 ).Count );	// no rating reward (the way to the village finds no meat)
 			}
 
 			// Four more today as the client counts them: the next is refused before it is sent.

@@ -435,6 +435,7 @@ public class JobsSocialTests
 			string screen = Jobs.Do( "show" );
 			Assert.True( SceneManager.SharedInstance.IsCurrentScene( "Scene_PictureBook" ) );
 			Assert.Contains( "Screen_PictureBookUnit(Clone)", screen );
+			Assert.Equal( 4, Count( screen, "PGM_UnitName" ) );	// the forest's four units, one tribe
 			Assert.DoesNotContain( "UnitButton", screen );
 			Jobs.Do( "tap Screen_PictureBookUnit(Clone)/CloseButton" );
 			Assert.True( SceneManager.SharedInstance.IsCurrentScene( "Scene_Forest" ) );

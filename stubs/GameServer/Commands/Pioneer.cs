@@ -596,7 +596,7 @@ namespace GameServer.Commands
 		}
 
 		/// <summary>
-		/// A withdrawal: the team turns home now with what it found so far.
+		/// A withdrawal: the team turns home now with what it found so far, with no reward for its rating.
 		/// </summary>
 		[Api("pioneer_end_failed")]
 		static void EndFailed(Request q, Reply r)
@@ -617,6 +617,7 @@ namespace GameServer.Commands
 			}
 			t.Queues.Clear();
 			t.EndDate = now;
+			t.Reward.Withdrawn = true;
 			Home(p, t, now, r);
 		}
 
@@ -695,14 +696,14 @@ namespace GameServer.Commands
 		}
 
 		/// <summary>
-		/// The run's rating (1-3 by its finds) and the map's reward for it, handed over when g is given.
+		/// The run's rating (1-3 by its finds) and the map's reward for it (none for a withdrawn run), handed over when g is given.
 		/// </summary>
 		static Rec Evaluation(Player p, Team t, Gains g)
 		{
 			int rank = t.Reward.RankAll;
 			var rewards = new List<Rec>();
 			Rec row = Master.Rows("Tm_pioneer_evaluation_reward").Find(x => x.Int("map_template_id") == t.MapTemplateId && x.Int("rank") == rank);
-			if (row != null) {
+			if (row != null && !t.Reward.Withdrawn) {
 				int item = row.Int("gain_item_template_id_total"), count = row.Int("gain_item_count_total");
 				if (g != null) {
 					Rules.Give(p, item, count, g, 0);

@@ -150,9 +150,14 @@ namespace GameServer.Commands
 				Rec.Of("RocGachaInfo", new { GachaLineupId = 2, IconId = Ids.GachaEvent, ShopItemId00 = Ids.ShopGachaEvent, Title = "Festival Scout", Message = "Rare units for the festival." }),
 			};
 			int[] pick = Master.UnitRow(0x100006);
-			var pickup = new List<Rec> { Rec.Of("RocGachaUnitPickupInfo", new { GachaId = Ids.GachaEvent, Rarity = pick[2], UnitLooksId = pick[1], Stamina = 130, StaminaMax = 130,
-				Move = 32, MoveMax = 150, Life = 160, LifeMax = 640, Attack = 48, AttackMax = 240, Defense = 35, DefenseMax = 175, Search = 35, SearchMax = 180, Luck = 25, LuckMax = 25,
-				SkillId0 = pick[4] }) };
+			// its stats at level 1 and at its max level
+			var low = new Unit { StatusId = pick[0], LooksId = pick[1], Rarity = pick[2], StatusType = pick[3], Level = 1 };
+			var high = new Unit { StatusId = pick[0], LooksId = pick[1], Rarity = pick[2], StatusType = pick[3], Level = Rules.LevelMax(pick[2]) };
+			Rules.Recalculate(low);
+			Rules.Recalculate(high);
+			var pickup = new List<Rec> { Rec.Of("RocGachaUnitPickupInfo", new { GachaId = Ids.GachaEvent, Rarity = pick[2], UnitLooksId = pick[1], Stamina = low.Stamina, StaminaMax = high.Stamina,
+				Move = low.Move, MoveMax = high.Move, Life = low.Life, LifeMax = high.Life, Attack = low.Attack, AttackMax = high.Attack, Defense = low.Defense, DefenseMax = high.Defense,
+				Search = low.Search, SearchMax = high.Search, Luck = low.Luck, LuckMax = high.Luck, SkillId0 = pick[4] }) };
 			var decide = new List<Rec> { Rec.Of("RocGachaUnitDecideInfo", new { GachaId = Ids.Gacha, DecideCount = 10, UnitRarity = 2 }) };
 			r.Add("RocGachaUnitList", new { GachaList = gachas, TicketShopList = Of(p, 0xB20000), PaymentShopList = Of(p, 0xB00000, id => (id & 0xFF0000) == 0x900000),
 				GachaUnitPickupList = pickup, GachaUnitDecideList = decide });

@@ -101,12 +101,12 @@ namespace GameServer.Data
 			new[] { Ids.UnitTutorial, 0x11FF01, 0, 0, 0x300000 },
 			new[] { Ids.UnitTutorialBase, 0x11FF02, 0, 0, 0x30FFFF },
 			new[] { 0x101000, 0x110701, 0, 0, 0x300001 },
-			new[] { 0x101001, 0x110801, 0, 1, 0x300002 },
-			new[] { 0x101002, 0x110901, 1, 2, 0x300003 },
-			new[] { 0x101003, 0x110A01, 2, 0, 0x300004 },
+			new[] { 0x101001, 0x110702, 0, 1, 0x300002 },
+			new[] { 0x101002, 0x110703, 1, 2, 0x300003 },
+			new[] { 0x101003, 0x110704, 2, 0, 0x300004 },
 		};
 		static readonly string[] UnitNames = { "Pip", "Moss", "Fennel", "Rook", "Sable", "Aurora", "Tutor", "Pupil", "Mogu", "Puff", "Nib", "Bramble" };
-		static readonly string[] TribeNames = { "Sprout", "Pebble", "Leaf", "Ember", "Mist", "Star", "Dawn", "Burrow", "Fluff", "Nibbler", "Thorn" };
+		static readonly string[] TribeNames = { "Sprout", "Pebble", "Leaf", "Ember", "Mist", "Star", "Dawn", "Burrow" };
 
 		public static int[] UnitRow(int statusId)
 		{

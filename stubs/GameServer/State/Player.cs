@@ -184,6 +184,7 @@ namespace GameServer.State
 		public readonly List<int> OpenedLandmarks = new List<int>();
 		public int ExpEach;					// exp each member gets
 		public int RankAll;
+		public bool Withdrawn;					// brought home by PIONEER_END_FAILED: no rating reward
 	}
 
 	public sealed class Item
