@@ -206,6 +206,10 @@ public class JobsTutorialTests
 			Assert.Contains( "labelTitle \"Success!\"", screen );
 			Assert.Contains( "labelItemName \"Scout Horn\"", screen );
 			Assert.DoesNotContain( Localization.Localize( "PIONEER_006" ), screen );	// the map's own notice of the return
+			// Counted only once the player closes the result and the team is home (pioneer_end).
+			Assert.Equal( 2, Jobs.Locked( server, p => p.TutorialCount ) );
+			Do( "tap NextButton" );
+			Assert.Equal( 1, Jobs.Locked( server, p => p.Teams[0].State ) );
 			Assert.Equal( 3, Jobs.Locked( server, p => p.TutorialCount ) );
 		}
 		finally
