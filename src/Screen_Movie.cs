@@ -3,8 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// 動画の再生。
-/// There is no movie player here: the movie starts and ends at once, printing the file it would
-/// play.
+/// The movie plays full screen on the device; the game goes on when it has ended.
 /// </summary>
 public static class Screen_Movie
 {
@@ -13,7 +12,7 @@ public static class Screen_Movie
 	/// </summary>
 	public static void Play( string path, Action onFinished )
 	{
-		Debug.Log( "[Movie] " + path );
+		Handheld.PlayFullScreenMovie( path );
 
 		if ( onFinished != null )
 		{

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Webページの表示。
-/// There is no web view here: the page opens and closes at once, printing the URL it would show.
+/// The page opens in the device's web view and stays open until the player closes it.
 /// </summary>
 public static class Screen_WebView
 {
@@ -16,12 +16,14 @@ public static class Screen_WebView
 	public static void Open( string url, Action onClose = null )
 	{
 		IsOpen = true;
-		Debug.Log( "[WebView] " + url );
-		IsOpen = false;
-
-		if ( onClose != null )
+		WebView.Open( url, () =>
 		{
-			onClose();
-		}
+			IsOpen = false;
+
+			if ( onClose != null )
+			{
+				onClose();
+			}
+		} );
 	}
 }

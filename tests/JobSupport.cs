@@ -42,6 +42,8 @@ static class Jobs
 		Launcher.Boot( server.BaseUrl, debugMenu );
 		Do( "wait 5" );
 		Do( "tap goStartButton" );
+		// the news page the scene after the sign-in opens (unless a login bonus comes first) stays until closed
+		if( Screen_WebView.IsOpen ) Do( "tap WebView/Close" );
 		if( template == null )
 		{
 			template = dir + "-template";

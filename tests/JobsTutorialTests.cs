@@ -504,6 +504,32 @@ public class JobsTutorialTests
 		}
 	}
 
+	[Fact]
+	public void AfterTheLoginBonusTheNewsPageStaysOpenUntilClosedAndThenTheForestTakesTouches()
+	{
+		Server server = Jobs.Start();
+		try
+		{
+			CloseLoginBonus();
+			Assert.True( Screen_WebView.IsOpen );
+			Assert.Contains( "WebView\n  Close\n", Do( "show" ).Replace( "\r", "" ) );
+			Do( "tap grassPrefab(Clone)" );
+			Do( "wait 3" );
+			Assert.Equal( 0, Jobs.Locked( server, p => p.Forest.Point ) );
+
+			Do( "tap WebView/Close" );
+			Assert.False( Screen_WebView.IsOpen );
+			Assert.DoesNotContain( "WebView", Do( "show" ) );
+			Do( "tap grassPrefab(Clone)" );
+			Do( "wait 3" );
+			Assert.True( Jobs.Locked( server, p => p.Forest.Point ) > 0 );
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
 	#endregion
 
 	#region job 37: notifications

@@ -15,6 +15,9 @@ static class World
 	/// <summary>Destroys everything the last test left and points the data folder at a new one.</summary>
 	public static string Begin()
 	{
+		// A web page a test left open is closed as its player would, so it is open no more.
+		GameObject page = GameObject.Find( "WebView/Close" );
+		if( page != null ) page.SendMessage( "OnClick" );
 		Engine.Reset();
 		Time.timeScale = 1;
 		// Statics a test may have left: the input gate and the server clock's gap.

@@ -1,8 +1,8 @@
-// Stand-in for Unity's Application, Time, Screen, SystemInfo, Input, Debug and Resources on the
-// device: fixed plain values, the data folder (env GAME_DATA_DIR, default <temp>/game-data) for
-// persistentDataPath (<data>/persistent) and temporaryCachePath (<data>/cache), scenes loaded by
-// class name (Engine.cs), OpenURL printed, logs to standard error, Resources from the text files
-// embedded in the loaded assemblies.
+// Stand-in for Unity's Application, Time, Screen, SystemInfo, Handheld, Input, Debug and Resources
+// on the device: fixed plain values, the data folder (env GAME_DATA_DIR, default <temp>/game-data)
+// for persistentDataPath (<data>/persistent) and temporaryCachePath (<data>/cache), scenes loaded by
+// class name (Engine.cs), OpenURL printed, a full-screen movie printed and played to its end at
+// once, logs to standard error, Resources from the text files embedded in the loaded assemblies.
 using System;
 using System.IO;
 using System.Reflection;
@@ -119,6 +119,16 @@ namespace UnityEngine
 	{
 		public static string deviceModel { get { return "Stand-in Device"; } }
 		public static string operatingSystem { get { return "Android OS 4.4.2 / API-19"; } }
+	}
+
+	public static class Handheld
+	{
+		/// <summary>Nothing is shown: the file is reported and the movie has played to its end.</summary>
+		public static bool PlayFullScreenMovie( string path )
+		{
+			Console.Error.WriteLine( "[Handheld.PlayFullScreenMovie] " + path );
+			return true;
+		}
 	}
 
 	public struct Touch
