@@ -260,8 +260,7 @@ public class JobsExplorationTests
 		Server server = Jobs.Start( 1, 10 );
 		try
 		{
-			Jobs.Do( "wait 1" );
-			Jobs.Do( "tap NaviExp" );
+			JobsTutorialTests.TapNavigator();
 			Jobs.Do( "tap 00600003" );
 			Jobs.Do( "tap StartButton" );
 			// The game starts again on the same data folder, the team still out: the title clears
@@ -277,11 +276,7 @@ public class JobsExplorationTests
 			// Once the team is back, the log's end button brings its result.
 			Jobs.MoveClock( server, 80 );
 			Assert.True( Jobs.RunUntil( () => Launcher.Find( "NaviExp" ) != null, 10 ) );
-			for( int i = 0; i < 3; i++ )
-			{
-				Jobs.Do( "wait 1" );
-				Jobs.Do( "tap NaviExp" );
-			}
+			for( int i = 0; i < 3; i++ ) JobsTutorialTests.TapNavigator();
 			Tap( "goEndButton" );
 			Assert.True( Jobs.RunUntil( () => Launcher.Find( "dialogMapResultPrefab(Clone)/NextButton" ) != null, 10 ) );
 			Assert.Contains( "pioneer_wait", calls() );

@@ -17,7 +17,7 @@ public class JobsTutorialTests
 	static string Do( string command ) { return Jobs.Do( command ); }
 
 	/// <summary>A tap on the navigator's message, once it takes taps (a second after it opens).</summary>
-	static void TapNavigator()
+	internal static void TapNavigator()
 	{
 		Do( "wait 1" );
 		Do( "tap NaviExp" );
