@@ -94,9 +94,10 @@ public static class Launcher
 				if( go.GetComponents<Collider>().Length > 0 && go.GetComponents<UIButtonMessage>().Length == 0 && UICamera.mainCamera != null ) Engine.Press( UICamera.mainCamera.WorldToScreenPoint( go.transform.position ) );
 				else Engine.Press();
 				// NGUI sends the press, its release, then the click (a banner opens on the release).
-				// A disabled button turns its collider off: no touch hits that object.
+				// A disabled button turns its collider off: no touch hits that object. The web view's close
+				// is the device's own button, not the game's UI.
 				if( Array.Exists( go.GetComponents<Collider>(), c => !c.enabled ) ) output.WriteLine( "(nothing there takes the tap)" );
-				else if( UICamera.allowInput )
+				else if( UICamera.allowInput || go.GetComponents<WebView>().Length > 0 )
 				{
 					go.SendMessage( "OnPress", true, SendMessageOptions.DontRequireReceiver );
 					go.SendMessage( "OnPress", false, SendMessageOptions.DontRequireReceiver );

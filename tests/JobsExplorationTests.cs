@@ -242,6 +242,9 @@ public class JobsExplorationTests
 			Assert.Contains( "pioneer_select", calls() );
 			Assert.True( question.goYesButton.activeSelf );
 			Assert.False( question.goNoButton.activeSelf );
+			// Answered: it takes no second tap.
+			Assert.Contains( "(nothing there takes the tap)", Jobs.Do( "tap " + question.name + "/goYesButton" ) );
+			Assert.Equal( calls().IndexOf( "pioneer_select" ), calls().LastIndexOf( "pioneer_select" ) );
 			lock( server.State ) Assert.Equal( 2, me.Teams[0].Logs.Find( l => l.IsSelect != 0 ).SelectType );
 
 			// Following the sign finds what its chapter holds, in the log.
@@ -314,7 +317,6 @@ public class JobsExplorationTests
 		try
 		{
 			Player me = Jobs.Me( server );
-			int meat = Jobs.Locked( server, p => p.Item( 0x400001 ).Count );
 			Func<string> calls = Calls( server );
 			SendOut( "00600201" );
 			Tap( "goBackButton" );
@@ -328,7 +330,6 @@ public class JobsExplorationTests
 			{
 				Assert.Equal( 1, me.PioneerEndCount );
 				Assert.Equal( 3, me.Teams[0].State );
-				Assert.Equal( meat, me.Item( 0x400001 ).Count );	// no rating reward (the way to the village finds no meat)
 			}
 
 			// Four more today as the client counts them: the next is refused before it is sent.

@@ -196,6 +196,10 @@ public class JobsTutorialTests
 			Assert.Equal( "Scene_Log", Scene );
 			Jobs.RunUntil( () => Do( "show" ).Contains( "label \"We set out from the base.\"" ), 10 );
 			Assert.Contains( "label \"We set out from the base.\"", Do( "show" ) );
+			// The tutorial has locked the log's buttons, and the end button shows only once the run is over.
+			Assert.Contains( "(nothing there takes the tap)", Do( "tap goBackButton" ) );
+			Assert.Equal( "Scene_Log", Scene );
+			Assert.Null( Launcher.Find( "goEndButton" ) );
 			Jobs.MoveClock( server, 20 );
 			Jobs.RunUntil( () => Launcher.Find( "NaviExp" ) != null, 10 );
 			Assert.Contains( "PGM_Serif \"" + Localization.Localize( "TUTORIAL_PIONEER00_END_00" ) + "\"", Do( "show" ) );
@@ -527,6 +531,30 @@ public class JobsTutorialTests
 			Do( "tap grassPrefab(Clone)" );
 			Do( "wait 3" );
 			Assert.True( Jobs.Locked( server, p => p.Forest.Point ) > 0 );
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void LeavingTheForestWhileItsNewsPageIsOpenEndsOnMyPageWithInputBackOnceBothPagesAreClosed()
+	{
+		Server server = Jobs.Start();
+		try
+		{
+			CloseLoginBonus();
+			Do( "tap Dock_Mypage(Clone)" );
+			Assert.Equal( "Scene_MyPage", Scene );
+			// The forest's page closes last of its scene and turns the game's input off; the device's
+			// close button of my page's own page still takes the tap.
+			Do( "tap WebView/Close" );
+			Assert.NotNull( Launcher.Find( "WebView/Close" ) );
+			Assert.False( UICamera.allowInput );
+			Assert.Equal( "", Do( "tap WebView/Close" ) );
+			Assert.Null( Launcher.Find( "WebView/Close" ) );
+			Assert.True( UICamera.allowInput );
 		}
 		finally
 		{
