@@ -92,12 +92,15 @@ public class Building_Tank : BuildingBase {
 
 		if ( playerSync != null ) {
 			// At full recovery the gauge is hidden and returns before the timer label is written;
-			// nothing here shows it again.
+			// it is shown again once food is no longer full.
 			if ( playerSync.IsFoodFullRecovery == true ) {
 				if ( tanksStatusView.gameObject.activeSelf == true ) {
 					tanksStatusView.gameObject.SetActive( false );
 				}
 				return;
+			}
+			if ( tanksStatusView.gameObject.activeSelf == false ) {
+				tanksStatusView.gameObject.SetActive( true );
 			}
 
 			if ( tanksStatusView.sliderProgress != null ) {
