@@ -59,7 +59,7 @@ public class Dialog_ExpScout : MCView {
             }
             // A destroyed Unity object compares as false, so this catches a dialog closed while
             // the icon was loading.
-            if ( !this.gameObject ) {   //取得してる最中に表示先が解放されていることがある
+            if ( !this || !sprite ) {   //取得してる最中に表示先が解放されていることがある
                 return;
             }
 
