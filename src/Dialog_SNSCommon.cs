@@ -38,13 +38,13 @@ public class Dialog_SNSCommon : MCView
 		Buttons ["NextButton"].target = gameObject;
 		Buttons ["NextButton"].functionName = "DidTapTW";
 
-		// data can be null when no bonus is active; SetupItem allows that, but the text formatting
-		// below reads data.NameWithCount.
+		// data can be null when no bonus is active; SetupItem allows that, and the text formatting
+		// below allows it too.
 		MIRORIA.ItemData data = GetBonus (1);
 		SetupItem (data);
 
 		SysFontLabels ["PGM_NaviTxt"].Text = Localization.Localize("SNS_DIALOG_COMMON_NAVI_TWITTER");
-		SysFontLabels ["PGM_TextBody1"].Text = string.Format(Localization.Localize("SNS_DIALOG_COMMON_ITEM_TWITTER"),data.NameWithCount);
+		SysFontLabels ["PGM_TextBody1"].Text = string.Format(Localization.Localize("SNS_DIALOG_COMMON_ITEM_TWITTER"),data == null ? string.Empty : data.NameWithCount);
 	}
 
 	public void InitFacebook (Action didSNS = null)
@@ -63,7 +63,7 @@ public class Dialog_SNSCommon : MCView
 		SetupItem (data);
 
 		SysFontLabels ["PGM_NaviTxt"].Text = Localization.Localize("SNS_DIALOG_COMMON_NAVI_Facebook");
-		SysFontLabels ["PGM_TextBody1"].Text = string.Format(Localization.Localize("SNS_DIALOG_COMMON_ITEM_Facebook"),data.NameWithCount);
+		SysFontLabels ["PGM_TextBody1"].Text = string.Format(Localization.Localize("SNS_DIALOG_COMMON_ITEM_Facebook"),data == null ? string.Empty : data.NameWithCount);
 	}
 
 	private void Init ()
