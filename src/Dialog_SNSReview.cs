@@ -25,12 +25,12 @@ public class Dialog_SNSReview : MCView
 		Buttons ["CloseButton"].functionName = "DidTapCloseButton";
 
 		// Bonus type 3 is the review bonus; as with the SNS dialogs, when none is active data is
-		// null and the formatting below reads it.
+		// null and the item text below allows that.
 		MIRORIA.ItemData data = GetBonus (3);
 		SetupItem (data);
 
 		SysFontLabels ["PGM_NaviTxt"].Text = Localization.Localize("SNS_DIALOG_COMMON_NAVI_REVIEW");
-		SysFontLabels ["PGM_TextBody1"].Text = string.Format(Localization.Localize("SNS_DIALOG_COMMON_ITEM_REVIEW"),data.NameWithCount);
+		SysFontLabels ["PGM_TextBody1"].Text = string.Format(Localization.Localize("SNS_DIALOG_COMMON_ITEM_REVIEW"),data == null ? string.Empty : data.NameWithCount);
 	}
 
 	private void SetupItem (MIRORIA.ItemData data)
