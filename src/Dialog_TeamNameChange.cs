@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Rename dialog; the callback receives the value captured at the last submit.
+/// Rename dialog; the callback receives the input's current value when confirmed.
 /// </summary>
 public class Dialog_TeamNameChange : MCView
 {
@@ -34,10 +34,10 @@ public class Dialog_TeamNameChange : MCView
     }
     public void DidTapSelect()
     {
+        OnSubmit();
         if(m_didEnd != null)
         {
-            // m_name is set only by OnSubmit, so selecting before any submit passes null, not
-            // baseText.
+            // m_name holds the current input text, captured just above.
             m_didEnd(m_name);
         }
         Destroy(gameObject);
