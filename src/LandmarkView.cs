@@ -68,7 +68,7 @@ public class LandmarkView : MonoBehaviour
 		// リンクランドマークの場合
 		LinkLandmarkInfo = null;
 		// Draw type 8 is treated as a link landmark; LinkLandmarkInfo stays null when no entry
-		// matches, and IsValidLinkLandmark then dereferences it.
+		// matches, and IsValidLinkLandmark then treats it as invalid.
 		if (Info.Template.draw_type == 8)
 		{
 			LinkLandmarkInfo = System.Array.Find(mapVC.MapInfo.LinkLandmarks,
@@ -449,9 +449,8 @@ public class LandmarkView : MonoBehaviour
 		if (Info.Template.type != MapConst.LandmarkType.BASECAMP &&
 				Info.Template.type != MapConst.LandmarkType.BASECAMP_OCCUPIED)
 			return;
-		// Calls from UpdateParameters can reach this with goAsset unset; it is dereferenced here
-		// with no null check.
-		if (!goAsset.activeSelf)
+		// Calls from UpdateParameters can reach this with goAsset unset, so it is checked first.
+		if (goAsset == null || !goAsset.activeSelf)
 			return;
 
 		UISprite sprite = goAsset.GetComponent<UISprite>();
@@ -1220,7 +1219,7 @@ public class LandmarkView : MonoBehaviour
 	public bool IsValidLinkLandmark()
 	{
 		// リンクランドマークIDが出現中のランドマークと違うなら無効
-		if (LinkLandmarkInfo.Ro.AppearLandmarkId != Info.Ro.LandmarkId)
+		if (LinkLandmarkInfo == null || LinkLandmarkInfo.Ro.AppearLandmarkId != Info.Ro.LandmarkId)
 		{
 			return false;
 		}
