@@ -639,6 +639,10 @@ public class ListItem_Dock : MCView
                 Screen_Dock.SharedInstance.SubOpen(SubDockType.Shop);
                 break;
 
+            case DockIconType.SubPioneer:
+                Screen_Dock.SharedInstance.SubOpen(SubDockType.Pioneer);
+                break;
+
             case DockIconType.Mobage:
                 // Opens the platform portal through the SDK wrapper; the dock does not close and
                 // no scene changes.
