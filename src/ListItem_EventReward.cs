@@ -89,11 +89,12 @@ public class ListItem_EventReward : MCView
       titem	= item;
 
       RocEventBonusList  blist = NetCache.SharedInstance.Get( ServerClassCode.RocEventBonusList ) as RocEventBonusList;
-      // Without a cached bonus list no reward counts as claimed, but bShow stays false and the
-      // loop moves on to the next item.
+      // Without a cached bonus list no reward counts as claimed, so this first reward is shown
+      // as next.
       if( blist == null )
       {
-        continue;
+        bShow	= true;
+        break;
       }
       // A non-null entry for type 1 means this reward is already claimed, so the search keeps
       // going.
