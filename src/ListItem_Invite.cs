@@ -50,16 +50,16 @@ public class ListItem_Invite : MCView
 		// Sorts the shared table array in place, descending by count, so the loop below visits the
 		// highest tiers first.
 		Array.Sort(arr, (a, b)=>(b.count - a.count));
-		// Stops at the first tier whose count is within reach of the next invite; e.g. counts 10,
-		// 5, 1 with 4 invites gives 5. If none matches, the smallest tier is kept, and an empty
-		// table leaves resultData null.
+		// Keeps the smallest tier not yet reached; e.g. counts 10, 5, 1 with 4 invites gives 5.
+		// If every tier is reached, the top tier is kept, and an empty table leaves resultData
+		// null.
 		foreach (var item in arr)
 		{
-			resultData = item;
-			if (info.InvitationCount + 1 >= item.count)
+			if (resultData != null && item.count <= info.InvitationCount)
 			{
 				break;
 			}
+			resultData = item;
 		}
 		
 		if (resultData != null)

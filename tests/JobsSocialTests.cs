@@ -196,6 +196,13 @@ public class JobsSocialTests
 				Assert.Equal( 1, me.Review );
 				foreach( int type in new[] { 13, 18, 10 } ) Assert.Contains( me.Presents, pr => pr.Type == type );
 			}
+
+			// Back by my page with tier 1 reached: the next reward is the one of 3 invitations, two away.
+			lock( server.State ) me.Count( "InvitationTotalCount", 1 );
+			Jobs.Do( "tap Dock_Mypage(Clone)" );
+			screen = Dock( "Invite" );
+			Assert.Contains( "PGM_ItemNumNext \"x1000\"", screen );
+			Assert.Contains( "PGM_NextInviteCount \"もう2人招待でもらえる！\"", screen );
 		}
 		finally
 		{
