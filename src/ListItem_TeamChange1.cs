@@ -23,11 +23,17 @@ public class ListItem_TeamChange1 : MCView
         InitInternalSprite();
         InitInternalSysFontLabel();
 
-        // TeamNumber indexes ColorList before the -1 check below, so a -1 team would fail this
-        // lookup.
-        Sprites["Top"].color = ColorList[m_teamEditData.TeamNumber];
+        // TeamNumber indexes ColorList only for a real team; the all-army row (-1) keeps its
+        // current colours.
+        if (m_teamEditData.TeamNumber != -1)
+        {
+            Sprites["Top"].color = ColorList[m_teamEditData.TeamNumber];
+        }
         Sprites["Sprite (TeamNom1)"].spriteName = "TeamNum" + (m_teamEditData.TeamNumber+1);
-        Sprites["Sprite (TeamNom1)"].color = ColorList[m_teamEditData.TeamNumber];
+        if (m_teamEditData.TeamNumber != -1)
+        {
+            Sprites["Sprite (TeamNom1)"].color = ColorList[m_teamEditData.TeamNumber];
+        }
         if (m_teamEditData.TeamNumber == -1)
         {
             // 全軍ステータス
