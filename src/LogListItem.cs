@@ -122,8 +122,8 @@ public class LogListItem : MonoBehaviour
 		//
 
 		TeamInfo team = TeamList.Get( info.TeamNumber );
-		// Log rows with no matching chapter leave chapterInfo null, and IsSelect then dereferences
-		// it once a choice is pending.
+		// Log rows with no matching chapter leave chapterInfo null, and IsSelect then treats
+		// the choice as closed.
 		chapterInfo = Array.Find( team.ChapterInfos, p => p.ChapterIndex == info.ChapterIndex );
 
 		// A choice already made, or one whose chapter end date has passed, is shown frozen; only
@@ -147,7 +147,7 @@ public class LogListItem : MonoBehaviour
 		else {
 			// Bits 8 to 15 of UnitLooksId pick the key part: looks id 0x1234 gives "12", then
 			// Person as two digits.
-			label.Text = Localization.Localize( "LOG_" + info.EventLogId.ToString("x8") + "_" + ((unitData.RocUnitInfo.UnitLooksId>>8)&0xFF).ToString("d2") + "_" + unitData.Person.ToString("d2") );
+			label.Text = Localization.Localize( "LOG_" + info.EventLogId.ToString("x8") + "_" + ((unitData.RocUnitInfo.UnitLooksId>>8)&0xFF).ToString("x2") + "_" + unitData.Person.ToString("d2") );
 			MIRORIAApp.UnitAssetManager.Load( unitData.AtlasName, ( bundle, isError ) => {
 				if ( isError || bundle == null ) {
 					return;
@@ -286,6 +286,10 @@ public class LogListItem : MonoBehaviour
 		}
 		// A nonzero SelectType means the server already holds an answer.
 		if ( info.SelectType != 0 ) {
+			return false;
+		}
+
+		if ( null == chapterInfo ) {
 			return false;
 		}
 

@@ -38,7 +38,7 @@ namespace GameServer.Data
 						t[id + "_00_00"] = kv.Value;
 						foreach (int tribe in tribes) {
 							for (int person = 0; person < 5; person++) {
-								t[id + "_" + tribe.ToString("d2") + "_" + person.ToString("d2")] = kv.Value;
+								t[id + "_" + tribe.ToString("x2") + "_" + person.ToString("d2")] = kv.Value;
 							}
 						}
 					}
