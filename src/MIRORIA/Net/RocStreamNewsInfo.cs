@@ -57,7 +57,7 @@ namespace MIRORIA.Net
 				return false;
 			}
 			DateTime dts = MCSystem.UnixEpoch.AddSeconds(ts);
-			if(((int)dts.DayOfWeek & OfTheWeek) == 0)
+			if(((1 << (int)dts.DayOfWeek) & OfTheWeek) == 0)
 			{
 				return false;
 			}
