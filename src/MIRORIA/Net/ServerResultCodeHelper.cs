@@ -1497,7 +1497,6 @@ namespace MIRORIA.Net
 			ServerDefine.DLG_BOOT,
 			ServerDefine.DLG_BOOT,
 			ServerDefine.DLG_BOOT,
-			ServerDefine.DLG_BOOT,
 			ServerDefine.DLG_TITLE,
 			ServerDefine.DLG_TITLE,
 			ServerDefine.DLG_TITLE,

@@ -43,7 +43,7 @@ namespace GameServer.Wire
 		public const int NO_ITEM = 0x80AA;			// ERR_BUY_ITEM_NO_ITEM: no such offer, sold out
 		public const int PAYMENT_END = 0x80B9;		// ERR_PAYMENT_END
 		public const int NG_WORD = 0x880A;			// BRIDAFEN_ERROR_NG_WORD_ADD
-		public const int FOREST_POINT = 0x812B;		// ERR_FOREST_POINT_00
+		public const int FOREST_POINT = 0x812A;		// ERR_FOREST_POINT_MAX
 		public const int PRESENT_CODE = 0x80EC;		// ERR_GET_PRESENT_CODE_02 (quiet)
 		public const int EVENT_TIME_OVER = 0x8118;	// ERR_GET_EVENT_BONUS_TIME_OVER (quiet)
 		public const int PIONEER_NOT_FOUND_TEAM = 0x8118;	// the same code: the map and log screens leave for my page
