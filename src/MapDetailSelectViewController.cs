@@ -144,8 +144,8 @@ public class MapDetailSelectViewController : MonoBehaviour {
 		foreach(var wInfo in worldInfos) {
 			if(wInfo.map_template_id != map_id) continue;
 			if(wInfo.draw_flag == 0) continue;
-			if( (wInfo.start_time != 0) && (wInfo.start_time < nowTime)) continue;
-			if( (wInfo.end_time != 0) && (nowTime < wInfo.end_time)) continue;
+			if( (wInfo.start_time != 0) && (nowTime < wInfo.start_time)) continue;
+			if( (wInfo.end_time != 0) && (wInfo.end_time < nowTime)) continue;
 			return true;
 		}
 		return false;
