@@ -156,19 +156,20 @@ public class MapView : MonoBehaviour
 		var mapInfo = MIRORIA.MapList.Get(map_id);
 		
 		// Views are collected first and destroyed afterwards, because the dictionary is being
-		// enumerated; the destroyed views stay in LandmarkViews.
-		var deleteObjs = new List<LandmarkView>();
+		// enumerated; the destroyed views are then removed from LandmarkViews.
+		var deleteObjs = new List<KeyValuePair<int, LandmarkView>>();
 		foreach(var kv in LandmarkViews)
 		{
 			var r = kv.Value.UpdateParameters(mapInfo.GetLandmark(kv.Key));
 			if(!r)
 			{
-				deleteObjs.Add(kv.Value);
+				deleteObjs.Add(kv);
 			}
 		}
 		foreach(var go in deleteObjs)
 		{
-			Destroy(go.gameObject);
+			LandmarkViews.Remove(go.Key);
+			Destroy(go.Value.gameObject);
 		}
 	}
 
