@@ -100,7 +100,7 @@ public class MyPageCharaManager : MonoBehaviour
 
 	void DestroyCharaAll()
 	{
-		foreach (var c in charas)
+		foreach (var c in charas.ToArray())
 		{
 			c.Destroy();
 		}
