@@ -11,6 +11,7 @@ public class RouteSprite : UISplineSprite {
 	override public void OnFill(BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color32> cols)
 	{
 		var tex = mainTexture;
+		if (tex == null) return;
 
 		if (tex != null)
 		{
