@@ -290,8 +290,13 @@ public class Scene_Event : IScene
       }
     }
 
-    // map may still be null if the server list has no such id, and TotalInfo then throws.
+    // map may still be null if the server list has no such id, which counts as a failure.
     map		= MapList.Get( map_id );
+    if( map == null )
+    {
+      yield return false;
+      yield break;
+    }
     if( map.TotalInfo == null )
     {
       ReqApiPioneerMapTotalGetList		req		= NetCommand.REQ_API_PIONEER_MAP_TOTAL_GET_LIST.ToRequest() as ReqApiPioneerMapTotalGetList;
