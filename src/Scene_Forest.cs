@@ -909,8 +909,8 @@ public class Scene_Forest : IScene
             while (!bFinished) yield return null;
         }
         // The step is advanced by one request per loop until it reaches the target (1 for open, 20
-        // for close). An error stops the loop early. On an early exit, bPlayStory stays true and
-        // touch stays disabled.
+        // for close). An error stops the loop early. On an early exit, bPlayStory is cleared and
+        // touch and input are enabled again.
         UICamera.allowInput = false;
 
         var eventData = EventList.GetById(eventId);
@@ -923,7 +923,12 @@ public class Scene_Forest : IScene
                 yield return null;
 
             if (req.IsError)
+            {
+                this.bPlayStory = false;
+                this.touch.IsEnabled = true;
+                UICamera.allowInput = true;
                 yield break;
+            }
 
             eventData = EventList.GetById(eventId);
         }
@@ -950,6 +955,9 @@ public class Scene_Forest : IScene
             yield return StartCoroutine(co);
             if (!((bool)co.Current))
             {
+                this.bPlayStory = false;
+                this.touch.IsEnabled = true;
+                UICamera.allowInput = true;
                 yield break;
             }
             this.forestHUD.Init(this.seList, this.pointShopInfos);
