@@ -123,7 +123,10 @@ public class Scene_Pioneer : IScene
 			{
 				mapSelectDetailVC.UpdateParameter();
 			}
-			if(seq != Sequence.None) {
+			if(seq == Sequence.MapSelect) {
+				UICamera.allowInput = false;
+				StartCoroutine( _OnSelectArea(worldNo, stageNo, null) );
+			} else if(seq != Sequence.None) {
 				SetView(seq);
 			} else {
 					AnimationFade.SharedInstance.In();
@@ -158,9 +161,9 @@ public class Scene_Pioneer : IScene
 	}
 	
 	/// <summary>
-	/// Fetches data for each enterable map one at a time. The first failure stops the loop, turns
-	/// input back on and stays on the current screen without calling callback. On success, callback
-	/// runs before the list is shown.
+	/// Fetches data for each enterable map one at a time. The first failure stops the loop and turns
+	/// input back on; when callback is given, the area screen is shown and callback runs, otherwise
+	/// the current screen stays. On success, callback runs before the list is shown.
 	/// </summary>
 	private IEnumerator _OnSelectArea(int world_no, int stage_no, Action callback)
 	{
@@ -174,6 +177,10 @@ public class Scene_Pioneer : IScene
 			// Current holds the last value ReqMapInfo yielded, which is true or false.
 			if((bool)co.Current == false) {
 				UICamera.allowInput = true;
+				if(callback != null) {
+					SetView(Sequence.AreaSelect);
+					callback();
+				}
 				yield break;
 			}
 			PioneerCount += info.Ro.PioneerCount;
@@ -296,6 +303,10 @@ public class Scene_Pioneer : IScene
 			
 			if((bool)co.Current == false) {
 				UICamera.allowInput = true;
+				if(callback != null) {
+					SetView(Sequence.AreaSelect);
+					callback();
+				}
 				yield break;
 			}
 		}
@@ -325,8 +336,13 @@ public class Scene_Pioneer : IScene
 			}
 		}
 		
-		// Reads the map again, since the list request may have just added it.
+		// Reads the map again, since the list request may have just added it; an id the list
+		// does not hold counts as a failure.
 		map = MapList.Get(map_id);
+		if( map == null ) {
+			yield return false;
+			yield break;
+		}
 		if( map.TotalInfo == null ) {
 			var req = NetCommand.REQ_API_PIONEER_MAP_TOTAL_GET_LIST.ToRequest() as ReqApiPioneerMapTotalGetList;
 			req.map_template_id = map_id;
