@@ -338,8 +338,9 @@ public partial class Scene_PioneerMap : IScene {
     }
     
     /// <summary>
-    /// Returns false when the notification has no team number, and the caller then does the normal
-    /// setup. Otherwise it opens the log for that team and hands the callback on.
+    /// Returns false when the notification has no team number or the team is not out, and the
+    /// caller then does the normal setup. Otherwise it opens the log for that team and hands the
+    /// callback on.
     /// </summary>
     public bool GoLogFromNotification(System.Collections.Generic.Dictionary<string, object> notif, Action callback = null)  {
         if (notif == null)   return false;
@@ -362,6 +363,11 @@ public partial class Scene_PioneerMap : IScene {
         teamInfo = TeamList.Get(teamNumber);
         // The map is taken from the team, so the options for the scene are not used on this path.
         mapId = teamInfo.Info.MapTemplateId;
+        
+        if (teamInfo.Info.State != 2) {
+            UICamera.allowInput = true;
+            return false;
+        }
         
         _OnTapTeam(teamInfo, callback);
 
@@ -1290,9 +1296,13 @@ public partial class Scene_PioneerMap : IScene {
             }
         }
         
-        // After a successful list request the map is assumed to exist; an id not in the server
-        // list would give null here.
+        // After a successful list request an id not in the server list still gives null here,
+        // which counts as a failure.
         map = MapList.Get(map_id);
+        if (map == null) {
+            yield return false;
+            yield break;
+        }
         if (map.TotalInfo == null) {
             ReqApiPioneerMapTotalGetList req = NetCommand.REQ_API_PIONEER_MAP_TOTAL_GET_LIST.ToRequest() as ReqApiPioneerMapTotalGetList;
             req.map_template_id = map_id;
@@ -1691,6 +1701,7 @@ public partial class Scene_PioneerMap : IScene {
         IEnumerator co = team.UpdateQueue();
         yield return StartCoroutine(co);
         if (((int)(co.Current) & 0x01) != 0) {
+            if (callback != null) callback();
             if ((int)co.Current == 347) {
                 DialogFactory.CreateOkLocalize("PIONEER_047", "PIONEER_048", "DIALOG_BUTTON_002", () => {
                     Screen_Dock.SharedInstance.GoToSceneMyPage();
@@ -1699,6 +1710,7 @@ public partial class Scene_PioneerMap : IScene {
             }
 
             UICamera.allowInput = true;
+            if (mapVC != null) mapVC.IsEnabled = true;
             yield break;
         }
         
