@@ -431,6 +431,8 @@ public class ScreenMgShop : MonoBehaviour
         // to send.
         if (itemInfo == null)
         {
+            // 入力を受け付けるようにする
+            UICamera.allowInput = true;
             return;
         }
 
