@@ -340,7 +340,7 @@ public class Screen_Banner : MonoBehaviour
     {
         // Ignored while a tween runs, so rapid taps cannot stack moves. L moves the strip right by
         // one cell.
-        if ( IsPlaying() ) {
+        if ( m_base == null || IsPlaying() ) {
             return;
         }
 
@@ -349,7 +349,7 @@ public class Screen_Banner : MonoBehaviour
 
     public void DidTapRButton()
     {
-        if ( IsPlaying() ) {
+        if ( m_base == null || IsPlaying() ) {
             return;
         }
 
