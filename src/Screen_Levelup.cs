@@ -367,7 +367,7 @@ public class Screen_Levelup : MCView
 				{
 					var next = Array.Find(expTable, (s)=> s.level == look.change_level);
 					int decExp = next.exp - unit.Exp;
-					limit = (decExp + exp - 1) / exp;
+					limit = Math.Min(limit, (decExp + exp - 1) / exp);
 					break;
 				}
 			}
