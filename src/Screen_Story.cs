@@ -877,6 +877,10 @@ public class Screen_Story : MCView
         string text = cmd[3];
 
         GameObject unit = AddLog( index, type, text );
+        if (unit == null)
+        {
+            yield break;
+        }
 
         var animation = unit.GetComponent<UISpriteAnimation>();
         if (animation != null)
@@ -1417,7 +1421,8 @@ public class Screen_Story : MCView
     IEnumerator CmdObjectDelete( string[] cmd )
     {
         string index = cmd[ 1 ];
-        if (null == m_objects[ index ] ) yield break;
+        GameObject target;
+        if (!m_objects.TryGetValue( index, out target ) || null == target ) yield break;
 
         UnityEngine.Object.Destroy( m_objects[index] );
     }
@@ -1429,7 +1434,8 @@ public class Screen_Story : MCView
         float y = float.Parse( cmd[3] );
         float time = float.Parse( cmd[4] );
 
-        var obj = m_objects[index];
+        GameObject obj;
+        m_objects.TryGetValue( index, out obj );
         if (obj == null)
         {
             return;
