@@ -420,6 +420,7 @@ public class TutorialController : MCView
 
                     //パーティ変更
                     bool bSend = true;
+                    bool bSendError = false;
                     // Sets the first team to units 0 to 3, with the fifth slot empty (-1).
                     var METeamCheng = NetCommand.REQ_API_TEAM_CHENG.ToRequest() as ReqApiTeamCheng;
                     METeamCheng.team_no = 0;
@@ -434,16 +435,23 @@ public class TutorialController : MCView
                     METeamCheng.Connect((NetResponse res) =>
                     {
                         UICamera.allowInput = true;
+                        bSendError = res.IsError;
                         if (res.IsError)
                             return;
 
                         bSend = false;
                     });
 
-                    // The loop ends only after a successful response, because an error returns
-                    // before bSend is cleared.
-                    while (bSend)
+                    // The loop ends once a response arrives. On an error the step ends here without
+                    // advancing the count, so it runs again.
+                    while (bSend && !bSendError)
                         yield return null;
+
+                    if (bSendError)
+                    {
+                        TutorialClose();
+                        break;
+                    }
 
 
                     yield return StartCoroutine(ReqAddTutorialCount());
