@@ -127,7 +127,7 @@ public class Dialog_LandMarkDetail : MCView
 		{
 			// The dialog may close before the bundle arrives; bDestroy keeps the callback from
 			// touching a destroyed view.
-			if (!isError && !(bundle == null) && !bDestroy)
+			if (!isError && bundle != null && !bDestroy)
 			{
 				GameObject parent = itemOrg.transform.Find("LandMarkAnchor").gameObject;
 				GameObject gameObject = MCUIManager.CreateChild(parent, bundle as GameObject);
@@ -144,32 +144,32 @@ public class Dialog_LandMarkDetail : MCView
 					// Finds the widget's bounding box from its four world corners; starting at
 					// ±float max lets any corner replace them.
 					Vector3[] worldCorners = component.worldCorners;
-					Vector3 one = new Vector3(3.40282347E+38f, 3.40282347E+38f, 3.40282347E+38f);
-					Vector3 lhs = new Vector3(-3.40282347E+38f, -3.40282347E+38f, -3.40282347E+38f);
+					Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+					Vector3 max = new Vector3(-float.MaxValue, -float.MaxValue, -float.MaxValue);
 					for (int j = 0; j < 4; j++)
 					{
-						lhs = Vector3.Max(worldCorners[j], lhs);
-						one = Vector3.Min(worldCorners[j], one);
+						max = Vector3.Max(worldCorners[j], max);
+						min = Vector3.Min(worldCorners[j], min);
 					}
-					Vector3 vector = lhs - one;
-					float num = 1f;
-					float num2 = 200f;
+					Vector3 size = max - min;
+					float scale = 1f;
+					float maxHeight = 200f;
 					// Art taller than 200 units is scaled down to 200 high, and smaller art keeps
 					// scale 1.
-					if (vector.y > num2)
+					if (size.y > maxHeight)
 					{
-						num = num2 / vector.y;
+						scale = maxHeight / size.y;
 					}
-					parent.transform.localScale = new Vector3(num, num, 1f);
-					one = Vector3.Scale(one, parent.transform.localScale);
-					Vector3 zero = Vector3.zero;
+					parent.transform.localScale = new Vector3(scale, scale, 1f);
+					min = Vector3.Scale(min, parent.transform.localScale);
+					Vector3 offset = Vector3.zero;
 					// Pushes the anchor up so the scaled bottom edge sits no lower than -100, e.g.
 					// a bottom at -130 moves up by 30.
-					if (one.y < -100f)
+					if (min.y < -100f)
 					{
-						zero.y = -100f - one.y;
+						offset.y = -100f - min.y;
 					}
-					parent.transform.localPosition = zero;
+					parent.transform.localPosition = offset;
 				}
 				if (landmarkInfo.Template.type == 4)
 				{
@@ -237,7 +237,7 @@ public class Dialog_LandMarkDetail : MCView
 			mCSimpleView.SysFontLabels["PGM_ItemName"].Text = data.Name;
 			MIRORIAApp.IconAssetManager.Load(data.AtlasName, delegate(UnityEngine.Object bundle, bool isError)
 			{
-				if (!isError && !(bundle == null) && !bDestroy)
+				if (!isError && bundle != null && !bDestroy)
 				{
 					UIAtlas component = (bundle as GameObject).GetComponent<UIAtlas>();
 					mCSimpleView.Sprites["ItemIcon"].atlas = component;
@@ -357,12 +357,11 @@ public class Dialog_LandMarkDetail : MCView
 	{
 		MIRORIAApp.PioneerLogAssetManager.Load("monster/" + enemy_asset_id.ToString("x8"), delegate(UnityEngine.Object bundle, bool isError)
 		{
-			if (!isError && !(bundle == null))
+			if (!isError && bundle != null)
 			{
 				GameObject gameObject = MCUIManager.CreateChild(parent, bundle as GameObject);
 				UIPanel[] componentsInChildren = gameObject.GetComponentsInChildren<UIPanel>(true);
-				UIPanel[] array = componentsInChildren;
-				foreach (UIPanel obj in array)
+				foreach (UIPanel obj in componentsInChildren)
 				{
 					UnityEngine.Object.Destroy(obj);
 				}
@@ -402,12 +401,12 @@ public class Dialog_LandMarkDetail : MCView
 			return 0L;
 		}
 		ulong unixServerTime = MCSystem.GetUnixServerTime();
-		long num = (long)((ulong)landmarkInfo.Ro.DeathTime + (ulong)landmarkInfo.Template.resurrection_time) - (long)unixServerTime;
-		if (num < 0)
+		long seconds = (long)((ulong)landmarkInfo.Ro.DeathTime + (ulong)landmarkInfo.Template.resurrection_time) - (long)unixServerTime;
+		if (seconds < 0)
 		{
-			num = 0L;
+			seconds = 0L;
 		}
-		return num;
+		return seconds;
 	}
 
 	private long GetRecoveryTime()
@@ -427,13 +426,13 @@ public class Dialog_LandMarkDetail : MCView
 		ulong unixServerTime = MCSystem.GetUnixServerTime();
 		// Rounds up the heal steps still needed: missing 25 HP at 10 per step gives 3 steps, and 3
 		// x healing_time seconds are counted from LastHealingTime.
-		long num = (long)((landmarkInfo.Ro.LifeMax - landmarkInfo.Ro.LifeNow + (landmarkInfo.Template.healing_life - 1)) / landmarkInfo.Template.healing_life) * (long)landmarkInfo.Template.healing_time;
-		num = num + (long)landmarkInfo.Ro.LastHealingTime - (long)unixServerTime;
-		if (num < 0)
+		long seconds = (long)((landmarkInfo.Ro.LifeMax - landmarkInfo.Ro.LifeNow + (landmarkInfo.Template.healing_life - 1)) / landmarkInfo.Template.healing_life) * (long)landmarkInfo.Template.healing_time;
+		seconds = seconds + (long)landmarkInfo.Ro.LastHealingTime - (long)unixServerTime;
+		if (seconds < 0)
 		{
-			num = 0L;
+			seconds = 0L;
 		}
-		return num;
+		return seconds;
 	}
 
 	/// <summary>
@@ -460,10 +459,10 @@ public class Dialog_LandMarkDetail : MCView
 				// zero below.
 				return landmarkInfo.Ro.LifeMax;
 			}
-			int num = ((int)unixServerTime - landmarkInfo.Ro.LastHealingTime) / (int)landmarkInfo.Template.healing_time;
-			if (num > 0)
+			int steps = ((int)unixServerTime - landmarkInfo.Ro.LastHealingTime) / (int)landmarkInfo.Template.healing_time;
+			if (steps > 0)
 			{
-				return Mathf.Min(landmarkInfo.Ro.LifeNow + num * landmarkInfo.Template.healing_life, landmarkInfo.Ro.LifeMax);
+				return Mathf.Min(landmarkInfo.Ro.LifeNow + steps * landmarkInfo.Template.healing_life, landmarkInfo.Ro.LifeMax);
 			}
 		}
 		return landmarkInfo.Ro.LifeNow;
@@ -471,7 +470,7 @@ public class Dialog_LandMarkDetail : MCView
 
 	private void UpdateMonster()
 	{
-		long num = MonsterResurrectionTime();
+		long resurrectionTime = MonsterResurrectionTime();
 		// A dead boss always shows the down pose at 0 HP without timers and never revives.
 		if (bDeadBoss)
 		{
@@ -525,7 +524,7 @@ public class Dialog_LandMarkDetail : MCView
 				}
 				if (landmarkInfo.Ro.LifeNow <= 0)
 				{
-					if (num <= 0)
+					if (resurrectionTime <= 0)
 					{
 						if (labelResurrectionTime != null)
 						{
@@ -563,7 +562,7 @@ public class Dialog_LandMarkDetail : MCView
 						{
 							if (labelResurrectionTime != null)
 							{
-								labelResurrectionTime.text = Util.TimeSpanToString(num);
+								labelResurrectionTime.text = Util.TimeSpanToString(resurrectionTime);
 							}
 							if (labelResurrectionText != null)
 							{
@@ -626,7 +625,7 @@ public class Dialog_LandMarkDetail : MCView
 		}
 		// The down pose appears only while a revival countdown runs after a battle; otherwise the
 		// standing pose is shown.
-		if (num > 0 && landmarkInfo.Ro.BattleFlag != 0)
+		if (resurrectionTime > 0 && landmarkInfo.Ro.BattleFlag != 0)
 		{
 			if (!goMonsterDown.activeSelf)
 			{
@@ -656,25 +655,24 @@ public class Dialog_LandMarkDetail : MCView
 		{
 			return;
 		}
-		Vector3 one = new Vector3(3.40282347E+38f, 3.40282347E+38f, 3.40282347E+38f);
-		Vector3 lhs = new Vector3(-3.40282347E+38f, -3.40282347E+38f, -3.40282347E+38f);
-		UIWidget[] array = componentsInChildren;
-		foreach (UIWidget uIWidget in array)
+		Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+		Vector3 max = new Vector3(-float.MaxValue, -float.MaxValue, -float.MaxValue);
+		foreach (UIWidget widget in componentsInChildren)
 		{
-			Vector3[] worldCorners = uIWidget.worldCorners;
+			Vector3[] worldCorners = widget.worldCorners;
 			for (int j = 0; j < 4; j++)
 			{
-				lhs = Vector3.Max(worldCorners[j], lhs);
-				one = Vector3.Min(worldCorners[j], one);
+				max = Vector3.Max(worldCorners[j], max);
+				min = Vector3.Min(worldCorners[j], min);
 			}
 		}
-		Vector3 vector = lhs - one;
-		float num = 1f;
-		float num2 = 230f;
-		if (vector.y > num2)
+		Vector3 size = max - min;
+		float scale = 1f;
+		float maxHeight = 230f;
+		if (size.y > maxHeight)
 		{
-			num = num2 / vector.y;
+			scale = maxHeight / size.y;
 		}
-		go.transform.localScale = new Vector3(num, num, 1f);
+		go.transform.localScale = new Vector3(scale, scale, 1f);
 	}
 }
