@@ -275,10 +275,10 @@ public class Screen_EquipmentCreate : MCView {
 		// Pages are slices of m_list, e.g. page 2 with 10 per page covers indices 10 to 19, or
 		// fewer on the last page.
 		for (int i = topIndex; i < topIndex + pageSkip.GetNowPageItemLength(); i++) {
-			bool bNew = MIRORIAApp.LocalData.PictureBookBadgeData.IsAlready(m_list[i].Info.recipe_id);
+			bool alreadySeen = MIRORIAApp.LocalData.PictureBookBadgeData.IsAlready(m_list[i].Info.recipe_id);
 			// Seeing a recipe on a page marks it as seen; local data is saved once after the loop,
 			// not once per item.
-			if (bNew == false) {
+			if (alreadySeen == false) {
 				MIRORIAApp.LocalData.PictureBookBadgeData.Already(m_list[i].Info.recipe_id);
 				bPictureBookUpdate = true;
 			}
@@ -286,8 +286,8 @@ public class Screen_EquipmentCreate : MCView {
 			if (m_list[i].Info.end_date != 0) {
 				// 限定
 				var item = UIListRoot.CreateItem(ListItem_EquipmentCreateLimitedTime).gameObject.GetComponent<ListItem_EquipmentCreate>();
-				// The two prefabs receive the flag with opposite sense: bNew here, !bNew below.
-				item.Init(m_list[i], bNew);
+				// The two prefabs receive the flag with opposite sense: alreadySeen here, !alreadySeen below.
+				item.Init(m_list[i], alreadySeen);
 				item.SetPrice(m_list[i].CreatePrice);
 				item.SetLimitTime(m_list[i].Info.start_date, m_list[i].Info.end_date);
 				item.DidTapBase += DidTapListItem;
@@ -296,7 +296,7 @@ public class Screen_EquipmentCreate : MCView {
 				}
 			} else {
 				var item = UIListRoot.CreateItem(ListItem_EquipmentCreate).gameObject.GetComponent<ListItem_EquipmentCreate>();
-				item.Init(m_list[i], !bNew);
+				item.Init(m_list[i], !alreadySeen);
 				item.SetPrice(m_list[i].CreatePrice);
 				item.DidTapBase += DidTapListItem;
 				if (m_list[i].ErrorCheck() != EquipmentCreateRecipe.ErrorType.None) {

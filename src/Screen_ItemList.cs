@@ -190,9 +190,9 @@ public class Screen_ItemList : MCView
 		for (int i = topIndex; i < topIndex + pageSkip.GetNowPageItemLength(); i++)
 		{
 			// IsAlready false means this item ID has never been shown. It is recorded as seen now
-			// but still drawn as new on this first showing, since the row gets !nowNew.
-			bool nowNew = MIRORIAApp.LocalData.PictureBookBadgeData.IsAlready(m_list[i].ID);
-			if (nowNew == false)
+			// but still drawn as new on this first showing, since the row gets !alreadySeen.
+			bool alreadySeen = MIRORIAApp.LocalData.PictureBookBadgeData.IsAlready(m_list[i].ID);
+			if (alreadySeen == false)
 			{
 				MIRORIAApp.LocalData.PictureBookBadgeData.Already(m_list[i].ID);
 				flag = true;
@@ -200,7 +200,7 @@ public class Screen_ItemList : MCView
 			if (m_tabID == (int)ItemServerData.ItemCategory.Equipment)
 			{
 				var item = UIListRoot.CreateItem(ListItem_ItemListEquipList).GetComponent<ListItem_ItemListEquipList>();
-				item.Init(m_list[i], !nowNew);
+				item.Init(m_list[i], !alreadySeen);
 				// Equipment rows hand equipping to the scene and selling to the shared screen
 				// instance.
 				item.DidTapEquip += Scene_ItemList.SharedInstance.ScreenEquipmentUnitSelect;
@@ -209,7 +209,7 @@ public class Screen_ItemList : MCView
 			else
 			{
 				var item = UIListRoot.CreateItem(ListItem_ItemList).GetComponent<ListItem_ItemList>();
-				item.Init(m_list[i], !nowNew, DidTapUseItem);
+				item.Init(m_list[i], !alreadySeen, DidTapUseItem);
 			}
 		}
 		pageSkip.AddListItem(UIListRoot);
