@@ -108,8 +108,8 @@ public class Scene_SkillMix : IScene
 
 	public void ScreenSkillMixBaseSelect()
 	{
-		GameObject gameObject = MCUIManager.CreateChild(base.gameObject, this.Screen_SkillMixBaseSelect);
-		Screen_SkillMixBaseSelect component = gameObject.GetComponent<Screen_SkillMixBaseSelect>();
+		GameObject screen = MCUIManager.CreateChild(base.gameObject, this.Screen_SkillMixBaseSelect);
+		Screen_SkillMixBaseSelect component = screen.GetComponent<Screen_SkillMixBaseSelect>();
 		component.Init(Scene_SkillMix.BaseUnit, Scene_SkillMix.BaseSkillIndex, Scene_SkillMix.SacriUnit, Scene_SkillMix.SacriSkillIndex);
 		// Once both units are chosen the flow goes to item choice; otherwise it asks for the
 		// missing unit.
@@ -140,7 +140,7 @@ public class Scene_SkillMix : IScene
 				Screen_Dock.SharedInstance.GoToSceneTop(null);
 			}
 		};
-		this.UpdateScreen(gameObject);
+		this.UpdateScreen(screen);
 	}
 
 	/// <summary>
@@ -149,8 +149,8 @@ public class Scene_SkillMix : IScene
 	/// </summary>
 	public void SubScreenSkillMixBaseSelect(Action didSelect = null, Action didClose = null)
 	{
-		GameObject gameObject = MCUIManager.CreateChild(base.gameObject, this.Screen_SkillMixBaseSelect);
-		Screen_SkillMixBaseSelect component = gameObject.GetComponent<Screen_SkillMixBaseSelect>();
+		GameObject screen = MCUIManager.CreateChild(base.gameObject, this.Screen_SkillMixBaseSelect);
+		Screen_SkillMixBaseSelect component = screen.GetComponent<Screen_SkillMixBaseSelect>();
 		component.Init(Scene_SkillMix.BaseUnit, Scene_SkillMix.BaseSkillIndex, Scene_SkillMix.SacriUnit, Scene_SkillMix.SacriSkillIndex);
 		component.DidSelect = delegate(OwnUnitData unit, int index)
 		{
@@ -177,13 +177,13 @@ public class Scene_SkillMix : IScene
 		// Hide the main screen before the picker becomes the sub-screen; UpdateScreenSub destroys
 		// any older sub-screen.
 		this.m_screen.SetActive(false);
-		this.UpdateScreenSub(gameObject);
+		this.UpdateScreenSub(screen);
 	}
 
 	public void ScreenSkillMixSacriSelect()
 	{
-		GameObject gameObject = MCUIManager.CreateChild(base.gameObject, this.Screen_SkillMixSacriSelect);
-		Screen_SkillMixSacriSelect component = gameObject.GetComponent<Screen_SkillMixSacriSelect>();
+		GameObject screen = MCUIManager.CreateChild(base.gameObject, this.Screen_SkillMixSacriSelect);
+		Screen_SkillMixSacriSelect component = screen.GetComponent<Screen_SkillMixSacriSelect>();
 		component.Init(Scene_SkillMix.BaseUnit, Scene_SkillMix.BaseSkillIndex, Scene_SkillMix.SacriUnit, Scene_SkillMix.SacriSkillIndex);
 		component.DidSelect = delegate(OwnUnitData unit, int index)
 		{
@@ -211,13 +211,13 @@ public class Scene_SkillMix : IScene
 				Screen_Dock.SharedInstance.GoToSceneTop(null);
 			}
 		};
-		this.UpdateScreen(gameObject);
+		this.UpdateScreen(screen);
 	}
 
 	public void SubScreenSkillMixSacriSelect(Action didSelect = null, Action didClose = null)
 	{
-		GameObject gameObject = MCUIManager.CreateChild(base.gameObject, this.Screen_SkillMixSacriSelect);
-		Screen_SkillMixSacriSelect component = gameObject.GetComponent<Screen_SkillMixSacriSelect>();
+		GameObject screen = MCUIManager.CreateChild(base.gameObject, this.Screen_SkillMixSacriSelect);
+		Screen_SkillMixSacriSelect component = screen.GetComponent<Screen_SkillMixSacriSelect>();
 		component.Init(Scene_SkillMix.BaseUnit, Scene_SkillMix.BaseSkillIndex, Scene_SkillMix.SacriUnit, Scene_SkillMix.SacriSkillIndex);
 		component.DidSelect = delegate(OwnUnitData unit, int index)
 		{
@@ -240,7 +240,7 @@ public class Scene_SkillMix : IScene
 			}
 		};
 		this.m_screen.SetActive(false);
-		this.UpdateScreenSub(gameObject);
+		this.UpdateScreenSub(screen);
 	}
 
 	public void ScreenSkillMixUseItem()
@@ -265,8 +265,8 @@ public class Scene_SkillMix : IScene
 
 	public void SubScreenSkillMixUseItem(Action didSelect = null, Action didClose = null)
 	{
-		GameObject gameObject = MCUIManager.CreateChild(base.gameObject, this.Screen_SkillMixUseItem);
-		Screen_SkillMixUseItem component = gameObject.GetComponent<Screen_SkillMixUseItem>();
+		GameObject screen = MCUIManager.CreateChild(base.gameObject, this.Screen_SkillMixUseItem);
+		Screen_SkillMixUseItem component = screen.GetComponent<Screen_SkillMixUseItem>();
 		component.Init(Scene_SkillMix.BaseUnit, Scene_SkillMix.BaseSkillIndex, Scene_SkillMix.SacriUnit, Scene_SkillMix.SacriSkillIndex, 4);
 		component.DidSelect = delegate(int id)
 		{
@@ -288,15 +288,15 @@ public class Scene_SkillMix : IScene
 			}
 		};
 		this.m_screen.SetActive(false);
-		this.UpdateScreenSub(gameObject);
+		this.UpdateScreenSub(screen);
 	}
 
 	public void ScreenSkillMixCheck()
 	{
-		GameObject gameObject = MCUIManager.CreateChild(base.gameObject, this.Screen_SkillMixCheck);
-		Screen_SkillMixCheck component = gameObject.GetComponent<Screen_SkillMixCheck>();
+		GameObject screen = MCUIManager.CreateChild(base.gameObject, this.Screen_SkillMixCheck);
+		Screen_SkillMixCheck component = screen.GetComponent<Screen_SkillMixCheck>();
 		component.Init(Scene_SkillMix.BaseUnit, Scene_SkillMix.BaseSkillIndex, Scene_SkillMix.SacriUnit, Scene_SkillMix.SacriSkillIndex, Scene_SkillMix.UseItemID);
-		this.UpdateScreen(gameObject);
+		this.UpdateScreen(screen);
 	}
 
 	/// <summary>
@@ -305,16 +305,16 @@ public class Scene_SkillMix : IScene
 	/// </summary>
 	public void ScreenSkillMixEvent(OwnUnitData baseUnit, OwnUnitData sacriUnit)
 	{
-		GameObject gameObject = MCUIManager.CreateChild(base.gameObject, this.Screen_SkillMixEvent);
-		Screen_SkillMixEvent component = gameObject.GetComponent<Screen_SkillMixEvent>();
+		GameObject screen = MCUIManager.CreateChild(base.gameObject, this.Screen_SkillMixEvent);
+		Screen_SkillMixEvent component = screen.GetComponent<Screen_SkillMixEvent>();
 		component.Init(baseUnit, Scene_SkillMix.BaseSkillIndex, sacriUnit, Scene_SkillMix.SacriSkillIndex, Scene_SkillMix.UseItemID, Scene_SkillMix.Success);
-		this.UpdateScreen(gameObject);
+		this.UpdateScreen(screen);
 	}
 
 	public void ScreenSkillMixResult()
 	{
-		GameObject gameObject = MCUIManager.CreateChild(base.gameObject, this.Screen_SkillMixResult);
-		Screen_SkillMixResult component = gameObject.GetComponent<Screen_SkillMixResult>();
+		GameObject screen = MCUIManager.CreateChild(base.gameObject, this.Screen_SkillMixResult);
+		Screen_SkillMixResult component = screen.GetComponent<Screen_SkillMixResult>();
 		component.Init(Scene_SkillMix.BaseUnit, Scene_SkillMix.BaseSkillIndex, Scene_SkillMix.Success, Scene_SkillMix.SacriUnit);
 		// After a result every selection is cleared and the flow restarts at the sacrifice picker.
 		component.DidTapNext = delegate
@@ -322,7 +322,7 @@ public class Scene_SkillMix : IScene
 			this.Init();
 			this.ScreenSkillMixSacriSelect();
 		};
-		this.UpdateScreen(gameObject);
+		this.UpdateScreen(screen);
 	}
 
 	/// <summary>
@@ -355,8 +355,8 @@ public class Scene_SkillMix : IScene
 	/// </summary>
 	public void OpenUnitDetail(OwnUnitData data)
 	{
-		GameObject gameObject = MCUIManager.CreateChild(base.gameObject, this.Screen_UnitDetail);
-		Screen_UnitDetail component = gameObject.GetComponent<Screen_UnitDetail>();
+		GameObject screen = MCUIManager.CreateChild(base.gameObject, this.Screen_UnitDetail);
+		Screen_UnitDetail component = screen.GetComponent<Screen_UnitDetail>();
 		if (this.m_screen != null)
 		{
 			this.m_screen.transform.localPosition = new Vector3(4096f, 0f, 0f);
