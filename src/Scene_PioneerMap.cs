@@ -1206,7 +1206,7 @@ public partial class Scene_PioneerMap : IScene {
                 yield break;
             }
 
-            if (quest.IsCurrentClearCount() >= quest.QuestCount) {
+            if (quest.CurrentClearCount() >= quest.QuestCount) {
                 if (quest.IsMain) bAllClearMapQuestMain = true;
                 if (quest.IsSub)  bAllClearMapQuestSub = true;
             }

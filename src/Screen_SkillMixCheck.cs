@@ -69,10 +69,10 @@ public class Screen_SkillMixCheck : MCView
 		ListItem_BaseAndSacri itemBaseAndSacri = MCUIManager.CreateChild(BaseAndSacriAnchor, ListItem_BaseAndSacri).GetComponent<ListItem_BaseAndSacri>();
 		itemBaseAndSacri.Init(baseUnit, baseSkillIndex, sacriUnit, sacriSkillIndex);
 		
-		ItemData hoge = new ItemData(m_useItemID, 1);
+		ItemData useItem = new ItemData(m_useItemID, 1);
 		// The icon loads asynchronously; the check on this skips the assignment if the screen was
 		// destroyed before the load finished.
-		MIRORIAApp.IconAssetManager.Load(hoge.AtlasName, (UnityEngine.Object bundle, bool isError) => {
+		MIRORIAApp.IconAssetManager.Load(useItem.AtlasName, (UnityEngine.Object bundle, bool isError) => {
 			if( isError || bundle == null ) {
 				return;
 			}
@@ -81,13 +81,13 @@ public class Screen_SkillMixCheck : MCView
 			}
 			UIAtlas atlas = (bundle as GameObject).GetComponent<UIAtlas>();
 			Sprites["ItemIcon"].atlas = atlas;
-			Sprites["ItemIcon"].spriteName = hoge.SpriteName;
+			Sprites["ItemIcon"].spriteName = useItem.SpriteName;
 		});
-		Sprites["RarityIcon"].spriteName = hoge.RaritySpriteName;
-		SysFontLabels["PGM_ItemName"].Text = hoge.Name;
+		Sprites["RarityIcon"].spriteName = useItem.RaritySpriteName;
+		SysFontLabels["PGM_ItemName"].Text = useItem.Name;
 		// The rate seems kept in tenths of a percent: a value of 755 shows as 75, since integer
 		// division drops the remainder.
-		SysFontLabels["PGM_Rate"].Text = (hoge.UseSuccessRate(m_rate)/10).ToString();
+		SysFontLabels["PGM_Rate"].Text = (useItem.UseSuccessRate(m_rate)/10).ToString();
 		
 		
 		Buttons["ChangeButton"].target = this.gameObject;

@@ -166,10 +166,10 @@ public class Screen_UnitShop : MCView
         {
             if (ro.GachaLineupId != id) { continue; }
 
-            this.GetTicketCountShopID(ro.ShopItemId00);
-            this.GetTicketCountShopID(ro.ShopItemId01);
-            this.GetTicketCountShopID(ro.ShopItemId02);
-            this.GetTicketCountShopID(ro.ShopItemId03);
+            this.AddTicketOfShopID(ro.ShopItemId00);
+            this.AddTicketOfShopID(ro.ShopItemId01);
+            this.AddTicketOfShopID(ro.ShopItemId02);
+            this.AddTicketOfShopID(ro.ShopItemId03);
         }
 
         foreach (TicketData data in this.m_ticketList)
@@ -180,7 +180,7 @@ public class Screen_UnitShop : MCView
         return count;
     }
 
-    private void GetTicketCountShopID(int id)
+    private void AddTicketOfShopID(int id)
     {
         // An offer slot ID of 0 means the slot is empty.
         if (id == 0) { return; }

@@ -93,7 +93,7 @@ namespace MIRORIA
 
 		public Tm_item_info_list Template
 		{
-			get { return m_tmp; }
+			get { return m_template; }
 		}
 
 		public string Name
@@ -193,7 +193,7 @@ namespace MIRORIA
 		// これが実質的なTabIDになるか
 		public int Category
 		{
-			get{ return m_tmp.category; }
+			get{ return m_template.category; }
 		}
 
 		public int ViewPriority
@@ -270,7 +270,7 @@ namespace MIRORIA
 				// 戦車換装1
 				if (ItemUseType == 11) {
 					// Type 11 returns a flat amount taken from item_value_0.
-					return m_tmp.item_value_0;
+					return m_template.item_value_0;
 				}
 				// 戦車換装2
 				if (ItemUseType == 12) {
@@ -278,7 +278,7 @@ namespace MIRORIA
 					// Type 12 returns a percentage of the player's food cap, using integer
 					// division. For example, FoodMax 250 with a value of 30 gives 75. This throws
 					// if no RocPlayerSync is cached.
-					return p.FoodMax * m_tmp.item_value_0 / 100;
+					return p.FoodMax * m_template.item_value_0 / 100;
 				}
 
 				return 0;
@@ -288,12 +288,12 @@ namespace MIRORIA
 		public bool IsDelete {
 			get {
 				// 素材アイテムの生成が不可能になった
-				return m_tmp.is_delete == 1;
+				return m_template.is_delete == 1;
 			}
 		}
 
 		public int TabID{
-			get{ return m_tmp.category; }
+			get{ return m_template.category; }
 		}
 
 
@@ -388,22 +388,22 @@ namespace MIRORIA
 
 			Tm_item_info_list[] tbl = MIRORIAApp.ItemTemplateManager.Get<Tm_item_info>().items;
 
-			m_tmp = Array.Find(tbl,
+			m_template = Array.Find(tbl,
 				delegate(Tm_item_info_list i) { return (i.item_template_id == ID); });
 
 
 			// はちみりの武器がitemに入っているので上書き
-			if (m_tmp != null) {
-				ItemUseType = m_tmp.item_use_type;
-				SalesValue = m_tmp.sale_value;
-			UseMoneyType = m_tmp.use_money_type;
-				ExpValue = m_tmp.exp_value;
-				Rarity = m_tmp.rarity;
-				ViewPriority = m_tmp.view_priority;
-				CountMax = m_tmp.item_count_max;
+			if (m_template != null) {
+				ItemUseType = m_template.item_use_type;
+				SalesValue = m_template.sale_value;
+			UseMoneyType = m_template.use_money_type;
+				ExpValue = m_template.exp_value;
+				Rarity = m_template.rarity;
+				ViewPriority = m_template.view_priority;
+				CountMax = m_template.item_count_max;
 
 				if (ItemUseType == 2) {
-					Attribute = m_tmp.item_value_0;
+					Attribute = m_template.item_value_0;
 				}
 				else {
 					// -1 marks a non-attribute item, so GetExpValue type 2 never matches it
@@ -442,7 +442,7 @@ namespace MIRORIA
 				// 育成ユニット餌2
 			case 2:
 				// 相性が一致する場合150％にする
-				if (m_tmp.item_value_0 == attribute) {
+				if (m_template.item_value_0 == attribute) {
 					// For example, ExpValue 200 with a matching attribute gives 300. Integer
 					// division truncates odd values.
 					return (ExpValue * 150) / 100;
@@ -463,12 +463,12 @@ namespace MIRORIA
 			switch (ItemUseType) {
 			case 13:
 			case 15:
-				rate = baseRate +  (m_tmp.item_value_0 * 1000) / 100;
+				rate = baseRate +  (m_template.item_value_0 * 1000) / 100;
 				break;
 
 			case 12:
 			case 14:
-				rate = baseRate + ((baseRate * m_tmp.item_value_0) / 100);
+				rate = baseRate + ((baseRate * m_template.item_value_0) / 100);
 				break;
 			}
 
@@ -485,7 +485,7 @@ namespace MIRORIA
 			get { return m_unit; }
 		}
 
-		private Tm_item_info_list	m_tmp;
+		private Tm_item_info_list	m_template;
 		private Tm_skill_info_list	m_skill;
 		private OwnUnitData m_unit;
 	}

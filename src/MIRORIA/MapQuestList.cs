@@ -157,7 +157,7 @@ namespace MIRORIA
 			return clearNum >= data.clear_value;
 		}
 		
-		public int IsCurrentClearCount()
+		public int CurrentClearCount()
 		{
 			int cnt = 0;
 			for(int i=0; i<this.QuestTemplates.Length; i++)
