@@ -436,15 +436,12 @@ public class TutorialController : MCView
                     {
                         UICamera.allowInput = true;
                         bSendError = res.IsError;
-                        if (res.IsError)
-                            return;
-
                         bSend = false;
                     });
 
                     // The loop ends once a response arrives. On an error the step ends here without
                     // advancing the count, so it runs again.
-                    while (bSend && !bSendError)
+                    while (bSend)
                         yield return null;
 
                     if (bSendError)
