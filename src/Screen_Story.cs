@@ -1424,7 +1424,7 @@ public class Screen_Story : MCView
         GameObject target;
         if (!m_objects.TryGetValue( index, out target ) || null == target ) yield break;
 
-        UnityEngine.Object.Destroy( m_objects[index] );
+        UnityEngine.Object.Destroy( target );
     }
 
     void CmdObjectPosition( string[] cmd )
