@@ -166,10 +166,10 @@ public class MapView : MonoBehaviour
 				deleteObjs.Add(kv);
 			}
 		}
-		foreach(var go in deleteObjs)
+		foreach(var kv in deleteObjs)
 		{
-			LandmarkViews.Remove(go.Key);
-			Destroy(go.Value.gameObject);
+			LandmarkViews.Remove(kv.Key);
+			Destroy(kv.Value.gameObject);
 		}
 	}
 
