@@ -775,6 +775,7 @@ public partial class Scene_PioneerMap : IScene {
                 }
 
                 UICamera.allowInput = true;
+                mapVC.IsEnabled = true;
                 yield break;
             }
         }
@@ -804,6 +805,7 @@ public partial class Scene_PioneerMap : IScene {
             }
             
             UICamera.allowInput = true;
+            mapVC.IsEnabled = true;
             yield break;
         }
         
@@ -815,6 +817,7 @@ public partial class Scene_PioneerMap : IScene {
         }
         if (req2.Response.IsError) {
             UICamera.allowInput = true;
+            mapVC.IsEnabled = true;
             yield break;
         }
 
@@ -825,6 +828,7 @@ public partial class Scene_PioneerMap : IScene {
         }
         if (req4.Response.IsError) {
             UICamera.allowInput = true;
+            mapVC.IsEnabled = true;
             yield break;
         }
         
@@ -839,6 +843,7 @@ public partial class Scene_PioneerMap : IScene {
             }
             if (req3.Response.IsError) {
                 UICamera.allowInput = true;
+                mapVC.IsEnabled = true;
                 yield break;
             }
         }

@@ -227,7 +227,7 @@ public class TutorialPioneerController : MonoBehaviour
 
     /// <summary>
     /// Fetches everything the log scene reads before switching to it; any error stops with input
-    /// restored, but the map stays disabled.
+    /// and the map restored.
     /// </summary>
     IEnumerator _ReqLog(MIRORIA.TeamInfo team)
     {
@@ -240,6 +240,7 @@ public class TutorialPioneerController : MonoBehaviour
             if (req.Response.IsError == true)
             {
                 UICamera.allowInput = true;
+                mapVC.IsEnabled = true;
                 yield break;
             }
             break;
@@ -255,6 +256,7 @@ public class TutorialPioneerController : MonoBehaviour
             if (req.Response.IsError == true)
             {
                 UICamera.allowInput = true;
+                mapVC.IsEnabled = true;
                 yield break;
             }
             break;
@@ -270,6 +272,7 @@ public class TutorialPioneerController : MonoBehaviour
             if (req.Response.IsError == true)
             {
                 UICamera.allowInput = true;
+                mapVC.IsEnabled = true;
                 yield break;
             }
             break;
@@ -285,6 +288,7 @@ public class TutorialPioneerController : MonoBehaviour
             if (req.Response.IsError == true)
             {
                 UICamera.allowInput = true;
+                mapVC.IsEnabled = true;
                 yield break;
             }
             break;
@@ -299,6 +303,7 @@ public class TutorialPioneerController : MonoBehaviour
             if (req.Response.IsError == true)
             {
                 UICamera.allowInput = true;
+                mapVC.IsEnabled = true;
                 yield break;
             }
             break;
@@ -313,6 +318,7 @@ public class TutorialPioneerController : MonoBehaviour
             if (req.Response.IsError == true)
             {
                 UICamera.allowInput = true;
+                mapVC.IsEnabled = true;
                 yield break;
             }
             break;
@@ -327,6 +333,7 @@ public class TutorialPioneerController : MonoBehaviour
             if (req.Response.IsError == true)
             {
                 UICamera.allowInput = true;
+                mapVC.IsEnabled = true;
                 yield break;
             }
             break;
@@ -343,6 +350,7 @@ public class TutorialPioneerController : MonoBehaviour
             if (req.Response.IsError == true)
             {
                 UICamera.allowInput = true;
+                mapVC.IsEnabled = true;
                 yield break;
             }
             break;
@@ -429,6 +437,7 @@ public class TutorialPioneerController : MonoBehaviour
             if (req.Response.IsError == true)
             {
                 UICamera.allowInput = true;
+                mapVC.IsEnabled = true;
                 yield break;
             }
         }
@@ -443,6 +452,7 @@ public class TutorialPioneerController : MonoBehaviour
             if(req.Response.IsError == true)
             {
                 UICamera.allowInput = true;
+                mapVC.IsEnabled = true;
                 yield break;
             }
         }
@@ -454,6 +464,7 @@ public class TutorialPioneerController : MonoBehaviour
             if(req.Response.IsError == true)
             {
                 UICamera.allowInput = true;
+                mapVC.IsEnabled = true;
                 yield break;
             }
         }

@@ -144,7 +144,15 @@ public class JobsExplorationTests
 			// The run is over: its log ends, and the end button leads to the finish on the map.
 			Jobs.MoveClock( server, 40 );
 			Home();
-			screen = Tap( "goEndButton" );
+			// The server's clock trails: PIONEER_WAIT is refused, and the map, taking taps again,
+			// asks once more; finishing then goes on to the results.
+			lock( server.State ) server.State.ClockOffset -= 40;
+			Tap( "goEndButton" );
+			Assert.True( Jobs.RunUntil( () => Launcher.Find( "Button1" ) != null, 10 ) );
+			Assert.Contains( "PGM_Body \"The team can't be changed now. (8025)\"", Jobs.Do( "show" ) );
+			lock( server.State ) server.State.ClockOffset += 40;
+			Assert.Contains( "PGM_Body \"The team is back. View the log?\"", Tap( "Button1" ) );
+			screen = Tap( "Button2" );
 			Assert.Contains( "pioneer_wait", calls() );
 			Assert.Contains( "spriteTotalRank [Evaluate_Rank", screen );
 			screen = Tap( "dialogEvaluatePrefab(Clone)/ReturnButton" );
